@@ -1,0 +1,8 @@
+namespace CQSView {
+    public enum ProfileMode {
+        Advanced,
+        Modify,
+        Load,
+        Save,
+    }
+}

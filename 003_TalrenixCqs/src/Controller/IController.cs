@@ -1,0 +1,15 @@
+using System.Windows.Forms;
+
+namespace Talrenix.Cqs.Controller
+{
+    public interface IController
+    {
+        ControllerBase Controller { get; }
+    }
+
+    public enum ParamterWiz
+    {
+        Trigger, DelayStart, SensLev, SendCQS,
+        ParamCnt
+    }
+}

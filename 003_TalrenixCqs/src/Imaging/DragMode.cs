@@ -1,0 +1,9 @@
+namespace Talrenix.Cqs.Imaging
+{
+    public enum DragMode
+    {
+        None,
+        HorizontalLine,
+        VerticalLine,
+    }
+}

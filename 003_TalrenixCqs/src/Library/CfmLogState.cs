@@ -1,0 +1,12 @@
+using Talrenix.Cqs.Library;
+
+namespace Talrenix.Cqs.Library
+{
+    // Log states
+    public enum CfmLogState
+    {
+        Off,
+        Logging,
+        Viewing,
+    };
+}

@@ -1,0 +1,10 @@
+namespace Talrenix.Cqs.Protocol
+{
+    public class EmptyResponse : TextResponse
+    {
+        public EmptyResponse(string data)
+            : base(data)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Talrenix.Cqs.Protocol
+{
+    public enum ProtocolStyle
+    {
+        Both,
+        Serial,
+        Network
+    }
+}

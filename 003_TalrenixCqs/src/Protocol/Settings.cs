@@ -1,0 +1,127 @@
+using System;
+using System.Text;
+using System.Reflection;
+
+namespace Talrenix.Cqs.Protocol
+{
+    public abstract class Settings : ISettings
+    {
+        protected StringBuilder _data;
+
+
+        private bool _modified; 
+        public bool Modified
+        {
+            get
+            {
+                bool ret = _modified;
+                _modified = false;
+                return ret;
+            }
+        }
+        public void ResetModified()
+        {
+           _modified = false;
+        }
+
+        private SettingsType _type;
+        public SettingsType GetSettingsType()
+        {
+            return _type;
+        }
+
+        public abstract void SetDefault();
+   
+        private IResponse _response;
+        public IResponse Response 
+        {
+            get { return _response; }
+        }
+
+        public MessageHeader Header
+        {
+            get
+            {
+                if (_response != null)
+                {
+                    return _response.Header;
+                }
+                return null;
+            }
+        }
+
+
+        protected Settings(int length, IResponse response, SettingsType type)
+        {
+            _response = response;
+            _type = type;
+            _data = new StringBuilder(length);
+            for (int i = 0; i < length; i++)
+            {
+                _data.Append("0");
+            }
+        }
+
+        protected Settings(string data, IResponse response, SettingsType type)
+        {
+            _data = new StringBuilder(data);
+            _response = response;
+            _type = type;
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public override bool Equals(object obj)
+        {
+            PropertyInfo[] props = Talrenix.Utilities.ReflectionCache.GetPublicInstanceProperties(obj.GetType());
+
+            foreach (var p in props)
+            {
+                try
+                {
+                    object value = p.GetValue(this, null);
+                    object value2 = p.GetValue(obj, null);
+                    if (value != null && value2 != null && !value.Equals(value2))
+                    {
+                        return false;
+                    }
+                }
+                catch { }
+            }
+
+            return true;
+        }
+
+        public override string ToString()
+        {
+            return _data.ToString();
+        }
+
+        protected void Set(string hex, int index, int count)
+        {            
+            string full = hex.PadLeft(count, '0');
+            string val = full.Substring(full.Length - count);
+            for (int i = 0; i < count; i++)
+            {
+                if (_data[index + i] != val[i])
+                {
+                    _data[index + i] = val[i];
+                    _modified = true;
+                }
+            }
+        }
+
+        protected void Set(bool value, int index)
+        {
+            char val = value ? '1' : '0';
+            if (_data[index] != val)
+            {
+                _data[index] = val;
+                _modified = true;
+            }
+        }
+    }
+}
