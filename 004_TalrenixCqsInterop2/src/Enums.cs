@@ -39,7 +39,18 @@ namespace Talrenix.Cqs.Interop2
         UserChanged = 11,
         UserSignedOut = 12,
 
-        HeartBeat = 1000
+        HeartBeat = 1000,
+
+        NotAuthorized = UnAuthorizeAccess,
+        CssNotAuthorized = UnAuthorizeAccess,
+        CqsViewPermissionDeny = UnAuthorizeAccess,
+        UserSecurity = UnAuthorizeAccess,
+        PopupMode = EnterPopupMode,
+        PopupModeStatus = ExitPopupMode,
+        AppTerminate = ApplicationExit,
+        DeviceConnected = DeviceAdded,
+        DeviceModelRemoved = DeviceRemoved,
+        UserSignIn = UserChanged
     }
 
     [ComVisible(true)]

@@ -10,6 +10,7 @@ namespace Talrenix.Cqs.Controller
     public enum ParamterWiz
     {
         Trigger, DelayStart, SensLev, SendCQS,
-        ParamCnt
+        ParamCnt,
+        PreTrig = Trigger, ZoomOut = ParamCnt
     }
 }

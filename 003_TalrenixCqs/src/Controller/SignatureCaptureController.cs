@@ -1,4 +1,3 @@
-using Talrenix.Cqs.Controller.Properties;
 using Talrenix.Cqs.Protocol;
 using Talrenix.Cqs.Library;
 using System;

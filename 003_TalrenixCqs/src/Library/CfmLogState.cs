@@ -8,5 +8,9 @@ namespace Talrenix.Cqs.Library
         Off,
         Logging,
         Viewing,
+        On = Logging,
+        Started = Logging,
+        Finished = Logging,
+        LogNoMemory = Viewing,
     };
 }

@@ -241,8 +241,8 @@ namespace Talrenix.Cqs.Library
 
 		public static void LogOpen( Form parent,
 								    string path, 
-								    string query, 
-								    int cqsDeviceCount )
+								    string query = null, 
+								    int cqsDeviceCount = 0 )
 		{
 			//store data needed to load log... (class-wide)
 			CurLogPath = path;

@@ -12,7 +12,7 @@ using System.Collections.Generic;
 using Talrenix.Communications;
 using Talrenix.Database;
 using Talrenix.Cqs.Protocol;
-using Talrenix.Cqs.Windows;
+using Talrenix.Communications.Logging;
 
 namespace Talrenix.Cqs.Library
 {

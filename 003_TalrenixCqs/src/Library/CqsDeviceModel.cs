@@ -8,8 +8,6 @@ using System.Xml.Serialization;
 using Talrenix.Cfm.Imaging;
 using Talrenix.Cqs.Protocol;
 using Talrenix.Communications;
-using Talrenix.Cqs.Protocol.V2;
-using Talrenix.Cqs.Protocol.V1;
 using Talrenix.Imaging;
 using Talrenix.Communications.Logging;
 using System.Collections.ObjectModel;

@@ -114,7 +114,7 @@ namespace Talrenix.Cqs.Protocol
         /// </summary>
         private static readonly Dictionary<System.Enum, KeyAttribute> _cache = new Dictionary<System.Enum, KeyAttribute>();  
 
-        public static void AddComboEnumItems(ComboBox cbo, Type enumType)
+        public static void AddComboEnumItems(this ComboBox cbo, Type enumType)
         {
             ModifyStringDisplay(cbo);
             cbo.Items.Clear();

@@ -11,6 +11,8 @@ namespace Talrenix.Cqs.Protocol
         /// <summary>Test failed.</summary>
         [Key("CQS_Fail")]
         Fail = 1,
+        [Key("CQS_Fail")]
+        InUpperEccLimit = Fail,
         [Key("CQS_Optimizing")]
         Optimizing = 128 // 1000 0000
     }

@@ -1,0 +1,10 @@
+namespace Talrenix.Communications.Logging
+{
+    public enum LogState
+    {
+        Off,
+        Started,
+        Stopping,
+        Stopped,
+    }
+}

@@ -1,0 +1,26 @@
+// Stands in for the user32.dll calls of the program (Windows only). On Windows it calls user32 itself;
+// under Mono an icon handle made by Bitmap.GetHicon is a libgdiplus image, which is released through libgdiplus.
+using System;
+using System.Runtime.InteropServices;
+
+namespace Stubs
+{
+    public static class User32
+    {
+        /// <summary>
+        /// Releases an icon handle made by Bitmap.GetHicon.
+        /// </summary>
+        public static bool DestroyIcon(IntPtr hIcon)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                return WinDestroyIcon(hIcon);
+            return GdipDisposeImage(hIcon) == 0;
+        }
+
+        [DllImport("user32.dll", EntryPoint = "DestroyIcon")]
+        static extern bool WinDestroyIcon(IntPtr hIcon);
+
+        [DllImport("gdiplus.dll")]
+        static extern int GdipDisposeImage(IntPtr image);
+    }
+}
