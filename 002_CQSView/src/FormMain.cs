@@ -11,7 +11,6 @@ using Talrenix.Communications;
 using Talrenix.Cqs.Interop2;
 using Talrenix.Cqs.Library;
 using Talrenix.Cqs.Protocol;
-using Talrenix.Cqs.Settings;
 using Talrenix.Database;
 using Talrenix.Imaging;
 using Talrenix.PcControls;
@@ -449,7 +448,7 @@ namespace CQSView
             channel.Disposed -= OnChannelDisposed;
             channel.Disposed += OnChannelDisposed;
 
-            Program.MakePretty(channel);
+            Program.MakePretty(channel, false);
             channel.Trends[0].Dragged += OnDraggedLimit;
 
             var cc = new ChannelControl(channel) { Dock = DockStyle.Fill };

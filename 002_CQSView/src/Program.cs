@@ -16,19 +16,13 @@ using TalrenixForms = Talrenix.PcControls;
 using Talrenix.Communications;
 using Talrenix.Communications.Logging;
 using Talrenix.Cqs.Library;
-using Talrenix.Cqs.Library.CRM;
 using Talrenix.Cqs.Interop2;
 using Talrenix.Cqs.Controls;
-using Talrenix.Cqs.Logging;
 
 using Talrenix.Imaging;
-using Talrenix.Measure;
-using Talrenix.Measure.TrendGraph;
 using Talrenix.Utilities;
-using Talrenix.UtilityControls;
 using Talrenix.Cqs.Imaging;
 
-using CqsUtility;
 
 
 namespace CQSView
@@ -399,8 +393,7 @@ namespace CQSView
         }
 
 
-        [DllImport("user32.dll")]
-        static extern bool DestroyIcon(IntPtr hIcon);
+        static bool DestroyIcon(IntPtr hIcon) { return Stubs.User32.DestroyIcon(hIcon); }
 
 		/// <summary>
 		/// Show the name editor for this channel. 

@@ -67,13 +67,12 @@ namespace Talrenix.Database
         }
 
         /// <summary>
-        /// Commits the open changes and closes the file.
+        /// Closes the file; changes not committed are dropped.
         /// </summary>
         public virtual void Dispose()
         {
             if (connection == null)
                 return;
-            transaction.Commit();
             transaction.Dispose();
             connection.Close();
             connection.Dispose();

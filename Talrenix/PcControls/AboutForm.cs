@@ -14,7 +14,7 @@ namespace Talrenix.PcControls
         /// <param name="interop">true when the program runs under the control of another program</param>
         public AboutForm(string productName, string firmware, bool reserved, bool interop)
         {
-            Text = Messages.GetString(Messages.RM, "PC_About", null) + " " + productName;
+            Text = Messages.RM.GetString("PC_About") + " " + productName;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
             MinimizeBox = false;
@@ -22,13 +22,13 @@ namespace Talrenix.PcControls
 
             var lines = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, Dock = DockStyle.Top, Height = 125, Padding = new Padding(12), WrapContents = false };
             lines.Controls.Add(new Label { Text = productName, AutoSize = true, Font = new Font(Font.FontFamily, 12f, FontStyle.Bold) });
-            lines.Controls.Add(new Label { Text = Messages.GetString(Messages.RM, "PC_Version", null) + " " + Application.ProductVersion, AutoSize = true });
+            lines.Controls.Add(new Label { Text = Messages.RM.GetString("PC_Version") + " " + Application.ProductVersion, AutoSize = true });
             if (!string.IsNullOrEmpty(firmware))
-                lines.Controls.Add(new Label { Text = Messages.GetString(Messages.RM, "PC_Firmware", null) + " " + firmware, AutoSize = true });
+                lines.Controls.Add(new Label { Text = Messages.RM.GetString("PC_Firmware") + " " + firmware, AutoSize = true });
             if (interop)
-                lines.Controls.Add(new Label { Text = Messages.GetString(Messages.RM, "PC_Interop", null), AutoSize = true, MaximumSize = new Size(300, 0) });
+                lines.Controls.Add(new Label { Text = Messages.RM.GetString("PC_Interop"), AutoSize = true, MaximumSize = new Size(300, 0) });
 
-            var ok = new Button { Text = Messages.GetString(Messages.RM, "PC_OK", null), DialogResult = DialogResult.OK, Location = new Point(253, 133), Size = new Size(75, 25) };
+            var ok = new Button { Text = Messages.RM.GetString("PC_OK"), DialogResult = DialogResult.OK, Location = new Point(253, 133), Size = new Size(75, 25) };
             Controls.Add(lines);
             Controls.Add(ok);
             AcceptButton = ok;

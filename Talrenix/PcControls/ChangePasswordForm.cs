@@ -23,7 +23,7 @@ namespace Talrenix.PcControls
         public ChangePasswordForm(ChangePasswordEventHandler handler, ResourceManager rm, CultureInfo culture)
         {
             _handler = handler;
-            string title = Messages.GetString(rm, "PC_ChangePassword", culture);
+            string title = rm.GetString("PC_ChangePassword", culture);
             Text = string.IsNullOrEmpty(Messages.Name) ? title : Messages.Name + " - " + title;
             FormLayout.Build(this, rm, culture, new[] { "PC_OldPassword", "PC_NewPassword", "PC_ConfirmPassword" },
                 new[] { _txtOld, _txtNew, _txtConfirm }, OnOK);

@@ -24,7 +24,7 @@ namespace Talrenix.PcControls
             int y = Margin;
             for (int i = 0; i < boxes.Length; i++)
             {
-                form.Controls.Add(new Label { Text = Messages.GetString(rm, labelKeys[i], culture), Location = new Point(Margin, y + 3), Size = new Size(LabelWidth, 20) });
+                form.Controls.Add(new Label { Text = rm.GetString(labelKeys[i], culture), Location = new Point(Margin, y + 3), Size = new Size(LabelWidth, 20) });
                 boxes[i].Location = new Point(Margin + LabelWidth, y);
                 boxes[i].Width = BoxWidth;
                 boxes[i].TabIndex = i;
@@ -33,8 +33,8 @@ namespace Talrenix.PcControls
             }
 
             int right = Margin + LabelWidth + BoxWidth;
-            var ok = new Button { Name = "_btnOK", Text = Messages.GetString(rm, "PC_OK", culture), Location = new Point(right - 160, y + 6), Size = new Size(75, 25), TabIndex = boxes.Length };
-            var cancel = new Button { Name = "_btnCancel", Text = Messages.GetString(rm, "PC_Cancel", culture), Location = new Point(right - 75, y + 6), Size = new Size(75, 25), TabIndex = boxes.Length + 1, DialogResult = DialogResult.Cancel };
+            var ok = new Button { Name = "_btnOK", Text = rm.GetString("PC_OK", culture), Location = new Point(right - 160, y + 6), Size = new Size(75, 25), TabIndex = boxes.Length };
+            var cancel = new Button { Name = "_btnCancel", Text = rm.GetString("PC_Cancel", culture), Location = new Point(right - 75, y + 6), Size = new Size(75, 25), TabIndex = boxes.Length + 1, DialogResult = DialogResult.Cancel };
             ok.Click += onOK;
             form.Controls.Add(ok);
             form.Controls.Add(cancel);

@@ -23,7 +23,7 @@ namespace Talrenix.PcControls
         public LoginForm(bool reserved, LoginEventHandler handler, ResourceManager rm, CultureInfo culture)
         {
             _handler = handler;
-            string title = Messages.GetString(rm, "PC_SignIn", culture);
+            string title = rm.GetString("PC_SignIn", culture);
             Text = string.IsNullOrEmpty(Messages.Name) ? title : Messages.Name + " - " + title;
             FormLayout.Build(this, rm, culture, new[] { "PC_Username", "PC_Password" }, new[] { _txtUsername, _txtPassword }, OnOK);
         }

@@ -1,4 +1,3 @@
-using System.Globalization;
 using Talrenix.Utilities;
 
 namespace Talrenix.PcControls
@@ -11,13 +10,5 @@ namespace Talrenix.PcControls
         public static string Name { get; set; }
 
         public static ResourceManager RM { get; set; }
-
-        /// <summary>
-        /// Gets the text of key from rm, or the key itself when there is no language.
-        /// </summary>
-        internal static string GetString(ResourceManager rm, string key, CultureInfo culture)
-        {
-            return rm == null ? key : rm.GetString(key, culture);
-        }
     }
 }

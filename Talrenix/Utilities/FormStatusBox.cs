@@ -17,7 +17,7 @@ namespace Talrenix.Utilities
             _parent = parent;
             _parentBounds = parent.Bounds;
 
-            Text = parent.Text;
+            Text = Application.ProductName;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
             MinimizeBox = false;

@@ -20,15 +20,20 @@ namespace Talrenix.Utilities
             return bmp;
         }
 
-        /// <summary>Draws the window of the handle (one of this program's) and saves it to filename.</summary>
+        /// <summary>Saves to filename what the screen shows of the window of the handle (one of this program's).</summary>
         public void CaptureWindowToFile(IntPtr handle, string filename, ImageFormat format)
         {
             Control window = Control.FromHandle(handle);
             if (window == null) throw new ArgumentException("No window of this program has that handle", "handle");
 
-            using (Bitmap bmp = new Bitmap(Math.Max(1, window.Width), Math.Max(1, window.Height)))
+            // Let the window repaint what a just-closed dialog covered before the screen is read.
+            window.Refresh();
+            Application.DoEvents();
+            Rectangle bounds = window.Parent == null ? window.Bounds : window.RectangleToScreen(window.ClientRectangle);
+            using (Bitmap bmp = new Bitmap(Math.Max(1, bounds.Width), Math.Max(1, bounds.Height)))
             {
-                window.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
+                using (Graphics g = Graphics.FromImage(bmp))
+                    g.CopyFromScreen(bounds.Location, Point.Empty, bounds.Size);
                 bmp.Save(filename, format);
             }
         }

@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using Talrenix.PcControls;
+using Talrenix.Utilities;
 using Xunit;
 
 namespace CQSView.Tests.PcControls
@@ -10,7 +11,7 @@ namespace CQSView.Tests.PcControls
         public void OnlyTheRightPasswordClosesTheForm()
         {
             string tried = null;
-            using (var form = new LoginForm(false, (user, password) => { tried = user + "/" + password; return password == "right"; }, null, null))
+            using (var form = new LoginForm(false, (user, password) => { tried = user + "/" + password; return password == "right"; }, ResourceManager.Singleton, null))
             {
                 form.Show();
                 ((TextBox)form.Controls.Find("_txtUsername", false)[0]).Text = "admin";

@@ -14,6 +14,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO.Ports;
 using System.Net;
@@ -70,6 +71,7 @@ namespace Talrenix.Autogen
 
             _txtip.Dock = DockStyle.None;
             _txtip.Bounds = _cmbTarget.Bounds;
+            _txtip.Font = _cmbTarget.Font;
             _cmbType.SelectedIndex = TYPE_SERIAL;
             _btnStart.Enabled = false;
         }
@@ -338,10 +340,10 @@ namespace Talrenix.Autogen
                     if (result == null)
                     {
                         Instruction read = InstructionGenerator.ReadDeviceSettings();
-                        IDeviceSettings settings = c.Process(read) == ProcessError.None ? read.Tag as IDeviceSettings : null;
+                        DeviceSettingsResponse settings = c.Process(read) == ProcessError.None ? (DeviceSettingsResponse)read.Tag : null;
 
                         result = "Firmware programmed (" + records.Count + " records)"
-                            + (settings == null ? "" : ", device firmware " + settings.Firmware);
+                            + (settings == null ? "" : ", device firmware " + settings.Settings.Firmware);
                         color = Color.Green;
                     }
                 }
@@ -466,24 +468,21 @@ namespace Talrenix.Autogen
                 _c = controller;
             }
 
+            [Description("S19 file to program")]
             public string FirmwareFile
             {
                 get { return _c._txtFilename.Text; }
                 set { _c.Open(value); }
             }
 
-            /// <summary>
-            /// Serial Port, USB or Ethernet
-            /// </summary>
+            [Description("Serial Port, USB or Ethernet")]
             public string Connection
             {
                 get { return _c._cmbType.Text; }
                 set { _c._cmbType.SelectedItem = value; }
             }
 
-            /// <summary>
-            /// COM port, USB serial number or IP:port
-            /// </summary>
+            [Description("COM port, USB serial number or IP:port")]
             public string Target
             {
                 get { return _c._cmbType.SelectedIndex == TYPE_ETHERNET ? _c._txtip.Text : _c._cmbTarget.Text; }
@@ -496,6 +495,7 @@ namespace Talrenix.Autogen
                 }
             }
 
+            [Description("Device address (maximum 2 characters 0-9, A-E)")]
             public string Address
             {
                 get { return _c._txtAddress.Text; }
