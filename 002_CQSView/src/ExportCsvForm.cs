@@ -33,6 +33,7 @@ namespace CQSView
         private GroupBox _groupOptions;
 
         private ExportCsvController _controller;
+        private bool _disposing;
 
         public ExportCsvForm(string sourceLog, string initialDir, int channel)
         {
@@ -50,6 +51,15 @@ namespace CQSView
             _lblChannel.Text = resources.GetString("CQS_Channel", culture);
             _rdoCurveData.Text = resources.GetString("CQS_CurveData", culture);
             _btnCancel.Text = resources.GetString("CQS_Cancel", culture);
+        }
+
+        // The controller disposes the form when it is disposed; the second call must not start over.
+        protected override void Dispose(bool disposing)
+        {
+            if (_disposing)
+                return;
+            _disposing = true;
+            base.Dispose(disposing);
         }
 
         private void InitializeComponent()

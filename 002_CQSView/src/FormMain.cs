@@ -1135,7 +1135,7 @@ namespace CQSView
                     case CfmLogState.Off: 
                         _tsLogStatus.Text = Program.RM.GetString("CQS_LogStatusOff");
 
-                        if (ActiveChannelControl != null)
+                        if (!_closing && ActiveChannelControl != null)
                         {
                             ActiveChannelControl.ShowCommentGroup(false);
                         }

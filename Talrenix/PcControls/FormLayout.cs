@@ -11,7 +11,7 @@ namespace Talrenix.PcControls
     /// </summary>
     internal static class FormLayout
     {
-        private const int Margin = 12, LabelWidth = 130, BoxWidth = 180, RowHeight = 28;
+        private const int Margin = 12, LabelWidth = 150, BoxWidth = 180, RowHeight = 28;
 
         internal static void Build(Form form, ResourceManager rm, CultureInfo culture, string[] labelKeys, TextBox[] boxes, EventHandler onOK)
         {

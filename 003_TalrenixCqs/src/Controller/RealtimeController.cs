@@ -282,7 +282,7 @@ namespace Talrenix.Cqs.Controller
                         _sampleTimer.Elapsed += _sampleTime_Elapsed;
                         _sampleTimer.Start();
                     }
-                    if (!_triggered)
+                    if (!_triggered && response.CommandStatus == Mode.Run)
                     {
                         _triggered = true;
                         _preview.WaitingForTrigger = false;
