@@ -53,11 +53,18 @@ namespace CQSView
             _btnCancel.Text = resources.GetString("CQS_Cancel", culture);
         }
 
-        // The controller disposes the form when it is disposed; the second call must not start over.
+        // The controller disposes the form from its Close button, and again when the form is disposed.
+        // A dialog disposed while it is shown leaves its owner disabled under Mono, so it is closed
+        // first and disposed by the caller after ShowDialog; the second call must not start over.
         protected override void Dispose(bool disposing)
         {
             if (_disposing)
                 return;
+            if (disposing && Modal)
+            {
+                DialogResult = DialogResult.Cancel;
+                return;
+            }
             _disposing = true;
             base.Dispose(disposing);
         }

@@ -89,6 +89,7 @@ namespace CQSView
             _channel.ObjectParsedInvoked += ObjectParsedInvoked;
             _channel.ObjectParsed += ObjectParsed;
             ObjectParsedInvoked(null, null);
+            UpdatedProfileTitle(channel.ProfileName);
 
             if (Program.Settings.HidePopupBorder)
                 Program.Settings.PopupBorderStyle = FormBorderStyle.None;
@@ -326,7 +327,6 @@ namespace CQSView
 
 		// put the marker at the threshold limit, measured from the panel bottom.
 		lblMarker.Location = new Point (0, (int)(height - limit / heightToMax));
-		g.Dispose();
 		} // if
 	  } // UpdateTolPanel
 

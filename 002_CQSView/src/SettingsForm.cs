@@ -300,8 +300,8 @@ namespace CQSView
             _parentForm = null;
             InitShowDialog(model);
             _tabChannels.SelectedIndex = channelIndex;
-            _scrollbar.Value = logentry;
             _logentries = model.Channels[channelIndex].LoggedEntries;
+            _scrollbar.Value = logentry;
             
             _btnLoadCfg.Enabled = false;
 

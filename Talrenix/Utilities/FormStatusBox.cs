@@ -27,6 +27,7 @@ namespace Talrenix.Utilities
             ClientSize = new Size(320, 110);
 
             Label label = new Label();
+            label.UseMnemonic = false;
             label.Text = text;
             label.TextAlign = ContentAlignment.MiddleCenter;
             label.SetBounds(10, 10, 300, 55);

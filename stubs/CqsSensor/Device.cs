@@ -134,7 +134,7 @@ namespace CqsSensor
 
         /// <summary>
         /// Real-time capture of ms milliseconds on channel 1..2: 400 samples/s in packets of at most 2000 samples
-        /// (text frames, index '9'), a crimp pulse every second; no byte before a frame's end is 0x0D.
+        /// (text frames, index '9'), a crimp pulse every second with input 1 on around it; no byte before a frame's end is 0x0D.
         /// </summary>
         public List<byte[]> RealtimePackets(int channel, int ms, bool triggered)
         {
@@ -157,8 +157,9 @@ namespace CqsSensor
                     for (int i = 0; i < size; i++)
                     {
                         int s = first + i;
-                        byte v = Sample(s % 400, 200, 12, 200);
-                        frame[14 + i] = v == 13 ? (byte)14 : v;
+                        // low 2 bits: inputs 1 and 2; input 1 is on while the press closes
+                        byte v = (byte)((Sample(s % 400, 200, 12, 200) & 0xFC) | (Math.Abs(s % 400 - 200) < 60 ? 1 : 0));
+                        frame[14 + i] = v == 13 ? (byte)17 : v;
                     }
                     packets.Add(Frames.Close(frame));
                 }

@@ -8,3 +8,4 @@ using System.Runtime.InteropServices;
 [assembly: ComVisible(false)]
 [assembly: AssemblyVersion(CQSView.Program.Version)]
 [assembly: AssemblyFileVersion(CQSView.Program.Version)]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("CQSView.Tests")]

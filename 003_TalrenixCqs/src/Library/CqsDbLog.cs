@@ -79,6 +79,11 @@ namespace Talrenix.Cqs.Library
 		#endregion
 
 		#region Constructor
+		static CqsDbLog()
+		{
+			SQLiteFunction.RegisterFunction(typeof(CqsDbLike));
+		}
+
 		public CqsDbLog(string path) : base(path)
 		{
 			StateChanged += OnStateChanged;

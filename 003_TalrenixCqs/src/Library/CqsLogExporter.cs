@@ -127,8 +127,6 @@ namespace Talrenix.Cqs.Library
             w.Write("\"Trig. Sensitivity\",");
             w.Write("\"Pre-trigger (ms)\",");
             w.Write("\"Capture Duration Target (ms)\",");
-            w.Write("\"Pulse Mode\",");
-            w.Write("\"Pulse Duration (ms)\",");
             w.WriteLine();
           }
 

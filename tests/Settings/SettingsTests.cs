@@ -1,0 +1,166 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using CqsSensor;
+using Talrenix.Communications;
+using Talrenix.Cqs.Library;
+using Talrenix.Cqs.Protocol;
+using Talrenix.Utilities;
+using Xunit;
+
+namespace CQSView.Tests.Settings
+{
+    // SettingsForm (Config) and MachConfigForm (Machine Configuration) on a two-channel model connected to the
+    // sensor stand-in, signed in as maintenance; part-number and machine files go to a temporary profile folder.
+    // Open dialogs are answered by a timer: message boxes with their first button, ProfileSelectionForm by Answer.
+    public class SettingsTests : IDisposable
+    {
+        private const int ModelId = 9101;
+        private readonly SensorServer _sensor = new SensorServer(0, 200);
+        private readonly CqsDeviceModel _model = new CqsDeviceModel(ModelId);
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "cqs-j10-" + Guid.NewGuid().ToString("N"));
+        private readonly System.Windows.Forms.Timer _answer = new System.Windows.Forms.Timer { Interval = 50 };
+        private readonly ResourceManager _rm = CfmOps.RM;
+        private readonly System.Timers.Timer _idle = new System.Timers.Timer(3600000);
+        private Action<ProfileSelectionForm> _profileAnswer;
+
+        public SettingsTests()
+        {
+            Program.RM = CfmOps.RM = ResourceManager.Singleton;
+            Directory.CreateDirectory(_dir);
+            var settings = new GlobalSettings { ProfileFolder = _dir };
+            Static("Settings", settings);
+            Static("_user", CqsUser.GenerateMaint());
+            Static("IdleTimer", _idle);
+            _sensor.Start();
+            _model.AddChannel(new CqsChannel(1));
+            _model.AddChannel(new CqsChannel(2));
+            var ready = new ManualResetEventSlim();
+            _model.ConnectionStateChanged += (s, e) => { if (e.ConnectionState == ConnectionState.Ready) ready.Set(); };
+            _model.ConnectionArgs = new ConnectEventArgs(ConnectionType.Ethernet, new ConnectionInfo(IPAddress.Loopback, _sensor.Port), false);
+            Assert.True(ready.Wait(10000), "no Ready");
+            _model.ReadInputSettings();
+            _model.ReadOutputSettings();
+            foreach (CqsChannel ch in _model.Channels) ch.ReadChannelSettings();
+            _answer.Tick += (s, e) => Application.OpenForms.Cast<Form>().ToList().ForEach(Answer);
+            _answer.Start();
+        }
+
+        public void Dispose()
+        {
+            _answer.Dispose();
+            _model.Dispose();
+            new CqsRegistry(ModelId).Delete();
+            _sensor.Dispose();
+            Static("_user", null);
+            _idle.Dispose();
+            Static("IdleTimer", null);
+            Static("Settings", null);
+            CfmOps.RM = Program.RM = _rm;
+            Directory.Delete(_dir, true);
+        }
+
+        private static void Static(string name, object value)
+        {
+            typeof(Program).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+        }
+
+        private static T Get<T>(Control c, string name) where T : Control
+        {
+            return (T)c.Controls.Find(name, true)[0];
+        }
+
+        private static void Call(object o, string method)
+        {
+            o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, new object[] { null, null });
+        }
+
+        private void Answer(Form f)
+        {
+            var p = f as ProfileSelectionForm;
+            if (p != null && p.Visible && _profileAnswer != null)
+            {
+                var answer = _profileAnswer;
+                _profileAnswer = null;
+                answer(p);
+            }
+            else if (f.GetType().Name == "MessageBoxForm")
+                f.Controls.OfType<Button>().First().PerformClick();
+        }
+
+        private IChannelSettings DeviceChannel(int number)
+        {
+            var read = InstructionGenerator.ReadChannelSettings(number);
+            Assert.Equal(ProcessError.None, _model.Connection.Process(read));
+            return ((ChannelSettingsResponse)read.Tag).Settings;
+        }
+
+        // Jobs 27, 28: Config shows channel 1 read from the device; Apply writes the changed channel only and the
+        // stand-in's later results follow the new limit.
+        [Fact]
+        public void SettingsFormApplyWritesChangedChannel()
+        {
+            using (var form = new SettingsForm())
+            {
+                form.GetSettingControl(_model, 0);
+                var limit = Get<NumericUpDown>(form, "_numLimit");
+                Assert.Equal(DeviceChannel(1).ThresholdLimit / 10m, limit.Value);
+                limit.Value = 0;
+                Get<ComboBox>(form, "_cboSensitivity").SelectedIndex = 3;
+                Get<NumericUpDown>(form, "_numDuration").Value = 300;
+                Call(form, "OnSave");
+            }
+            var ch1 = DeviceChannel(1);
+            Assert.Equal(new uint[] { 0, 4, 300 }, new uint[] { ch1.ThresholdLimit, ch1.Sensitivity, ch1.CaptureDurationTarget });
+            Assert.NotEqual(0u, DeviceChannel(2).ThresholdLimit);
+            var failed = new ManualResetEventSlim();
+            _model.Connection.ObjectParsed += (s, o) => { var c = o as BinaryCurveResponse; if (c != null && c.Channel == 1 && c.TestResult == TestResult.Fail) failed.Set(); };
+            Assert.True(failed.Wait(5000), "no failed crimp after limit 0");
+        }
+
+        // Jobs 29, 30: Save and Apply writes a part number file and the device; Load reads it back into the page
+        // and names the part number on the channel.
+        [Fact]
+        public void PartNumberSavedAppliedAndLoaded()
+        {
+            using (var form = new SettingsForm())
+            {
+                form.GetSettingControl(_model, 0);
+                Get<NumericUpDown>(form, "_numLimit").Value = 42.5m;
+                _profileAnswer = p => { Get<TextBox>(p, "_txtProfileName").Text = "PN-7"; Get<Button>(p, "_cmdApply").PerformClick(); };
+                Call(form, "OnSaveConfig");
+                Assert.True(File.Exists(Path.Combine(_dir, "PN-7.settings")));
+                Assert.Equal(425u, DeviceChannel(1).ThresholdLimit);
+
+                Get<NumericUpDown>(form, "_numLimit").Value = 1;
+                _profileAnswer = p => { Get<ListBox>(p, "_lstProfileList").SelectedIndex = 0; Get<Button>(p, "_cmdApply").PerformClick(); };
+                Call(form, "OnLoadConfig");
+                Assert.Equal(42.5m, Get<NumericUpDown>(form, "_numLimit").Value);
+                Assert.Equal("PN-7", _model.Channels[0].ProfileName);
+            }
+        }
+
+        // Job 17: the I/O page shows the device's inputs and outputs; Apply writes the changed ones.
+        [Fact]
+        public void MachineConfigurationShowsAndWritesInputsAndOutputs()
+        {
+            using (var form = new MachConfigForm())
+            {
+                form.GetSettingControl(_model, 0);
+                var ip3 = Get<ComboBox>(form, "_cboIP3Mode");
+                Assert.Equal(_model.Memory.InputSettings.Input3_Mode, ip3.SelectedItem);
+                ip3.SelectedIndex = 1;
+                var op2 = Get<NumericUpDown>(form, "_numOP2Duration");
+                Assert.Equal(_model.Memory.OutputSettings.Output2_PulseDuration, (uint)op2.Value);
+                op2.Value = 250;
+                Call(form, "OnSave");
+            }
+            Assert.Equal((InputMode)1, _model.ReadInputSettings().Input3_Mode);
+            Assert.Equal(250u, _model.ReadOutputSettings().Output2_PulseDuration);
+        }
+    }
+}
