@@ -198,6 +198,7 @@ namespace CQSView
                 Program.UserDatabase.Commit();
             }
             OnUiThread(() => Program.User = user);
+            TriggerEvent(EventCode.UserSignIn, "");
             return true;
         }
 

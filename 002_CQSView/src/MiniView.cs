@@ -188,7 +188,7 @@ namespace CQSView
 
 		public void UpdateStatus(bool isConnected)
 		{
-			if (this.InvokeRequired)
+			if (this.InvokeRequired && this.IsHandleCreated)
 			{
 				this.BeginInvoke(new MethodInvoker(() => UpdateStatus(isConnected)));
 				return;

@@ -743,7 +743,7 @@ namespace CQSView
             string dirPath = Application.StartupPath + "\\HelpDocs";
             if (Directory.Exists(dirPath))
             {
-                Process.Start(dirPath);
+                Stubs.Shell.OpenFolder(dirPath);
             }
 
         }

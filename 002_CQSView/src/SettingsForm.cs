@@ -82,6 +82,8 @@ namespace CQSView
 
             _tabChannels.SelectedIndexChanged += OnChannelChanged;
             _lstSettings.SelectedIndexChanged += OnSettingsChanged;
+            // each page is listed by its controller's name (a DisplayMember of the two control types fails under Mono)
+            _lstSettings.Format += (s, e) => e.Value = ((IController)e.ListItem).Controller.ToString();
         }
 
         protected override void OnFormClosing(FormClosingEventArgs e)
@@ -242,7 +244,6 @@ namespace CQSView
             _lstSettings.DataSource = null;
             _lstSettings.Items.Clear();
             _lstSettings.DataSource = _settings;
-            _lstSettings.DisplayMember = "Controller";
 
             if (_lstSettings.SelectedIndex == -1)
             {

@@ -104,6 +104,8 @@ namespace CQSView {
         Program.FormMain.WindowState  = FormWindowState.Normal;
         Program.FormMain.Text         = "CQSView";
         Program.FormMain.ShowInTaskbar= true;
+        // ShowInTaskbar recreates the window; under Mono its child windows then come back in reverse stacking order.
+        foreach (Control c in new System.Collections.ArrayList(Program.FormMain.Controls)) c.SendToBack();
       }));
     }
 

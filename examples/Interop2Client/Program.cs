@@ -50,7 +50,7 @@ namespace Interop2Client
             {
                 threshold = contactTime = null;
                 Console.WriteLine("  result pushed: device {0} channel {1} {2}", id, channel, isPass ? "pass" : "fail");
-                Received.Set();
+                if (channel == 1) Received.Set();
             }
         }
 
@@ -71,7 +71,7 @@ namespace Interop2Client
 
             var results = new Results();
             int handle = devices.AddDeviceEventHandler(results);
-            Console.WriteLine("Result handler {0}: received={1}", handle, results.Received.WaitOne(30000));
+            Console.WriteLine("Result handler {0}: channel 1 result received={1}", handle, results.Received.WaitOne(30000));
             int pass, fail; bool isPass; string threshold, contact;
             devices.GetChannelCounter(id, 1, out pass, out fail);
             devices.GetChannelData(id, 1, out isPass, out threshold, out contact);
@@ -98,7 +98,8 @@ namespace Interop2Client
             Console.WriteLine("LoadProfile PN-4711: {0}; loaded: {1}", profiles.LoadProfile(profile, id, 1), profiles.GetLoadedProfile(id, 1));
             Console.WriteLine("LoadProfile on device 99: {0}", profiles.LoadProfile(profile, 99, 1));
 
-            WaitFor(() => popups.PopupCount > 0);
+            WaitFor(() => popups.PopupCount == count);
+            Console.WriteLine("KEYS " + string.Join(",", ((System.Collections.Generic.Dictionary<string, System.Windows.Forms.Form>)typeof(PopupManager).GetField("_popups", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(popups)).Keys));
             popups.Show(id, 1);
             var before = popups.GetLocation(id, 1);
             popups.SetLocation(id, 1, new Point(before.X + 40, before.Y + 30));

@@ -4,7 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
+using System.Windows.Forms;
 using CqsSensor;
+using CQSView.Tests.Shared;
 using Talrenix.Communications;
 using Talrenix.Communications.Logging;
 using Talrenix.Cqs.Library;
@@ -28,8 +30,13 @@ namespace CQSView.Tests.Logging
         public RecordedLog()
         {
             Directory.CreateDirectory(Dir);
+            // The model hands results to the window's thread (CfmOps.Control) as the program does.
+            var control = CfmOps.Control;
+            using (var window = new Form())
             using (var sensor = new SensorServer(0, 150))
             {
+                CfmOps.Control = window;
+                var handle = window.Handle;
                 sensor.Start();
                 var model = new CqsDeviceModel(ModelId);
                 model.AddChannel(new CqsChannel(1));
@@ -42,6 +49,11 @@ namespace CQSView.Tests.Logging
                 {
                     Assert.True(ready.Wait(10000), "no Ready");
                     model.Connection.ObjectParsed += (s, o) => { if (o is ICurveResponse) Interlocked.Increment(ref curves); };
+                    // what the main window reads when a device is Ready
+                    Assert.NotNull(model.ReadDeviceSettings());
+                    model.ReadInputSettings();
+                    model.ReadOutputSettings();
+                    foreach (var ch in model.Channels) ch.ReadChannelSettings();
                     FirmwareVersion = model.FirmwareVersion;
                     Protocol = model.ProtocolVersion;
 
@@ -61,6 +73,7 @@ namespace CQSView.Tests.Logging
                 {
                     model.Dispose();
                     new CqsRegistry(ModelId).Delete();
+                    CfmOps.Control = control;
                 }
             }
         }
@@ -75,8 +88,11 @@ namespace CQSView.Tests.Logging
         private static void WaitCurves(ref int curves, int more)
         {
             int target = Volatile.Read(ref curves) + more;
-            for (int i = 0; i < 200 && Volatile.Read(ref curves) < target; i++) Thread.Sleep(50);
-            Thread.Sleep(300);
+            for (int i = 0; i < 500 && Volatile.Read(ref curves) < target + 1; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
         }
 
         public List<CqsLogEntry> Read(out LogHeader header)
@@ -188,7 +204,7 @@ namespace CQSView.Tests.Logging
             var big = Path.Combine(_log.Dir, "big.cqs");
             var all = new List<CqsLogEntry>();
             LogHeader header;
-            while (all.Count < 250)
+            for (int i = 0; i < 250 && all.Count < 250; i++)
                 all.AddRange(_log.Read(out header).Where(e => e.ChannelSettings.Channel == 1));
             Assert.True(CqsDbLog.Write(big, all));
             var csv = Path.Combine(_log.Dir, "big.csv");
@@ -221,6 +237,81 @@ namespace CQSView.Tests.Logging
             exporter.Start(true, split, 1);
             Assert.True(done.Wait(20000), "export did not finish");
             return exporter.CurrentIndex;
+        }
+    }
+}
+
+namespace CQSView.Tests.Logging
+{
+    // Jobs 33, 36, 6, 35 in the main window: Logging › New… through the save dialog, a comment set on the
+    // channel tab, the log resumed when the device connects at the next start, Logging › Stop.
+    public class LogMenuTests : IDisposable
+    {
+        private readonly SensorServer _sensor = new SensorServer(0, 200);
+        private readonly CqsViewRun _run = new CqsViewRun();
+
+        public LogMenuTests() { _sensor.Start(); }
+
+        public void Dispose()
+        {
+            _run.Dispose();
+            _sensor.Dispose();
+        }
+
+        private string Status()
+        {
+            return _run.Ui(() => CqsViewRun.Field<ToolStripLabel>(_run.Main, "_tsLogStatus").Text);
+        }
+
+        [Fact]
+        public void NewLogFromTheMenuIsCommentedResumedAtTheNextStartAndStopped()
+        {
+            string path = null;
+            int resumedAt = 0;
+            _run.Run(() =>
+            {
+                path = Path.Combine(_run.Data, "run.cqs");
+                _run.Ui(() => Program.User = Program.UserDatabase.GetUser("admin"));
+                _run.Handler("OnAddDevice");
+                _run.Click(_run.Dialog("FormConnectOption"), "OK");
+                var tcp = _run.Dialog("TcpIPControl");
+                _run.Ui(() =>
+                {
+                    CqsViewRun.All(tcp).OfType<TextBox>().First().Text = "127.0.0.1";
+                    CqsViewRun.All(tcp).OfType<NumericUpDown>().First().Value = _sensor.Port;
+                });
+                _run.Click(tcp, "OK");
+                var model = _run.Ui(() => _run.Main.CurrentModel);
+                _run.Until(() => model.Connected && model.Channels.All(c => c.Memory.ChannelSettings != null), "connected");
+
+                _run.Handler("OnLogNew");
+                var save = _run.Dialog("DialogForm");
+                _run.Ui(() => CqsViewRun.All(save).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path);
+                _run.Click(save, "Save");
+                _run.Until(() => Status().StartsWith("Logging: On") && Status().Contains("run.cqs"), "logging on");
+
+                var channel = _run.Ui(() => _run.Main.ChannelControls.First(c => c.CqsChannel.Number == 1));
+                _run.Until(() => CqsViewRun.Field<TextBox>(channel, "_txtComment").Enabled, "comment box");
+                _run.Ui(() =>
+                {
+                    CqsViewRun.Field<TextBox>(channel, "_txtComment").Text = "menu note";
+                    CqsViewRun.Field<Button>(channel, "_btnSet").PerformClick();
+                });
+            });
+            LogHeader header;
+            Assert.Contains(CqsDbLog.Read(path, false, out header), e => e.Comment == "menu note" && e.ChannelSettings.Channel == 1);
+
+            _run.Run(() =>
+            {
+                _run.Until(() => Status().StartsWith("Logging: On") && Status().Contains("run.cqs"), "log resumed");
+                resumedAt = CqsDbLog.Count(path);
+                _run.Until(() => CqsDbLog.Count(path) > resumedAt, "results appended", 20000);
+                _run.Handler("OnLogClose");
+                _run.Until(() => Status() == "Logging: Off", "logging off");
+            });
+            var registry = new CqsRegistry(1);
+            registry.Reload();
+            Assert.Null(registry.LogPath);
         }
     }
 }

@@ -24,7 +24,8 @@ namespace CQSView.Tests.Settings
         private readonly CqsDeviceModel _model = new CqsDeviceModel(ModelId);
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "cqs-j10-" + Guid.NewGuid().ToString("N"));
         private readonly System.Windows.Forms.Timer _answer = new System.Windows.Forms.Timer { Interval = 50 };
-        private readonly ResourceManager _rm = CfmOps.RM;
+        private readonly ResourceManager _rm = CfmOps.RM, _programRm = Program.RM;
+        private readonly object[] _saved = { Program.Settings, Program.User, Program.IdleTimer };
         private readonly System.Timers.Timer _idle = new System.Timers.Timer(3600000);
         private Action<ProfileSelectionForm> _profileAnswer;
 
@@ -56,11 +57,12 @@ namespace CQSView.Tests.Settings
             _model.Dispose();
             new CqsRegistry(ModelId).Delete();
             _sensor.Dispose();
-            Static("_user", null);
             _idle.Dispose();
-            Static("IdleTimer", null);
-            Static("Settings", null);
-            CfmOps.RM = Program.RM = _rm;
+            Static("Settings", _saved[0]);
+            Static("_user", _saved[1]);
+            Static("IdleTimer", _saved[2]);
+            CfmOps.RM = _rm;
+            Program.RM = _programRm;
             Directory.Delete(_dir, true);
         }
 
@@ -107,6 +109,9 @@ namespace CQSView.Tests.Settings
             using (var form = new SettingsForm())
             {
                 form.GetSettingControl(_model, 0);
+                form.Show();
+                var pages = Get<ListBox>(form, "_lstSettings");
+                Assert.Equal(new[] { "CQS_SignatureAnalysis", "CQS_SignatureCapture" }.Select(CfmOps.RM.GetString), pages.Items.Cast<object>().Select(pages.GetItemText));
                 var limit = Get<NumericUpDown>(form, "_numLimit");
                 Assert.Equal(DeviceChannel(1).ThresholdLimit / 10m, limit.Value);
                 limit.Value = 0;
@@ -161,6 +166,48 @@ namespace CQSView.Tests.Settings
             }
             Assert.Equal((InputMode)1, _model.ReadInputSettings().Input3_Mode);
             Assert.Equal(250u, _model.ReadOutputSettings().Output2_PulseDuration);
+        }
+
+        // Jobs 18, 19: Save writes a machine file (not the device); Load puts it back on the page, Apply writes it.
+        [Fact]
+        public void MachineFileSavedLoadedAndApplied()
+        {
+            using (var form = new MachConfigForm())
+            {
+                form.GetSettingControl(_model, 0);
+                var op4 = Get<ComboBox>(form, "_cboOP4Mode");
+                op4.SelectedItem = OutputMode.FailOutput;
+                _profileAnswer = p => { Get<TextBox>(p, "_txtProfileName").Text = "M-1"; Get<Button>(p, "_cmdSave").PerformClick(); };
+                Call(form, "OnSaveConfig");
+                Assert.NotEqual(OutputMode.FailOutput, _model.ReadOutputSettings().Output4_Mode);
+
+                op4.SelectedItem = OutputMode.None;
+                _profileAnswer = p => { Get<ListBox>(p, "_lstProfileList").SelectedIndex = 0; Get<Button>(p, "_cmdApply").PerformClick(); };
+                Call(form, "OnLoadConfig");
+                Assert.Equal(OutputMode.FailOutput, op4.SelectedItem);
+                Call(form, "OnSave");
+            }
+            Assert.Equal(OutputMode.FailOutput, _model.ReadOutputSettings().Output4_Mode);
+        }
+
+        // Jobs 20, 31: the file manager exports a copy (a second export is named " - Copy (1)") and deletes files.
+        [Fact]
+        public void FileManagerExportsCopiesAndDeletes()
+        {
+            File.WriteAllText(Path.Combine(_dir, "PN-1.settings"), "<Settings />");
+            string other = Directory.CreateDirectory(Path.Combine(_dir, "other")).FullName;
+            using (var form = new ProfileSelectionForm(null, ".settings", ProfileMode.Advanced))
+            {
+                form.Show();
+                typeof(ProfileSelectionForm).GetField("_remotePath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, other);
+                Get<ListBox>(form, "_lstProfileList").SelectedIndex = 0;
+                Get<Button>(form, "_cmdExport").PerformClick();
+                Get<Button>(form, "_cmdExport").PerformClick();
+                Assert.True(File.Exists(Path.Combine(other, "PN-1.settings")));
+                Assert.True(File.Exists(Path.Combine(other, "PN-1 - Copy (1).settings")));
+                Get<Button>(form, "_cmdDeleteLocal").PerformClick();
+                Assert.False(File.Exists(Path.Combine(_dir, "PN-1.settings")));
+            }
         }
     }
 }

@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Talrenix.Cqs.Library;
+using Talrenix.PcControls;
+using Talrenix.Utilities;
+using Xunit;
+
+namespace CQSView.Tests.Security
+{
+    // Security, options, language and the program's own jobs on a FormMain set up as Program.Initialize does it,
+    // with the data folder (users.db, app.config) in a folder of the test. Dialogs are answered by a timer: the
+    // newest open form is handed to Answer, message boxes get Yes/OK (No while _no is set).
+    public class SecurityJobsTests : IDisposable
+    {
+        private readonly string _data = Path.Combine(Path.GetTempPath(), "cqs-j14-" + Guid.NewGuid().ToString("N"));
+        private readonly string _dataBefore = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+        private readonly ResourceManager _rm = ResourceManager.Singleton;
+        private readonly Timer _answer = new Timer { Interval = 50 };
+        private readonly List<string> _messages = new List<string>();
+        private readonly FormMain _main;
+        private Action<Form> _onForm = f => { };
+        private bool _no, _busy;
+
+        public SecurityJobsTests()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", _data);
+            Program.RM = CfmOps.RM = Messages.RM = ResourceManager.Singleton = new DbResourceManager(Path.GetFullPath(Path.Combine(
+                Path.GetDirectoryName(new Uri(GetType().Assembly.CodeBase).LocalPath), "..", "..", "..", "002_CQSView", "bin", "Debug", "language.db")));
+            Program.RM.RedirectEmpty = true;
+            Program.SettingsForm = new SettingsForm();
+            Program.MachConfigForm = new MachConfigForm();
+            Program.UserDatabase = new CfmUserDatabase(CqsRegistry.DirPath + "users.db");
+            Program.Settings = new GlobalSettings { AutoLogFolderPath = Path.Combine(_data, "auto") };
+            Program.IdleTimer = new System.Timers.Timer(Program.Settings.AutoSignOutInterval);
+            Program.IdleTimer.Elapsed += (System.Timers.ElapsedEventHandler)Delegate.CreateDelegate(typeof(System.Timers.ElapsedEventHandler),
+                typeof(Program).GetMethod("OnIdleTick", BindingFlags.Static | BindingFlags.NonPublic));
+            Program.FormMain = _main = new FormMain();
+            _main.Handle.ToString();
+            Program.User = Program.UserDatabase.GetUser("operator");
+            _answer.Tick += OnAnswer;
+            _answer.Start();
+        }
+
+        public void Dispose()
+        {
+            _answer.Dispose();
+            Program.IdleTimer.Dispose();
+            _main.Dispose();
+            Program.SettingsForm.Dispose();
+            Program.MachConfigForm.Dispose();
+            Program.UserDatabase.Dispose();
+            Program.IdleTimer = null; Program.FormMain = null; Program.UserDatabase = null; Program.Settings = null;
+            Program.SettingsForm = null; Program.MachConfigForm = null;
+            typeof(Program).GetField("_user", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            Program.RM = CfmOps.RM = Messages.RM = ResourceManager.Singleton = _rm;
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", _dataBefore);
+            Directory.Delete(_data, true);
+        }
+
+        private void OnAnswer(object sender, EventArgs e)
+        {
+            var f = Application.OpenForms.Cast<Form>().LastOrDefault(o => o.Visible && o != _main);
+            if (f == null || _busy) return;
+            _busy = true;
+            f.BeginInvoke(new MethodInvoker(() =>
+            {
+                _busy = false;
+                if (f.GetType().Name != "MessageBoxForm") { _onForm(f); return; }
+                _messages.Add(Field<string>(f, "msgbox_text"));
+                var buttons = Field<Button[]>(f, "buttons").Where(b => b != null).ToList();
+                (buttons.FirstOrDefault(b => b.DialogResult == (_no ? DialogResult.No : DialogResult.Yes)) ?? buttons.First()).PerformClick();
+            }));
+        }
+
+        private static T Field<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var fi = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (fi != null) return (T)fi.GetValue(o);
+            }
+            throw new MissingFieldException(name);
+        }
+
+        // What a user types into a text box: the text, then leaving the box (Validated).
+        private static void Type(TextBox box, string text)
+        {
+            box.Text = text;
+            typeof(Control).GetMethod("OnValidated", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { EventArgs.Empty });
+        }
+
+        private void Click(string menuItem)
+        {
+            Field<ToolStripMenuItem>(_main, menuItem).PerformClick();
+        }
+
+        // users.db and app.config as the next start of the program reads them.
+        private static void Restart()
+        {
+            Program.UserDatabase.Dispose();
+            Program.UserDatabase = new CfmUserDatabase(CqsRegistry.DirPath + "users.db");
+            Program.Settings = new GlobalSettings();
+            Program.Settings.Reload();
+        }
+
+        private string UserLabel
+        {
+            get { return Field<ToolStripStatusLabel>(_main, "_tsUserLabel").Text; }
+        }
+
+        // Jobs 56, 57: a wrong password keeps the login form open with the incorrect-login message; the right one
+        // (compared ignoring case) signs admin in and shows admin's menus; Sign Out returns to operator.
+        [Fact]
+        public void SignInWithLoginFormAndSignOut()
+        {
+            var passwords = new Queue<string>(new[] { "wrong", "CQSADMIN" });
+            _onForm = f =>
+            {
+                Field<TextBox>(f, "_txtUsername").Text = "admin";
+                Field<TextBox>(f, "_txtPassword").Text = passwords.Dequeue();
+                ((Button)f.AcceptButton).PerformClick();
+            };
+            Click("_tsSecuritySignIn");
+
+            Assert.Empty(passwords);
+            Assert.Equal("Incorrect user name or password.", _messages.Single());
+            Assert.Equal("Current User: admin", UserLabel);
+            Assert.True(Field<ToolStripMenuItem>(_main, "_tsSecurityManager").Enabled);
+            Assert.True(Field<ToolStripMenuItem>(_main, "_tsDeleteFirmware").Available);
+
+            Click("_tsSecuritySignOut");
+            Assert.Equal("Current User: operator", UserLabel);
+            Assert.False(Field<ToolStripMenuItem>(_main, "_tsSecurityManager").Enabled);
+            Assert.False(Field<ToolStripMenuItem>(_main, "_tsDeleteFirmware").Available);
+        }
+
+        // Job 8: the idle timer, started by an authorization check, signs the user out after its interval.
+        [Fact]
+        public void IdleTimerSignsOut()
+        {
+            Assert.True(Program.SignInHandler("maintenance", "cqsmaint"));
+            Program.IdleTimer.Interval = 200;
+            Assert.True(Program.CheckAuthorization(Program.User.Configuration));
+
+            var until = DateTime.Now.AddSeconds(10);
+            while (Program.User.Username != "operator" && DateTime.Now < until)
+                Application.DoEvents();
+            Assert.Equal("Current User: operator", UserLabel);
+        }
+
+        // Job 58: Change Password refuses new passwords that differ, then stores the new one in users.db.
+        [Fact]
+        public void ChangePasswordRefusesMismatchAndHolds()
+        {
+            Assert.True(Program.SignInHandler("maintenance", "cqsmaint"));
+            var confirms = new Queue<string>(new[] { "other", "n3w" });
+            _onForm = f =>
+            {
+                Field<TextBox>(f, "_txtOld").Text = "cqsmaint";
+                Field<TextBox>(f, "_txtNew").Text = "n3w";
+                Field<TextBox>(f, "_txtConfirm").Text = confirms.Dequeue();
+                ((Button)f.AcceptButton).PerformClick();
+            };
+            Click("_tsSecurityChangePassword");
+
+            Assert.Empty(confirms);
+            Assert.Equal("The new passwords do not match.", _messages.Single());
+            Restart();
+            Assert.Equal("n3w", Program.UserDatabase.GetUser("maintenance").Password);
+        }
+
+        // Jobs 59-61: admin adds a user with rights (an existing name is refused), edits the rights and password,
+        // removes another user (admin cannot be removed); users.db holds the changes and the new user's rights
+        // decide what CheckAuthorization allows.
+        [Fact]
+        public void UserManagerAddsEditsAndRemovesUsers()
+        {
+            Program.User = Program.UserDatabase.GetUser("admin");
+            var names = new Queue<string>(new[] { "anna", "maintenance", "bob" });
+            _onForm = f =>
+            {
+                var edit = f as UserEditForm;
+                if (edit != null)
+                {
+                    var up = Field<UserPrivileges>(edit, "_up");
+                    Type(Field<TextBox>(up, "txtUsername"), names.Dequeue());
+                    Type(Field<TextBox>(up, "txtPassword"), "pw");
+                    Field<CheckBox>(up, "chkCounters").CheckState = CheckState.Checked;
+                    Field<Button>(edit, "_btnOK").PerformClick();
+                    return;
+                }
+                var list = Field<ListView>(f, "_listview");
+                Field<Button>(f, "_btnAdd").PerformClick();
+                Field<Button>(f, "_btnAdd").PerformClick();
+                Field<Button>(f, "_btnAdd").PerformClick();
+                list.Items[0].Selected = true;
+                Field<Button>(f, "_btnRemove").PerformClick();
+                list.Items.Cast<ListViewItem>().Single(i => i.Text == "bob").Selected = true;
+                Field<Button>(f, "_btnRemove").PerformClick();
+                list.Items.Cast<ListViewItem>().Single(i => i.Text == "anna").Selected = true;
+                Field<Button>(f, "_btnEdit").PerformClick();
+                var details = Field<UserPrivileges>(f, "_usercontrol");
+                Field<CheckBox>(details, "chkRealtime").CheckState = CheckState.Checked;
+                Type(Field<TextBox>(details, "txtPassword"), "newpw");
+                Field<Button>(f, "_btnEditApply").PerformClick();
+                Field<Button>(f, "_btnClose").PerformClick();
+            };
+            Click("_tsSecurityManager");
+
+            Assert.Equal(new[] { "A user of this name already exists.", "Remove this user?", "The admin user cannot be removed.", "Remove this user?" },
+                _messages);
+            Restart();
+            Assert.Equal(new[] { "admin", "anna", "maintenance", "operator" }, Program.UserDatabase.GetUsers().OrderBy(u => u));
+            var anna = Program.UserDatabase.GetUser("anna");
+            Assert.Equal("newpw", anna.Password);
+            Assert.Equal(new[] { true, true, false }, new[] { anna.Counters, anna.Realtime, anna.Configuration });
+
+            Assert.True(Program.SignInHandler("anna", "NEWPW"));
+            Assert.True(Program.CheckAuthorization(Program.User.Counters));
+            _no = true;
+            Assert.False(Program.CheckAuthorization(Program.User.Configuration));
+        }
+    }
+}

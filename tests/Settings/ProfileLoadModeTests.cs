@@ -1,0 +1,56 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using CqsSensor;
+using CQSView.Tests.Shared;
+using Talrenix.Cqs.Library;
+using Talrenix.Communications;
+using Talrenix.Cqs.Protocol;
+using Xunit;
+
+namespace CQSView.Tests.Settings
+{
+    public class ProfileLoadModeTests
+    {
+        // Job 32: in Load mode, Apply writes the chosen part number straight to the current channel of the device.
+        [Fact]
+        public void LoadModeWritesThePartNumberToTheDevice()
+        {
+            using (var sensor = new SensorServer(0, 200))
+            using (var run = new CqsViewRun())
+            {
+                sensor.Start();
+                run.Run(() =>
+                {
+                    run.Ui(() => Program.User = Program.UserDatabase.GetUser("admin"));
+                    run.Handler("OnAddDevice");
+                    run.Click(run.Dialog("FormConnectOption"), "OK");
+                    var tcp = run.Dialog("TcpIPControl");
+                    run.Ui(() =>
+                    {
+                        CqsViewRun.All(tcp).OfType<TextBox>().First().Text = "127.0.0.1";
+                        CqsViewRun.All(tcp).OfType<NumericUpDown>().First().Value = sensor.Port;
+                    });
+                    run.Click(tcp, "OK");
+                    var model = run.Ui(() => run.Main.CurrentModel);
+                    run.Until(() => model.Connected && model.Channels.All(c => c.Memory.ChannelSettings != null), "connected");
+
+                    var cs = model.Channels[0].Memory.ChannelSettings.Clone();
+                    cs.ThresholdLimit = 321;
+                    Program.Settings.ProfileFolder = Path.Combine(run.Data, "parts");
+                    Directory.CreateDirectory(Program.Settings.ProfileFolder);
+                    Assert.True(CqsFiles.SaveSettings(Path.Combine(Program.Settings.ProfileFolder, "PN-32.settings"), cs, model.Memory.DeviceSettings));
+
+                    run.Post(() => { using (var form = new ProfileSelectionForm(run.Main, ".settings", ProfileMode.Load)) form.ShowDialog(); });
+                    run.Click(run.Dialog("ProfileSelectionForm"), "Apply");
+                    run.Click(run.Dialog("MessageBoxForm"), "Yes");
+                    run.Click(run.Dialog("MessageBoxForm"), "OK");
+
+                    var read = InstructionGenerator.ReadChannelSettings(1);
+                    Assert.Equal(ProcessError.None, model.Connection.Process(read));
+                    Assert.Equal(321u, ((ChannelSettingsResponse)read.Tag).Settings.ThresholdLimit);
+                });
+            }
+        }
+    }
+}

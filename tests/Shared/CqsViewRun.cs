@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Talrenix.Utilities;
+using Xunit;
+
+namespace CQSView.Tests.Shared
+{
+    // Runs CQSView as Main does (Program.Initialize, then FormMain in Application.Run) with its data in a folder of
+    // this run, and plays a script on another thread against it: the script reaches the UI thread through Ui/Post,
+    // waits with Until, and answers the program's dialogs with Dialog and Click as a user would.
+    public sealed class CqsViewRun : IDisposable
+    {
+        public readonly string Data = Path.Combine(Path.GetTempPath(), "cqsview-" + Guid.NewGuid().ToString("N"));
+        private readonly string _dataBefore = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+        private readonly ResourceManager _textsBefore = ResourceManager.Singleton;
+
+        public CqsViewRun()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Data);
+            ResourceManager.Singleton = new DbResourceManager(Path.GetFullPath(Path.Combine(
+                Path.GetDirectoryName(new Uri(typeof(CqsViewRun).Assembly.CodeBase).LocalPath), "..", "..", "..", "002_CQSView", "bin", "Debug", "language.db")));
+        }
+
+        public FormMain Main { get { return Program.FormMain; } }
+
+        /// <summary>Starts the program, runs the script, then exits from the File menu as admin.</summary>
+        public void Run(Action script)
+        {
+            typeof(Program).GetField("_mutexInstance", BindingFlags.Static | BindingFlags.NonPublic)
+                .SetValue(null, new Mutex(true, "CQSView-" + Guid.NewGuid().ToString("N")));
+            Assert.True((bool)typeof(Program).GetMethod("Initialize", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new string[0] }));
+            Exception failure = null;
+            Main.Shown += delegate
+            {
+                new Thread(() =>
+                {
+                    try { script(); }
+                    catch (Exception e) { failure = e; }
+                    Post(() =>
+                    {
+                        Program.User = Program.UserDatabase.GetUser("admin");
+                        if (failure == null) Field<ToolStripMenuItem>(Main, "_tsSystemExit").PerformClick();
+                        else Application.Exit();
+                    });
+                }) { IsBackground = true }.Start();
+            };
+            Application.Run(Main);
+            Interop2.CleanUp();
+            Program.UserDatabase.Dispose(); // the process would end here: the next start opens users.db again
+            if (failure != null)
+                throw new Exception("script failed", failure);
+            Assert.True(Main.IsDisposed);
+        }
+
+        public void Ui(Action a) { Main.Invoke(a); }
+        public T Ui<T>(System.Func<T> f) { return (T)Main.Invoke(f); }
+        public void Post(Action a) { Main.BeginInvoke(a); }
+
+        public void Until(System.Func<bool> done, string what, int ms = 15000)
+        {
+            for (var end = DateTime.Now.AddMilliseconds(ms); !Ui(done); Thread.Sleep(20))
+                Assert.True(DateTime.Now < end, "timed out waiting for " + what);
+        }
+
+        /// <summary>Waits for a shown form of this type name (MessageBoxForm for message boxes).</summary>
+        public Form Dialog(string type, int ms = 15000)
+        {
+            Form form = null;
+            Until(() => (form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.GetType().Name == type)) != null, type, ms);
+            return form;
+        }
+
+        /// <summary>Clicks the dialog's button of this text (on the dialog's own thread) and waits for it to close.</summary>
+        public void Click(Form form, string button)
+        {
+            form.BeginInvoke(new Action(() => All(form).OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick()));
+            Until(() => form.IsDisposed || !form.Visible, button + " closes " + form.GetType().Name);
+        }
+
+        public static Control[] All(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x))).ToArray();
+        }
+
+        public static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        }
+
+        /// <summary>Calls a FormMain event handler as its menu item would (posted: it may open a modal dialog).</summary>
+        public void Handler(string name, object sender = null)
+        {
+            Post(() => Main.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                .Invoke(Main, new object[] { sender, EventArgs.Empty }));
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", _dataBefore);
+            ResourceManager.Singleton = _textsBefore;
+            if (Directory.Exists(Data))
+                Directory.Delete(Data, true);
+        }
+    }
+}
