@@ -21,10 +21,13 @@ namespace Interop2Client
         [STAThread]
         static void Main(string[] args)
         {
-            // The operator's option "start in popup mode" (Options), so that each channel gets a popup.
+            // The operator's options (Options) "start in popup mode", so that each channel gets a popup, and
+            // "minimize to system tray" (without a window manager the main window cannot stay minimized, and
+            // restoring it ends popup mode).
             var config = CqsRegistry.DirPath + "app.config";
             var doc = File.Exists(config) ? XDocument.Load(config) : new XDocument(new XElement("Settings"));
             doc.Root.SetElementValue("AutoStartupPopupMode", true);
+            doc.Root.SetElementValue("MinimizeToSystemTray", true);
             doc.Save(config);
 
             new Thread(Client) { IsBackground = true }.Start();
@@ -77,6 +80,7 @@ namespace Interop2Client
             devices.GetChannelData(id, 1, out isPass, out threshold, out contact);
             Console.WriteLine("Channel 1: pass={0} fail={1} last={2} threshold={3} contact={4}", pass, fail, isPass ? "pass" : "fail", threshold, contact);
             devices.ResetChannelCounter(id, 1);
+            results.Received.Reset();
             results.Received.WaitOne(30000);
             devices.GetChannelCounter(id, 1, out pass, out fail);
             Console.WriteLine("Counters reset, after the next result: pass={0} fail={1}", pass, fail);
@@ -99,7 +103,6 @@ namespace Interop2Client
             Console.WriteLine("LoadProfile on device 99: {0}", profiles.LoadProfile(profile, 99, 1));
 
             WaitFor(() => popups.PopupCount == count);
-            Console.WriteLine("KEYS " + string.Join(",", ((System.Collections.Generic.Dictionary<string, System.Windows.Forms.Form>)typeof(PopupManager).GetField("_popups", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(popups)).Keys));
             popups.Show(id, 1);
             var before = popups.GetLocation(id, 1);
             popups.SetLocation(id, 1, new Point(before.X + 40, before.Y + 30));

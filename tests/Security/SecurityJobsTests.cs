@@ -19,6 +19,7 @@ namespace CQSView.Tests.Security
         private readonly string _data = Path.Combine(Path.GetTempPath(), "cqs-j14-" + Guid.NewGuid().ToString("N"));
         private readonly string _dataBefore = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
         private readonly ResourceManager _rm = ResourceManager.Singleton;
+        private readonly System.Globalization.CultureInfo _culture = ResourceManager.CultureInfo;
         private readonly Timer _answer = new Timer { Interval = 50 };
         private readonly List<string> _messages = new List<string>();
         private readonly FormMain _main;
@@ -57,6 +58,7 @@ namespace CQSView.Tests.Security
             Program.SettingsForm = null; Program.MachConfigForm = null;
             typeof(Program).GetField("_user", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             Program.RM = CfmOps.RM = Messages.RM = ResourceManager.Singleton = _rm;
+            ResourceManager.CultureInfo = _culture;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _dataBefore);
             Directory.Delete(_data, true);
         }
@@ -72,7 +74,7 @@ namespace CQSView.Tests.Security
                 if (f.GetType().Name != "MessageBoxForm") { _onForm(f); return; }
                 _messages.Add(Field<string>(f, "msgbox_text"));
                 var buttons = Field<Button[]>(f, "buttons").Where(b => b != null).ToList();
-                (buttons.FirstOrDefault(b => b.DialogResult == (_no ? DialogResult.No : DialogResult.Yes)) ?? buttons.First()).PerformClick();
+                (buttons.FirstOrDefault(b => b.Text == (_no ? "No" : "Yes")) ?? buttons.First()).PerformClick();
             }));
         }
 
@@ -223,6 +225,108 @@ namespace CQSView.Tests.Security
             Assert.True(Program.CheckAuthorization(Program.User.Counters));
             _no = true;
             Assert.False(Program.CheckAuthorization(Program.User.Configuration));
+        }
+
+        // Job 62: each program option is saved to app.config and read back at the next start.
+        [Fact]
+        public void ProgramOptionsSavedAndReadBack()
+        {
+            Program.User = Program.UserDatabase.GetUser("admin");
+            _onForm = f =>
+            {
+                Field<TextBox>(f, "_txtDefaultUnitName").Text = "Unit";
+                Field<NumericUpDown>(f, "_numAutoSignOut").Value = 120;
+                Field<NumericUpDown>(f, "_numGrossChgLimits").Value = 25;
+                Field<NumericUpDown>(f, "_numDaysDelete").Value = 30;
+                Field<CheckBox>(f, "_chkHidePopupBorder").CheckState = CheckState.Checked;
+                Field<CheckBox>(f, "_chkMinimizeToTray").CheckState = CheckState.Checked;
+                Field<TextBox>(f, "_txtPopupWidth").Text = "400";
+                Field<Button>(f, "_btnApply").PerformClick();
+            };
+            Click("_tsOptionsProgram");
+
+            Assert.Equal("You must restart the application for this setting to take effect.", _messages.Single());
+            Assert.Equal(120000d, Program.IdleTimer.Interval);
+            Restart();
+            var o = Program.Settings;
+            Assert.Equal(new object[] { "Unit", 120000, 25, 30, true, true, 400 },
+                new object[] { o.DefaultUnitName, o.AutoSignOutInterval, o.UserGrossChgLimits, o.BackgroundLogHistorDays, o.HidePopupBorder, o.MinimizeToSystemTray, o.SinglePopupWindowSize.Width });
+        }
+
+        // Job 9: the purge removes *.cqs files older than the option's days, every *.cqs in sub-folders and empty folders.
+        [Fact]
+        public void PurgeRemovesOldAutoLogFiles()
+        {
+            string dir = Program.Settings.AutoLogFolderPath;
+            Program.Settings.BackgroundLogHistorDays = 30;
+            Directory.CreateDirectory(Path.Combine(dir, "sub"));
+            Directory.CreateDirectory(Path.Combine(dir, "empty"));
+            foreach (var file in new[] { "old.cqs:40", "new.cqs:1", "old.txt:40", "sub/new.cqs:1", "sub/old.txt:40" })
+            {
+                string path = Path.Combine(dir, file.Split(':')[0]);
+                File.WriteAllText(path, "");
+                File.SetLastWriteTime(path, DateTime.Now.AddDays(-int.Parse(file.Split(':')[1])));
+            }
+            _main.LoggerTimeCheck();
+
+            Assert.Equal(new[] { "new.cqs", "old.txt", "sub/old.txt" },
+                Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Select(p => p.Substring(dir.Length + 1)).OrderBy(p => p));
+            Assert.False(Directory.Exists(Path.Combine(dir, "empty")));
+        }
+
+        // Job 63: Tools > Language lists the languages of the language database and switches the texts.
+        [Fact]
+        public void LanguageMenuSwitchesTexts()
+        {
+            string src = Path.Combine(_data, "lang");
+            Directory.CreateDirectory(src);
+            File.WriteAllText(Path.Combine(src, "en.txt"), "CQS_Tools=Tools\n");
+            File.WriteAllText(Path.Combine(src, "de.txt"), "CQS_Tools=Werkzeuge\n");
+            DbResourceManager.GenerateLanguageDatabase(_data + Path.DirectorySeparatorChar, "language", "1", 0, new[] { src });
+            Program.RM = new DbResourceManager(Path.Combine(_data, "language.db"));
+            typeof(FormMain).GetMethod("FormMain_Load", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_main, new object[] { null, null });
+
+            var items = Field<ToolStripMenuItem>(_main, "_tsViewLanguage").DropDownItems.Cast<ToolStripMenuItem>().ToList();
+            Assert.Equal(new[] { "Deutsch", "English" }, items.Select(i => i.Text).OrderBy(t => t));
+            Assert.Equal("Tools", Field<ToolStripMenuItem>(_main, "_tsTools").Text);
+            items.Single(i => i.Text == "Deutsch").PerformClick();
+            Assert.Equal("Werkzeuge", Field<ToolStripMenuItem>(_main, "_tsTools").Text);
+        }
+
+        // Job 67: Help > About shows the product and its version.
+        [Fact]
+        public void AboutShowsProductAndVersion()
+        {
+            var texts = new List<string>();
+            _onForm = f =>
+            {
+                for (var c = f.GetNextControl(f, true); c != null; c = f.GetNextControl(c, true)) texts.Add(c.Text);
+                ((Button)f.AcceptButton).PerformClick();
+            };
+            Click("_tsHelpAbout");
+            Assert.Contains(Application.ProductName, texts);
+            Assert.Contains("Version: " + Application.ProductVersion, texts);
+        }
+
+        // Job 68: closing asks for the Connection right; refused, the program stays open.
+        [Fact]
+        public void ExitWithoutConnectionRightIsRefused()
+        {
+            _no = true;
+            Click("_tsSystemExit");
+            Assert.Equal("You are not authorized to do this. Sign in as another user?", _messages.Single());
+            Assert.False(_main.IsDisposed);
+        }
+
+        // Job 65: Autogen Programmer (Autogen right) closes the devices and opens AutogenNET modally.
+        [Fact]
+        public void AutogenProgrammerOpensModally()
+        {
+            Program.User = Program.UserDatabase.GetUser("admin");
+            string shown = null;
+            _onForm = f => { shown = f.GetType().FullName + (f.Modal ? " modal" : ""); f.Close(); };
+            Click("_tsToolsAutogen");
+            Assert.Equal("AutogenNET.AutogenForm modal", shown);
         }
     }
 }

@@ -42,7 +42,8 @@ namespace CQSView.Tests.Settings
                     Assert.True(CqsFiles.SaveSettings(Path.Combine(Program.Settings.ProfileFolder, "PN-32.settings"), cs, model.Memory.DeviceSettings));
 
                     run.Post(() => { using (var form = new ProfileSelectionForm(run.Main, ".settings", ProfileMode.Load)) form.ShowDialog(); });
-                    run.Click(run.Dialog("ProfileSelectionForm"), "Apply");
+                    var pick = run.Dialog("ProfileSelectionForm"); // Apply asks and tells before the form closes
+                    pick.BeginInvoke(new MethodInvoker(() => CqsViewRun.All(pick).OfType<Button>().First(b => b.Text == "Apply").PerformClick()));
                     run.Click(run.Dialog("MessageBoxForm"), "Yes");
                     run.Click(run.Dialog("MessageBoxForm"), "OK");
 

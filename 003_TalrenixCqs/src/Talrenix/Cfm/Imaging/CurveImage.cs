@@ -142,15 +142,9 @@ namespace Talrenix.Cfm.Imaging
                 _picConnStatus.Image = sensorConnected ? Resources.Connected : Resources.NotConnected;
         }
 
-        /// <summary>Shows the result of the last crimp: a happy face on lime or a sad face on red, flashing briefly; may be called from the communication thread.</summary>
+        /// <summary>Shows the result of the last crimp: a happy face on lime or a sad face on red, flashing briefly.</summary>
         public void UpdateHappyFace(bool pass)
         {
-            if (InvokeRequired)
-            {
-                BeginInvoke(new MethodInvoker(() => UpdateHappyFace(pass)));
-                return;
-            }
-
             _pass = pass;
             if (_picFace == null)
                 return;
