@@ -22,6 +22,7 @@ namespace CQSView.Tests.CQSView
             string data = Path.Combine(Path.GetTempPath(), "cqsview-" + Guid.NewGuid().ToString("N"));
             string dataBefore = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
             ResourceManager textsBefore = ResourceManager.Singleton;
+            Control controlBefore = CfmOps.Control;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
             try
             {
@@ -62,6 +63,7 @@ namespace CQSView.Tests.CQSView
             {
                 Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataBefore);
                 ResourceManager.Singleton = textsBefore;
+                CfmOps.Control = controlBefore;
             }
         }
     }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Talrenix.Cqs.Library;
 using Talrenix.Utilities;
 using Xunit;
 
@@ -17,6 +18,7 @@ namespace CQSView.Tests.Shared
         public readonly string Data = Path.Combine(Path.GetTempPath(), "cqsview-" + Guid.NewGuid().ToString("N"));
         private readonly string _dataBefore = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
         private readonly ResourceManager _textsBefore = ResourceManager.Singleton;
+        private readonly Control _controlBefore = CfmOps.Control; // Initialize points it at FormMain
 
         public CqsViewRun()
         {
@@ -44,8 +46,19 @@ namespace CQSView.Tests.Shared
                     {
                         Program.User = Program.UserDatabase.GetUser("admin");
                         if (failure == null) Field<ToolStripMenuItem>(Main, "_tsSystemExit").PerformClick();
-                        else Application.Exit();
                     });
+                    // after a failure: cancel the dialogs still open, then end the program's loop
+                    for (int i = 0; failure != null && i < 100 && !Main.IsDisposed; i++, Thread.Sleep(100))
+                        try
+                        {
+                            Post(() =>
+                            {
+                                var open = Application.OpenForms.Cast<Form>().Where(f => f != Main && f.Visible).ToList();
+                                open.ForEach(f => f.BeginInvoke(new Action(() => f.DialogResult = DialogResult.Cancel)));
+                                if (open.Count == 0) Application.Exit();
+                            });
+                        }
+                        catch (InvalidOperationException) { } // Main is gone
                 }) { IsBackground = true }.Start();
             };
             Application.Run(Main);
@@ -102,6 +115,7 @@ namespace CQSView.Tests.Shared
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _dataBefore);
             ResourceManager.Singleton = _textsBefore;
+            CfmOps.Control = _controlBefore;
             if (Directory.Exists(Data))
                 Directory.Delete(Data, true);
         }
