@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Talrenix.Cqs.Library;
 using Talrenix.Cqs.Protocol;
 using Talrenix.Imaging;
+using Talrenix.Utilities;
 using Xunit;
 
 namespace CQSView.Tests.Imaging
@@ -46,9 +47,9 @@ namespace CQSView.Tests.Imaging
             typeof(CqsDeviceModel).GetMethod("OnObjectParsedInvoked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_model, new[] { response });
         }
 
-        static void Mouse(Control c, string method, int y)
+        static void Mouse(Control c, string method, int y, int? x = null)
         {
-            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, c.Width / 2, y, 0) });
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x ?? c.Width / 2, y, 0) });
         }
 
         [Fact]
@@ -74,6 +75,30 @@ namespace CQSView.Tests.Imaging
             }
             int empty = (int)(s.Positions.SeperatorPosition + s.Positions.XInterval * 10 + s.Positions.BarWidth);
             Assert.Equal(blank.GetPixel(empty, y), s.Bitmap.GetPixel(empty, y));
+        }
+
+        [Fact]
+        public void HoverOverTheTrendTellsTheReadingUnderTheCursor()
+        {
+            ResourceManager texts = Program.RM;
+            Program.RM = ResourceManager.Singleton;
+            var view = new ChannelControl(_channel) { Dock = DockStyle.Fill };
+            Program.RM = texts;
+            _form.ClientSize = new Size(1000, 500);
+            _form.Controls.Add(view);
+            for (uint n = 1; n <= 3; n++)
+                Arrive(Curve((ushort)(100 * n), n, new byte[100]));
+            TrendGraph trend = _channel.Trends[0];
+            trend.Refresh();
+
+            var p = trend.State.Positions;
+            typeof(Control).GetMethod("OnMouseEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(trend, new object[] { EventArgs.Empty });
+            Mouse(trend, "OnMouseMove", trend.Height / 2, (int)(p.SeperatorPosition + p.XInterval * 1.5f));
+            trend.Refresh();
+
+            string tip = ((ToolTip)typeof(ChannelControl).GetField("_toolTip", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view)).GetToolTip(trend);
+            Assert.Contains("Index: 2", tip);
+            Assert.Contains("Contact: 20.0 %", tip);
         }
 
         [Fact]

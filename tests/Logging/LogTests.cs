@@ -217,6 +217,21 @@ namespace CQSView.Tests.Logging
         }
 
         [Fact]
+        public void CurveDataExportRowsCarryTheCurveSamples()
+        {
+            var csv = Path.Combine(_log.Dir, "curve.csv");
+            LogHeader header;
+            var data = _log.Read(out header).First(e => e.ChannelSettings.Channel == 1).RunCurve.Data;
+            int n = CqsLogExporter.MaxExcelColumns;
+
+            Export(_log.Path0, csv, false, false);
+
+            var rows = File.ReadAllLines(csv).Skip(3).ToList();
+            Assert.All(rows, r => Assert.Equal(14 + n + 1, r.Split(',').Length));
+            Assert.Equal(Enumerable.Range(0, n).Select(k => "\"" + data[k * data.Length / n] + "\""), rows[1].Split(',').Skip(14).Take(n));
+        }
+
+        [Fact]
         public void FileThatIsNoLogReadsAsNoEntries()
         {
             var path = Path.Combine(_log.Dir, "text.cqs");
@@ -229,12 +244,12 @@ namespace CQSView.Tests.Logging
             Assert.False(CqsDbLog.IsLogFileCompatible(path, _log.Protocol));
         }
 
-        private static int Export(string log, string csv, bool split)
+        private static int Export(string log, string csv, bool split, bool logdata = true)
         {
             var done = new ManualResetEventSlim();
             var exporter = new CqsLogExporter(log, csv, null, null, null);
             exporter.Finished += (s, e) => done.Set();
-            exporter.Start(true, split, 1);
+            exporter.Start(logdata, split, 1);
             Assert.True(done.Wait(20000), "export did not finish");
             return exporter.CurrentIndex;
         }

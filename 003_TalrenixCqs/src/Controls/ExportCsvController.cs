@@ -166,7 +166,7 @@ namespace Talrenix.Cqs.Controls
                     {
                         if (!string.IsNullOrWhiteSpace(_csvPath))
                         {
-                            Process.Start("explorer.exe", Path.GetDirectoryName(_csvPath));
+                            Stubs.Shell.OpenFolder(Path.GetDirectoryName(_csvPath));
                         }
                     }
                     catch { }

@@ -22,7 +22,7 @@ namespace Talrenix.Cqs.Library
     private LogHeader _logHeader;
     int _channelNumber;
 
-    bool _split;
+    bool _split, _logdata;
     int _startindex, _count;
 
     public CqsLogExporter(string logFile, string path, List<CqsLogEntry> entries, LogHeader logHeader, Control c)
@@ -38,6 +38,7 @@ namespace Talrenix.Cqs.Library
       _startindex = 0;
       _channelNumber = channelNumber;
       _split = split;
+      _logdata = logdata;
 
       Thread t = new Thread(ExportLogData);
       t.Name = "CfmLogExporter.ExportLogData";
@@ -127,6 +128,8 @@ namespace Talrenix.Cqs.Library
             w.Write("\"Trig. Sensitivity\",");
             w.Write("\"Pre-trigger (ms)\",");
             w.Write("\"Capture Duration Target (ms)\",");
+            for (int k = 1; !_logdata && k <= MaxExcelColumns; k++)
+              w.Write("\"Curve " + k + "\",");
             w.WriteLine();
           }
 
@@ -145,6 +148,9 @@ namespace Talrenix.Cqs.Library
           w.Write("\"" + string.Format("{0}", entry.ChannelSettings.Sensitivity) + "\",");
           w.Write("\"" + string.Format("{0}", entry.ChannelSettings.PreTrigger) + "\",");
           w.Write("\"" + string.Format("{0}", entry.ChannelSettings.CaptureDurationTarget) + "\",");
+          ushort[] samples = entry.RunCurve.Data;
+          for (int k = 0; !_logdata && k < MaxExcelColumns; k++)
+            w.Write(samples == null ? "\"\"," : "\"" + samples[k * samples.Length / MaxExcelColumns] + "\",");
           w.WriteLine();
 
           current++;
