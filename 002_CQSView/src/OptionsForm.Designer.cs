@@ -143,7 +143,6 @@ namespace CQSView {
             this._numAutoSignOut.Name = "_numAutoSignOut";
             this._numAutoSignOut.Size = new System.Drawing.Size(74, 23);
             this._numAutoSignOut.TabIndex = 1;
-            this._numAutoSignOut.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             this._numAutoSignOut.Value = new decimal(new int[] {
             60,
             0,
@@ -385,7 +384,6 @@ namespace CQSView {
             this._numGrossChgLimits.Name = "_numGrossChgLimits";
             this._numGrossChgLimits.Size = new System.Drawing.Size(74, 23);
             this._numGrossChgLimits.TabIndex = 43;
-            this._numGrossChgLimits.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             this._numGrossChgLimits.Value = new decimal(new int[] {
             30,
             0,
@@ -414,7 +412,6 @@ namespace CQSView {
             this._numOpacity.Name = "_numOpacity";
             this._numOpacity.Size = new System.Drawing.Size(74, 23);
             this._numOpacity.TabIndex = 45;
-            this._numOpacity.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             this._numOpacity.Value = new decimal(new int[] {
             100,
             0,
@@ -514,7 +511,6 @@ namespace CQSView {
             this._numDaysDelete.Name = "_numDaysDelete";
             this._numDaysDelete.Size = new System.Drawing.Size(63, 23);
             this._numDaysDelete.TabIndex = 57;
-            this._numDaysDelete.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             this._numDaysDelete.Value = new decimal(new int[] {
             365,
             0,

@@ -83,7 +83,6 @@ namespace CQSView.Settings
             this._numOP1Duration.Name = "_numOP1Duration";
             this._numOP1Duration.Size = new System.Drawing.Size(160, 23);
             this._numOP1Duration.TabIndex = 13;
-            this._numOP1Duration.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // _tlpOutputs
             // 
@@ -338,7 +337,6 @@ namespace CQSView.Settings
             this._numOP2Duration.Name = "_numOP2Duration";
             this._numOP2Duration.Size = new System.Drawing.Size(160, 23);
             this._numOP2Duration.TabIndex = 13;
-            this._numOP2Duration.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // _numOP3Duration
             // 
@@ -352,7 +350,6 @@ namespace CQSView.Settings
             this._numOP3Duration.Name = "_numOP3Duration";
             this._numOP3Duration.Size = new System.Drawing.Size(160, 23);
             this._numOP3Duration.TabIndex = 13;
-            this._numOP3Duration.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // _numOP4Duration
             // 
@@ -366,7 +363,6 @@ namespace CQSView.Settings
             this._numOP4Duration.Name = "_numOP4Duration";
             this._numOP4Duration.Size = new System.Drawing.Size(161, 23);
             this._numOP4Duration.TabIndex = 13;
-            this._numOP4Duration.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // OutputSettingsControl
             // 

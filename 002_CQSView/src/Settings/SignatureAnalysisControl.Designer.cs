@@ -70,7 +70,6 @@ namespace CQSView.Settings
             this._numLimit.Name = "_numLimit";
             this._numLimit.Size = new System.Drawing.Size(72, 23);
             this._numLimit.TabIndex = 4;
-            this._numLimit.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // _lblLimit
             // 

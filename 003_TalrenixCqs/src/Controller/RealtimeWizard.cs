@@ -396,7 +396,6 @@ namespace Talrenix.Cqs.Controller
       this._numSampleTime.Name = "_numSampleTime";
       this._numSampleTime.Size = new System.Drawing.Size(87, 26);
       this._numSampleTime.TabIndex = 9;
-      this._numSampleTime.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
       //
       // _unitSampleTime
       //
