@@ -34,7 +34,13 @@ namespace CQSView
             _devices = new DeviceManager(
                 id => Program.Models.Find(m => m.Id == id),
                 (id, ch) => OnUiThread(() => Program.FormMain.ShowAnalysisSetup(Program.Models.Find(m => m.Id == id).Channels[ch - 1])),
-                () => Program.FormMain.BeginInvoke(new MethodInvoker(Application.Exit)),
+                () => Program.FormMain.BeginInvoke(new MethodInvoker(() =>
+                {
+                    // Under Mono a main form hidden from the taskbar (popup mode, tray) is not among the open
+                    // forms, and Exit would end the program without its closing work; showing it there brings it back.
+                    Program.FormMain.ShowInTaskbar = true;
+                    Application.Exit();
+                })),
                 id => OnUiThread(() => Disconnect(Program.Models.Find(m => m.Id == id))),
                 () => OnUiThread(() => Program.FormMain.WindowState),
                 state => OnUiThread(() => Program.FormMain.WindowState = state));

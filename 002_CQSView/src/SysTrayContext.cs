@@ -119,6 +119,10 @@ namespace CQSView {
     protected override void ExitThreadCore() {
       if (this._needDisposeMdi && (Program.FormMain != null)) {
         Program.FormMain.Close();
+        // A refused close (the form's Closed did not come) leaves the program running.
+        if (this._needDisposeMdi) {
+          return;
+        }
       }
       // Hides the icon before the message loop ends.
       this._trayIcon.Visible = false;

@@ -318,6 +318,27 @@ namespace CQSView.Tests.Security
             Assert.False(_main.IsDisposed);
         }
 
+        // Job 68 from the tray menu: the close refused, the tray context does not end the program's loop. (Its
+        // constructor reads Icon.ico beside the test host, which has none: the context is made with its fields as
+        // the constructor sets them.)
+        [Fact]
+        public void TrayExitWithoutConnectionRightIsRefused()
+        {
+            _no = true;
+            _main.Show();
+            var tray = (SysTrayContext)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(SysTrayContext));
+            using (var icon = new NotifyIcon())
+            {
+                typeof(SysTrayContext).GetField("_trayIcon", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tray, icon);
+                typeof(SysTrayContext).GetField("_needDisposeMdi", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tray, true);
+                bool ended = false;
+                tray.ThreadExit += delegate { ended = true; };
+                typeof(SysTrayContext).GetMethod("OnExit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tray, new object[] { null, EventArgs.Empty });
+                Assert.Equal("You are not authorized to do this. Sign in as another user?", _messages.Single());
+                Assert.False(_main.IsDisposed || ended);
+            }
+        }
+
         // Job 65: Autogen Programmer (Autogen right) closes the devices and opens AutogenNET modally.
         [Fact]
         public void AutogenProgrammerOpensModally()
