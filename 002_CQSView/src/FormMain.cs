@@ -1421,8 +1421,8 @@ namespace CQSView
                 // go to last tab page to view device that was there before
                 _tabChannels.SelectedIndex = (_tabChannels.TabCount - 1);
                 OnTabChannelChanged(_tabChannels, null);
-                _tabChannels.SelectedIndexChanged += OnTabChannelChanged;
             }
+            _tabChannels.SelectedIndexChanged += OnTabChannelChanged;
 
             return true;
         }
@@ -2088,11 +2088,17 @@ namespace CQSView
         private void OnSecuritySignIn(object sender, EventArgs e)
         {
             if (Program.ShowLoginDialog() == DialogResult.OK)
-            {
-                // enable dragging on trend tolerance lines
-                foreach (CqsDeviceModel model in Program.GetAllDeviceModels())
-                    SetTrendDraggingLimits(model);
-            }
+                SignedIn();
+        }
+
+        /// <summary>
+        /// Gives the signed-in user's rights to the trends and the firmware menu (Sign In, and a sign-in when asked).
+        /// </summary>
+        internal void SignedIn()
+        {
+            // enable dragging on trend tolerance lines
+            foreach (CqsDeviceModel model in Program.GetAllDeviceModels())
+                SetTrendDraggingLimits(model);
 
             _tsDeleteFirmware.Visible = Program.User.Username == "admin";
         }

@@ -197,6 +197,13 @@ namespace CQSView.Tests.Devices
                 _run.Click(_run.Dialog("MessageBoxForm"), "Yes");
                 _run.Until(() => Program.Models.Count == 0 && _run.Main.ChannelControls.Count == 0, "removed");
                 Assert.False(File.Exists(file));
+
+                // Job 44 after the last device went: a device added again still follows the tab picked.
+                _run.Handler("OnAddDevice");
+                _run.Click(_run.Dialog("FormConnectOption"), "Cancel");
+                _run.Until(() => _run.Main.ChannelControls.Count == 2, "added again");
+                _run.Ui(() => CqsViewRun.Field<TabControl>(_run.Main, "_tabChannels").SelectedIndex = 2);
+                Assert.Equal(2, _run.Ui(() => _run.Main.CurrentChannel.Number));
             });
         }
 
