@@ -53,6 +53,9 @@ namespace CQSView
 		internal static SplashForm SplashForm;
         
         static Mutex _mutexInstance = new Mutex(true, Application.ProductName);
+        // Under Mono a named mutex holds within one process only: a lock on a file beside the settings, kept
+        // while the program runs, holds across processes.
+        static FileStream _instanceLock;
         
 		/// <summary>
 		/// Occurs when the port collection changes.
@@ -61,7 +64,7 @@ namespace CQSView
 
         private static bool Initialize(string[] args)
         {
-            if (!_mutexInstance.WaitOne(0, false))
+            if (!_mutexInstance.WaitOne(0, false) || !LockInstance())
             {
                 MessageBox.Show("Another instance of the application is already running.", 
                     Application.ProductName, 
@@ -134,11 +137,10 @@ namespace CQSView
 			FormMain.Shown += delegate
 			{
 				// Jump to system tray
+                // Queued, so that the minimize comes after the resizes of the first show; the tray context's
+                // resize handler then hides the window from the taskbar and shows the icon.
                 if (Settings.StartInSystemTray)
-                {
-				    FormMain.WindowState = FormWindowState.Minimized;
-				    FormMain.ShowInTaskbar = false;
-                }
+                    FormMain.BeginInvoke(new MethodInvoker(() => FormMain.WindowState = FormWindowState.Minimized));
 			};
 
             // Initialize the interop if interop is used
@@ -168,6 +170,20 @@ namespace CQSView
             return true;
 		}
 
+        private static bool LockInstance()
+        {
+            try
+            {
+                _instanceLock = new FileStream(CqsRegistry.DirPath + "instance.lock", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                _instanceLock.Lock(0, 1);
+                return true;
+            }
+            catch (IOException)
+            {
+                return false;
+            }
+        }
+
         static void SplashForm_Disposed(object sender, EventArgs e)
         {
             AppDomain.CurrentDomain.AssemblyLoad -= OnAssemblyLoad;
@@ -196,6 +212,7 @@ namespace CQSView
                 {
                     _sysTrayContext = new SysTrayContext();
                     Application.Run(_sysTrayContext);
+                    _sysTrayContext.Dispose();
                 }
                 catch (Exception ex)
                 {
@@ -312,6 +329,7 @@ namespace CQSView
 			{
 				while (DialogResult.Cancel != ShowLoginDialog())
 				{
+					FormMain.SignedIn();
 					authorized = CheckAuthorization(User.Get(CqsUser.PreviousGetIndex) );
 					if (authorized)
 					{
