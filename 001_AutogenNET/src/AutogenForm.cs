@@ -98,7 +98,7 @@ namespace AutogenNET
 
             StringBuilder sb = new StringBuilder();
 
-            if (args.Length > 1)
+            if (args.Length > 0)
             {
                 foreach (string arg in args)
                 {

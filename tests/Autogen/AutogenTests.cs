@@ -61,6 +61,16 @@ namespace CQSView.Tests.Autogen
         }
 
         [Fact]
+        public void TheFirmwareFileGivenAsTheOneArgumentIsOpened()
+        {
+            string path = WriteFile(Firmware("2.00.00.00"));
+            using (var form = new AutogenForm(new[] { path }))
+            {
+                Assert.Contains("Opened " + path + " (4 records)", Field<RichTextBox>(form, "_rtfHistory").Text);
+            }
+        }
+
+        [Fact]
         public void UnattendedProgrammingFillsTheProgressAndTheSensorReportsTheNewFirmware()
         {
             using (var sensor = new SensorServer(0, 300))
