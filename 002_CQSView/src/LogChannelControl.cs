@@ -193,7 +193,7 @@ namespace CQSView
                 List<CqsLogEntry> entries = e.Result as List<CqsLogEntry>;
                 LoadLog(entries);   // Changes made to support Log Navigation
 
-                SetNavigationCtrls(this._logentries.Count); // set proper file navigation control states
+                SetNavigationCtrls(entries == null ? 0 : entries.Count); // set proper file navigation control states
             }
         }
 
