@@ -231,11 +231,13 @@ namespace CQSView
                 _previousIndex = 0;
             }
             InitShowDialogMemory();
+            _tabChannels.SelectedIndexChanged -= OnChannelChanged;
             _tabChannels.TabPages.Clear();
             foreach (var channel in _model.Channels)
             {
                 _tabChannels.TabPages.Add(Program.NameOf(channel));
             }
+            _tabChannels.SelectedIndexChanged += OnChannelChanged;
             if (_lstSettings.SelectedIndex >= _settings.Count)
             {
                 _lstSettings.SelectedIndex = _settings.Count - 1;

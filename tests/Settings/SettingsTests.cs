@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CqsSensor;
+using CQSView.Tests.Shared;
 using Talrenix.Communications;
 using Talrenix.Cqs.Library;
 using Talrenix.Cqs.Protocol;
@@ -207,6 +208,50 @@ namespace CQSView.Tests.Settings
                 Assert.True(File.Exists(Path.Combine(other, "PN-1 - Copy (1).settings")));
                 Get<Button>(form, "_cmdDeleteLocal").PerformClick();
                 Assert.False(File.Exists(Path.Combine(_dir, "PN-1.settings")));
+            }
+        }
+    }
+
+    // Jobs 26, 27 as FormMain opens Config: a limit written to the device while the dialog is closed shows on
+    // reopening it, and is not overwritten by the page values of the last opening.
+    public class SettingsFormRunTests
+    {
+        [Fact]
+        public void ConfigShowsTheLimitTheDeviceHolds()
+        {
+            using (var sensor = new SensorServer(0, 200))
+            using (var run = new CqsViewRun())
+            {
+                sensor.Start();
+                run.Run(() =>
+                {
+                    run.Ui(() => Program.User = Program.UserDatabase.GetUser("admin"));
+                    run.Handler("OnAddDevice");
+                    run.Click(run.Dialog("FormConnectOption"), "OK");
+                    var tcp = run.Dialog("TcpIPControl");
+                    run.Ui(() =>
+                    {
+                        CqsViewRun.All(tcp).OfType<TextBox>().First().Text = "127.0.0.1";
+                        CqsViewRun.All(tcp).OfType<NumericUpDown>().First().Value = sensor.Port;
+                    });
+                    run.Click(tcp, "OK");
+                    var model = run.Ui(() => run.Main.CurrentModel);
+                    run.Until(() => model.Connected && model.Channels.All(c => c.Memory.ChannelSettings != null), "connected");
+                    System.Func<decimal> shownLimit = () =>
+                    {
+                        run.Handler("OnSettingsConfig");
+                        var form = run.Dialog("SettingsForm");
+                        var limit = run.Ui(() => CqsViewRun.All(form).OfType<NumericUpDown>().First(n => n.Name == "_numLimit").Value);
+                        run.Click(form, "Cancel");
+                        return limit;
+                    };
+                    Assert.Equal(10m, shownLimit());
+
+                    var cs = model.Channels[0].Memory.ChannelSettings.Clone();
+                    cs.ThresholdLimit = 90;
+                    Assert.True(model.Write(cs));
+                    Assert.Equal(9m, shownLimit());
+                });
             }
         }
     }
