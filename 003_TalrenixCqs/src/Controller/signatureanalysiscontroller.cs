@@ -21,7 +21,7 @@ namespace Talrenix.Cqs.Controller
       : base(parent)
     {
       _numLimit.Minimum = 0;
-      _numLimit.Maximum = 50000;
+      _numLimit.Maximum = Cqs_Limits.ThreshLimitMax / 10;
       for (int i = 1; i <= 20; i++)
       {
         _cboSensitivity.Items.Add(string.Format("{0}", i));
