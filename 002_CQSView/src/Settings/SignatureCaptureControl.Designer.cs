@@ -87,7 +87,6 @@ namespace CQSView.Settings {
             this._numDelay.Name="_numDelay";
             this._numDelay.Size=new System.Drawing.Size(72,27);
             this._numDelay.TabIndex=7;
-            this._numDelay.TextAlign=System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // _lblCapDurTarg
             // 
@@ -105,7 +104,6 @@ namespace CQSView.Settings {
             this._numDuration.Name="_numDuration";
             this._numDuration.Size=new System.Drawing.Size(72,27);
             this._numDuration.TabIndex=1;
-            this._numDuration.TextAlign=System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // _lblSyncPulseCount
             // 
@@ -123,7 +121,6 @@ namespace CQSView.Settings {
             this._numPreTrig.Name="_numPreTrig";
             this._numPreTrig.Size=new System.Drawing.Size(72,27);
             this._numPreTrig.TabIndex=4;
-            this._numPreTrig.TextAlign=System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // _lblPreTrigger
             // 
@@ -171,7 +168,6 @@ namespace CQSView.Settings {
             this._numSyncTimeout.Name="_numSyncTimeout";
             this._numSyncTimeout.Size=new System.Drawing.Size(72,27);
             this._numSyncTimeout.TabIndex=12;
-            this._numSyncTimeout.TextAlign=System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // _lblFirePulseTimeout
             // 
@@ -189,7 +185,6 @@ namespace CQSView.Settings {
             this._numFireTimeout.Name="_numFireTimeout";
             this._numFireTimeout.Size=new System.Drawing.Size(72,27);
             this._numFireTimeout.TabIndex=15;
-            this._numFireTimeout.TextAlign=System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // label5
             // 
