@@ -54,12 +54,7 @@ namespace CQSView.Tests.Devices
             _run.Click(tcp, "OK");
         }
 
-        private CqsDeviceModel Connected(int port)
-        {
-            var model = AddDevice(port);
-            _run.Until(() => model.Connected && model.Channels.All(c => c.Memory.ChannelSettings != null), "connected");
-            return model;
-        }
+        private CqsDeviceModel Connected(int port) { return _run.AddDevice(port); }
 
         private ulong Total(CqsChannel channel)
         {

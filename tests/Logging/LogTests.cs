@@ -286,18 +286,7 @@ namespace CQSView.Tests.Logging
             _run.Run(() =>
             {
                 path = Path.Combine(_run.Data, "run.cqs");
-                _run.Ui(() => Program.User = Program.UserDatabase.GetUser("admin"));
-                _run.Handler("OnAddDevice");
-                _run.Click(_run.Dialog("FormConnectOption"), "OK");
-                var tcp = _run.Dialog("TcpIPControl");
-                _run.Ui(() =>
-                {
-                    CqsViewRun.All(tcp).OfType<TextBox>().First().Text = "127.0.0.1";
-                    CqsViewRun.All(tcp).OfType<NumericUpDown>().First().Value = _sensor.Port;
-                });
-                _run.Click(tcp, "OK");
-                var model = _run.Ui(() => _run.Main.CurrentModel);
-                _run.Until(() => model.Connected && model.Channels.All(c => c.Memory.ChannelSettings != null), "connected");
+                var model = _run.AddDevice(_sensor.Port);
 
                 _run.Handler("OnLogNew");
                 var save = _run.Dialog("DialogForm");

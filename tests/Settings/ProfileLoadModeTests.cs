@@ -22,18 +22,7 @@ namespace CQSView.Tests.Settings
                 sensor.Start();
                 run.Run(() =>
                 {
-                    run.Ui(() => Program.User = Program.UserDatabase.GetUser("admin"));
-                    run.Handler("OnAddDevice");
-                    run.Click(run.Dialog("FormConnectOption"), "OK");
-                    var tcp = run.Dialog("TcpIPControl");
-                    run.Ui(() =>
-                    {
-                        CqsViewRun.All(tcp).OfType<TextBox>().First().Text = "127.0.0.1";
-                        CqsViewRun.All(tcp).OfType<NumericUpDown>().First().Value = sensor.Port;
-                    });
-                    run.Click(tcp, "OK");
-                    var model = run.Ui(() => run.Main.CurrentModel);
-                    run.Until(() => model.Connected && model.Channels.All(c => c.Memory.ChannelSettings != null), "connected");
+                    var model = run.AddDevice(sensor.Port);
 
                     var cs = model.Channels[0].Memory.ChannelSettings.Clone();
                     cs.ThresholdLimit = 321;

@@ -104,6 +104,24 @@ namespace CQSView.Tests.Shared
             return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
         }
 
+        /// <summary>CQS Device › Add Device as admin: connect dialog, Ethernet, 127.0.0.1 and the port; waits until connected.</summary>
+        public CqsDeviceModel AddDevice(int port)
+        {
+            Ui(() => Program.User = Program.UserDatabase.GetUser("admin"));
+            Handler("OnAddDevice");
+            Click(Dialog("FormConnectOption"), "OK");
+            var tcp = Dialog("TcpIPControl");
+            Ui(() =>
+            {
+                All(tcp).OfType<TextBox>().First().Text = "127.0.0.1";
+                All(tcp).OfType<NumericUpDown>().First().Value = port;
+            });
+            Click(tcp, "OK");
+            var model = Ui(() => Main.CurrentModel);
+            Until(() => model.Connected && model.Channels.All(c => c.Memory.ChannelSettings != null), "connected");
+            return model;
+        }
+
         /// <summary>Calls a FormMain event handler as its menu item would (posted: it may open a modal dialog).</summary>
         public void Handler(string name, object sender = null)
         {
