@@ -163,6 +163,9 @@ namespace Talrenix.Cqs.Library
 
             if (ext.ToLower() == ".settings")
             {
+                if (channel < 1 || channel > model.ChannelCount)
+                    return LoadProfileError.InvalidChannel;
+
                 // Now try to actually load the profile.
                 CqsFiles.LoadSettings(path, (ushort)channel, out dcs, out dds);
 
