@@ -442,7 +442,7 @@ namespace Talrenix.Cqs.Library
         public Boolean ClearCounters(int chanNumber)
         {
             Instruction i = InstructionGenerator.ClearCounters(chanNumber);
-            if (CommHandlers.Process(Connection, i)) return true;
+            if (CommHandlers.Process(Connection, i)) { CycleCount = 0; return true; }
             else return false;
         }
 
