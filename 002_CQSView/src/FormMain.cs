@@ -1015,7 +1015,12 @@ namespace CQSView
             if (cc != null)
             {
                 cc.UpdatedProfileTitle(currentProfileTitle, matches);
+                if (cc.PopupForm != null)
+                    ((MiniView)cc.PopupForm.PopupControl).UpdatedProfileTitle(profileName);
             }
+
+            foreach (MiniView mini in Program.Miniviews.FindAll(m => m.CqsChannel == channel))
+                mini.UpdatedProfileTitle(profileName);
         }
         #endregion
 
