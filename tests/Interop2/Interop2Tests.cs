@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Threading;
@@ -8,6 +9,7 @@ using Stubs;
 using Talrenix.Communications;
 using Talrenix.Cqs.Interop2;
 using Talrenix.Cqs.Library;
+using Talrenix.Cqs.Protocol;
 using Xunit;
 
 namespace CQSView.Tests.OutsidePrograms
@@ -100,6 +102,63 @@ namespace CQSView.Tests.OutsidePrograms
                 Interop2Off();
             });
             Assert.True(new FileInfo(log).Length > 0);
+        }
+
+        // Records the pass + fail total of each channel 1 result pushed to the outside program.
+        private class Totals : IChannelEvents
+        {
+            public readonly List<int> Seen = new List<int>();
+            public IDeviceManager Devices;
+            public void ResultReceived(int id, int channel, bool isPass, out string threshold, out string contactTime)
+            {
+                threshold = contactTime = null;
+                int pass, fail;
+                Devices.GetChannelCounter(id, channel, out pass, out fail);
+                if (channel == 1) lock (Seen) Seen.Add(pass + fail);
+            }
+        }
+
+        private static uint Threshold(CqsDeviceModel model, int channel)
+        {
+            var read = InstructionGenerator.ReadChannelSettings(channel);
+            Assert.Equal(ProcessError.None, model.Connection.Process(read));
+            return ((ChannelSettingsResponse)read.Tag).Settings.ThresholdLimit;
+        }
+
+        // A profile loads into the channel asked for (none outside the device); a cleared counter takes its next result.
+        [Fact]
+        public void ProfileLoadsIntoItsChannelAndAClearedCounterTakesTheNextResult()
+        {
+            var profile = Path.Combine(_run.Data, "PN-2.settings");
+            _run.Run(() =>
+            {
+                try
+                {
+                    var devices = Get<IDeviceManager>(ProgIds.Device);
+                    var profiles = Get<IProfileManager>(ProgIds.Profile);
+                    int id = ConnectedDevice();
+                    var model = Program.Models.Find(m => m.Id == id);
+                    _run.Until(() => model.Channels[1].Memory.ChannelSettings != null, "channel settings");
+                    var cs = model.Channels[1].Memory.ChannelSettings.Clone();
+                    cs.ThresholdLimit = 321;
+                    Assert.True(CqsFiles.SaveSettings(profile, cs, model.Memory.DeviceSettings));
+                    Assert.Equal(LoadProfileError.None, profiles.LoadProfile(profile, id, 2));
+                    Assert.Equal(LoadProfileError.InvalidChannel, profiles.LoadProfile(profile, id, 3));
+                    Assert.Equal(321u, Threshold(model, 2));
+                    Assert.NotEqual(321u, Threshold(model, 1));
+
+                    // the second reset comes while the channel's total is 1
+                    var totals = new Totals { Devices = devices };
+                    devices.AddDeviceEventHandler(totals);
+                    for (int i = 0; i < 2; i++)
+                    {
+                        lock (totals.Seen) totals.Seen.Clear();
+                        devices.ResetChannelCounter(id, 1);
+                        _run.Until(() => { lock (totals.Seen) return totals.Seen.Contains(1); }, "the first result after the reset", 5000);
+                    }
+                }
+                finally { Interop2Off(); }
+            });
         }
 
         [Fact]

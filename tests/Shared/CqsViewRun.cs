@@ -53,7 +53,7 @@ namespace CQSView.Tests.Shared
                         {
                             Post(() =>
                             {
-                                var open = Application.OpenForms.Cast<Form>().Where(f => f != Main && f.Visible).ToList();
+                                var open = Application.OpenForms.Cast<Form>().Where(f => f != Main && f.Visible && f.Modal).ToList();
                                 open.ForEach(f => f.BeginInvoke(new Action(() => f.DialogResult = DialogResult.Cancel)));
                                 if (open.Count == 0) Application.Exit();
                             });
