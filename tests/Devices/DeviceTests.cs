@@ -229,6 +229,7 @@ namespace CQSView.Tests.Devices
                 var trend = model.Channels[0].Trends[0];
                 Func<uint> device = () => Device<ChannelSettingsResponse>(model, InstructionGenerator.ReadChannelSettings(1)).Settings.ThresholdLimit;
                 Assert.Equal(100u, device());
+                _run.Until(() => trend.CanDrag && !trend.State.TrendDisabled && trend.State.Readings.Count > 0 && trend.State.Bitmap != null, "trend drawn");
                 _run.Post(() =>
                 {
                     int y = trend.State.Positions.TolerancePosition;

@@ -55,8 +55,10 @@ namespace CQSView.Tests.Realtime
                 return (T)Form.Controls.Find(name, true)[0];
             }
 
+            // as a user clicks: once the button is enabled
             public void Click(string name)
             {
+                Pump(() => Get<Button>(name).Enabled, name + " stays disabled");
                 Get<Button>(name).PerformClick();
             }
 
