@@ -33,29 +33,6 @@ namespace CQSView.Tests.Devices
 
         private void SignIn(string user) { _run.Ui(() => Program.User = Program.UserDatabase.GetUser(user)); }
 
-        // CQS Device › Add Device as admin → connect dialog → Ethernet → 127.0.0.1 and the port.
-        private CqsDeviceModel AddDevice(int port)
-        {
-            SignIn("admin");
-            _run.Handler("OnAddDevice");
-            _run.Click(_run.Dialog("FormConnectOption"), "OK");
-            EnterAddress(port);
-            return _run.Ui(() => _run.Main.CurrentModel);
-        }
-
-        private void EnterAddress(int port)
-        {
-            var tcp = _run.Dialog("TcpIPControl");
-            _run.Ui(() =>
-            {
-                CqsViewRun.All(tcp).OfType<TextBox>().First().Text = "127.0.0.1";
-                CqsViewRun.All(tcp).OfType<NumericUpDown>().First().Value = port;
-            });
-            _run.Click(tcp, "OK");
-        }
-
-        private CqsDeviceModel Connected(int port) { return _run.AddDevice(port); }
-
         private ulong Total(CqsChannel channel)
         {
             var cc = _run.Main.ChannelControls.First(c => c.CqsChannel == channel);
@@ -80,7 +57,7 @@ namespace CQSView.Tests.Devices
         {
             _run.Run(() =>
             {
-                var model = Connected(_sensor.Port);
+                var model = _run.Connect(_sensor.Port);
                 bool tx = false, rx = false;
                 _run.Until(() =>
                 {
@@ -104,8 +81,8 @@ namespace CQSView.Tests.Devices
         {
             _run.Run(() =>
             {
-                var first = Connected(_sensor.Port);
-                var second = AddDevice(_sensor.Port);
+                var first = _run.Connect(_sensor.Port);
+                var second = _run.AddDevice(_sensor.Port);
                 _run.Click(_run.Dialog("MessageBoxForm"), "OK");
                 _run.Click(_run.Dialog("TcpIPControl"), "Cancel");
                 _run.Ui(() => Assert.True(first.Connected && second.ConnectionArgs == null && Program.Models.Count == 2));
@@ -119,12 +96,12 @@ namespace CQSView.Tests.Devices
         {
             _run.Run(() =>
             {
-                var model = Connected(_sensor.Port);
+                var model = _run.Connect(_sensor.Port);
                 _run.Handler("OnConnectDevice");
                 _run.Click(_run.Dialog("MessageBoxForm"), "Yes");
                 _run.Until(() => !model.Connected && model.ConnectionArgs == null, "disconnected");
                 _run.Click(_run.Dialog("FormConnectOption"), "OK");
-                EnterAddress(_sensor.Port);
+                _run.EnterAddress(_sensor.Port);
                 _run.Until(() => model.Connected, "reconnected");
             });
             _run.Run(() => _run.Until(() => Program.Models.Count == 1 && Program.Models[0].Connected, "auto-connect"));
@@ -140,7 +117,7 @@ namespace CQSView.Tests.Devices
             listener.Stop();
             _run.Run(() =>
             {
-                var model = AddDevice(port);
+                var model = _run.AddDevice(port);
                 _run.Click(_run.Dialog("FormStatusBox", 60000), "Cancel");
                 _run.Until(() => model.ConnectionArgs == null && model.UserDisconnected && !model.Connected, "disconnected");
             });
@@ -208,7 +185,7 @@ namespace CQSView.Tests.Devices
         {
             _run.Run(() =>
             {
-                var model = Connected(_sensor.Port);
+                var model = _run.Connect(_sensor.Port);
                 _run.Handler("OnHardwareStatus");
                 var form = _run.Dialog("HardwareForm");
                 var lamps = _run.Ui(() => CqsViewRun.Field<Control[]>(CqsViewRun.All(form).OfType<BaseHardwareControl>().First(), "_sensors"));
@@ -225,7 +202,7 @@ namespace CQSView.Tests.Devices
         {
             _run.Run(() =>
             {
-                var model = Connected(_sensor.Port);
+                var model = _run.Connect(_sensor.Port);
                 var trend = model.Channels[0].Trends[0];
                 Func<uint> device = () => Device<ChannelSettingsResponse>(model, InstructionGenerator.ReadChannelSettings(1)).Settings.ThresholdLimit;
                 Assert.Equal(100u, device());
@@ -256,7 +233,7 @@ namespace CQSView.Tests.Devices
         {
             _run.Run(() =>
             {
-                var model = Connected(_sensor.Port);
+                var model = _run.Connect(_sensor.Port);
                 SignIn("operator");
                 _run.Handler("OnSecuritySignIn");
                 var login = _run.Dialog("LoginForm");
@@ -280,7 +257,7 @@ namespace CQSView.Tests.Devices
         {
             _run.Run(() =>
             {
-                var model = Connected(_sensor.Port);
+                var model = _run.Connect(_sensor.Port);
                 CqsChannel one = model.Channels[0], two = model.Channels[1];
                 _run.Until(() => Total(one) >= 5 && Total(two) >= 5, "counts");
                 SignIn("operator");

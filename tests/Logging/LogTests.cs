@@ -286,7 +286,7 @@ namespace CQSView.Tests.Logging
             _run.Run(() =>
             {
                 path = Path.Combine(_run.Data, "run.cqs");
-                var model = _run.AddDevice(_sensor.Port);
+                var model = _run.Connect(_sensor.Port);
 
                 _run.Handler("OnLogNew");
                 var save = _run.Dialog("DialogForm");

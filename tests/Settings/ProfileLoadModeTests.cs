@@ -22,7 +22,7 @@ namespace CQSView.Tests.Settings
                 sensor.Start();
                 run.Run(() =>
                 {
-                    var model = run.AddDevice(sensor.Port);
+                    var model = run.Connect(sensor.Port);
 
                     var cs = model.Channels[0].Memory.ChannelSettings.Clone();
                     cs.ThresholdLimit = 321;

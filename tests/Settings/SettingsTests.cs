@@ -225,7 +225,7 @@ namespace CQSView.Tests.Settings
                 sensor.Start();
                 run.Run(() =>
                 {
-                    var model = run.AddDevice(sensor.Port);
+                    var model = run.Connect(sensor.Port);
                     System.Func<decimal> shownLimit = () =>
                     {
                         run.Handler("OnSettingsConfig");

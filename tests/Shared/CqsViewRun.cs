@@ -104,12 +104,19 @@ namespace CQSView.Tests.Shared
             return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
         }
 
-        /// <summary>CQS Device › Add Device as admin: connect dialog, Ethernet, 127.0.0.1 and the port; waits until connected.</summary>
+        /// <summary>CQS Device › Add Device as admin: connect dialog, Ethernet, 127.0.0.1 and the port.</summary>
         public CqsDeviceModel AddDevice(int port)
         {
             Ui(() => Program.User = Program.UserDatabase.GetUser("admin"));
             Handler("OnAddDevice");
             Click(Dialog("FormConnectOption"), "OK");
+            EnterAddress(port);
+            return Ui(() => Main.CurrentModel);
+        }
+
+        /// <summary>Answers the IP address dialog with 127.0.0.1 and the port.</summary>
+        public void EnterAddress(int port)
+        {
             var tcp = Dialog("TcpIPControl");
             Ui(() =>
             {
@@ -117,7 +124,12 @@ namespace CQSView.Tests.Shared
                 All(tcp).OfType<NumericUpDown>().First().Value = port;
             });
             Click(tcp, "OK");
-            var model = Ui(() => Main.CurrentModel);
+        }
+
+        /// <summary>AddDevice, then waits until the device is connected and its channel settings are read.</summary>
+        public CqsDeviceModel Connect(int port)
+        {
+            var model = AddDevice(port);
             Until(() => model.Connected && model.Channels.All(c => c.Memory.ChannelSettings != null), "connected");
             return model;
         }
