@@ -25,7 +25,8 @@ namespace CQSView.Tests.Realtime
         // capture of channel 1 and message boxes are answered with their first button (OK / Yes).
         private sealed class Analyser : IDisposable
         {
-            public readonly SensorServer Sensor = new SensorServer(0, 300);
+            // pushes no results while a test runs: the real-time start takes whatever frame comes first as its answer
+            public readonly SensorServer Sensor = new SensorServer(0, 600000);
             public readonly CqsDeviceModel Model = new CqsDeviceModel(ModelId);
             public readonly RealtimeForm Form;
             public string SavePath;
@@ -150,14 +151,18 @@ namespace CQSView.Tests.Realtime
 
                 a.Click("_btnRecapture");
                 Pump(() => a.Get<Panel>("_panelPreview").Visible, "no re-capture");
-                var curve = new ManualResetEventSlim();
+                var stopped = new ManualResetEventSlim();
                 var packet = false;
                 var polled = new ManualResetEventSlim();
-                a.Model.Connection.ObjectParsed += (s, o) => { if (o is BinaryCurveResponse) curve.Set(); if (o is RealtimePacketResponse) packet = true; };
+                a.Model.Connection.ObjectParsed += (s, o) =>
+                {
+                    if ((o as RealtimeInfoResponse)?.CommandStatus == Mode.Stop) stopped.Set();
+                    if (o is RealtimePacketResponse) packet = true;
+                };
                 a.Model.StatusPoll += (s, p) => polled.Set();
                 a.Click("_btnClose");
                 Assert.True(a.Form.IsDisposed);
-                Assert.True(curve.Wait(3000), "device still in real-time mode");
+                Assert.True(stopped.Wait(3000), "device still in real-time mode");
                 Assert.True(polled.Wait(3000), "polling did not resume");
                 Thread.Sleep(1000);
                 Assert.False(packet, "capture went on after Close");
