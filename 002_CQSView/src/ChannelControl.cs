@@ -362,7 +362,7 @@ namespace CQSView
       return (form == null) ? GetDeviceForm(c.Parent) : form;
     }   // GetDeviceForm
 
-    internal void OnRealtimeMode(
+    internal bool OnRealtimeMode(
       object sender,
       EventArgs e)
     {
@@ -373,10 +373,10 @@ namespace CQSView
         Interop2.TriggerEvent(
           Talrenix.Cqs.Interop2.EventCode.UserSecurity,
           Program.RM.GetString("CQS_AuthNoRealTimeMode"));
-        return;
+        return false;
       }
 
-      Program.CheckAuthorization(Program.User.Realtime);
+      return Program.CheckAuthorization(Program.User.Realtime);
     }   // OnRealtimeMode
 
     internal void OnResetDefaults(

@@ -2620,6 +2620,9 @@ namespace CQSView
         #region Real-time
         private void OnRealTimeMode(object sender, EventArgs e)
         {
+            if (!GetChannelControl(CurrentModel.Id, CurrentChannel.Number).OnRealtimeMode(sender, e))
+                return;
+
             if (_realtimeForm == null)
             {
                 _realtimeForm = new RealtimeForm(CurrentModel, CurrentChannel.Number);

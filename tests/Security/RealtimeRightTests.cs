@@ -1,0 +1,47 @@
+using System.Linq;
+using System.Windows.Forms;
+using CqsSensor;
+using CQSView.Tests.Shared;
+using Xunit;
+
+namespace CQSView.Tests.Security
+{
+    public class RealtimeRightTests : System.IDisposable
+    {
+        private readonly SensorServer _sensor = new SensorServer(0, 600000); // no pushed results: none is used
+        private readonly CqsViewRun _run = new CqsViewRun();
+
+        public RealtimeRightTests() { _sensor.Start(); }
+
+        public void Dispose()
+        {
+            _run.Dispose();
+            _sensor.Dispose();
+        }
+
+        private bool AnalyserOpen { get { return _run.Ui(() => Application.OpenForms.OfType<RealtimeForm>().Any()); } }
+
+        // Job 49 behind the Real-time right: operator is asked to sign in and, refusing, gets no analyser; a user
+        // with the right gets it (its wizard) without a prompt.
+        [Fact]
+        public void RealtimeOpensOnlyWithTheRealtimeRight()
+        {
+            _run.Run(() =>
+            {
+                _run.Connect(_sensor.Port);
+                _run.SignIn("operator");
+                _run.Handler("OnRealTimeMode");
+                _run.Click(_run.Dialog("MessageBoxForm"), "No");
+                Assert.False(AnalyserOpen);
+
+                _run.SignIn("admin");
+                _run.Handler("OnRealTimeMode");
+                var wizard = _run.Dialog("RealtimeWizard");
+                wizard.BeginInvoke(new MethodInvoker(() => wizard.DialogResult = DialogResult.Cancel));
+                _run.Until(() => !wizard.Visible, "wizard closed");
+                Assert.True(AnalyserOpen);
+                _run.Ui(() => Application.OpenForms.OfType<RealtimeForm>().Single().Close());
+            });
+        }
+    }
+}
