@@ -31,18 +31,10 @@ namespace CQSView.Tests.Devices
             _sensor.Dispose();
         }
 
-        private void SignIn(string user) { _run.Ui(() => Program.User = Program.UserDatabase.GetUser(user)); }
-
         private ulong Total(CqsChannel channel)
         {
             var cc = _run.Main.ChannelControls.First(c => c.CqsChannel == channel);
             return ulong.Parse(CqsViewRun.Field<Label>(cc.CounterGraphic, "_lblTotal").Text);
-        }
-
-        private static T Device<T>(CqsDeviceModel model, Instruction read)
-        {
-            Assert.Equal(ProcessError.None, model.Connection.Process(read));
-            return (T)read.Tag;
         }
 
         private static Image Bullet(string name)
@@ -132,7 +124,7 @@ namespace CQSView.Tests.Devices
             {
                 _run.Run(() =>
                 {
-                    SignIn("admin");
+                    _run.SignIn("admin");
                     _run.Handler("OnAddDevice");
                     var dialog = _run.Dialog("FormConnectOption");
                     var list = _run.Ui(() => CqsViewRun.All(dialog).OfType<ListBox>().First());
@@ -154,7 +146,7 @@ namespace CQSView.Tests.Devices
         {
             _run.Run(() =>
             {
-                SignIn("admin");
+                _run.SignIn("admin");
                 _run.Handler("OnAddDevice");
                 _run.Click(_run.Dialog("FormConnectOption"), "Cancel");
                 _run.Handler("OnDeviceName");
@@ -204,7 +196,7 @@ namespace CQSView.Tests.Devices
             {
                 var model = _run.Connect(_sensor.Port);
                 var trend = model.Channels[0].Trends[0];
-                Func<uint> device = () => Device<ChannelSettingsResponse>(model, InstructionGenerator.ReadChannelSettings(1)).Settings.ThresholdLimit;
+                Func<uint> device = () => CqsViewRun.Device<ChannelSettingsResponse>(model, InstructionGenerator.ReadChannelSettings(1)).Settings.ThresholdLimit;
                 Assert.Equal(100u, device());
                 _run.Until(() => trend.CanDrag && !trend.State.TrendDisabled && trend.State.Readings.Count > 0 && trend.State.Bitmap != null, "trend drawn");
                 _run.Post(() =>
@@ -234,7 +226,7 @@ namespace CQSView.Tests.Devices
             _run.Run(() =>
             {
                 var model = _run.Connect(_sensor.Port);
-                SignIn("operator");
+                _run.SignIn("operator");
                 _run.Handler("OnSecuritySignIn");
                 var login = _run.Dialog("LoginForm");
                 _run.Ui(() =>
@@ -246,7 +238,7 @@ namespace CQSView.Tests.Devices
                 _run.Until(() => CqsViewRun.Field<ToolStripMenuItem>(_run.Main, "_tsDeleteFirmware").Available, "Delete Firmware shown");
                 _run.Handler("OnDeleteFirmware");
                 _run.Click(_run.Dialog("MessageBoxForm"), "Yes");
-                _run.Until(() => Device<DeviceSettingsResponse>(model, InstructionGenerator.ReadDeviceSettings()).Settings.Firmware == "0.00.00.00", "firmware erased");
+                _run.Until(() => CqsViewRun.Device<DeviceSettingsResponse>(model, InstructionGenerator.ReadDeviceSettings()).Settings.Firmware == "0.00.00.00", "firmware erased");
             });
         }
 
@@ -260,12 +252,12 @@ namespace CQSView.Tests.Devices
                 var model = _run.Connect(_sensor.Port);
                 CqsChannel one = model.Channels[0], two = model.Channels[1];
                 _run.Until(() => Total(one) >= 5 && Total(two) >= 5, "counts");
-                SignIn("operator");
+                _run.SignIn("operator");
                 _run.Handler("OnClearCountersCurrent");
                 _run.Click(_run.Dialog("MessageBoxForm"), "No");
                 Assert.True(_run.Ui(() => Total(one)) >= 5);
 
-                SignIn("maintenance");
+                _run.SignIn("maintenance");
                 _run.Handler("OnClearCountersCurrent");
                 _run.Until(() => Total(one) < 3 && Total(two) >= 5, "channel 1 cleared");
                 _run.Handler("OnClearCountersAll");

@@ -120,9 +120,7 @@ namespace CQSView.Tests.OutsidePrograms
 
         private static uint Threshold(CqsDeviceModel model, int channel)
         {
-            var read = InstructionGenerator.ReadChannelSettings(channel);
-            Assert.Equal(ProcessError.None, model.Connection.Process(read));
-            return ((ChannelSettingsResponse)read.Tag).Settings.ThresholdLimit;
+            return CqsViewRun.Device<ChannelSettingsResponse>(model, InstructionGenerator.ReadChannelSettings(channel)).Settings.ThresholdLimit;
         }
 
         // A profile loads into the channel asked for (none outside the device); a cleared counter takes its next result.

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using CqsSensor;
 using CQSView.Tests.Shared;
 using Talrenix.Cqs.Library;
-using Talrenix.Communications;
 using Talrenix.Cqs.Protocol;
 using Xunit;
 
@@ -36,9 +35,7 @@ namespace CQSView.Tests.Settings
                     run.Click(run.Dialog("MessageBoxForm"), "Yes");
                     run.Click(run.Dialog("MessageBoxForm"), "OK");
 
-                    var read = InstructionGenerator.ReadChannelSettings(1);
-                    Assert.Equal(ProcessError.None, model.Connection.Process(read));
-                    Assert.Equal(321u, ((ChannelSettingsResponse)read.Tag).Settings.ThresholdLimit);
+                    Assert.Equal(321u, CqsViewRun.Device<ChannelSettingsResponse>(model, InstructionGenerator.ReadChannelSettings(1)).Settings.ThresholdLimit);
                 });
             }
         }

@@ -4,7 +4,9 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Talrenix.Communications;
 using Talrenix.Cqs.Library;
+using Talrenix.Cqs.Protocol;
 using Talrenix.Utilities;
 using Xunit;
 
@@ -104,10 +106,20 @@ namespace CQSView.Tests.Shared
             return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
         }
 
+        /// <summary>Makes this user the signed-in one.</summary>
+        public void SignIn(string user) { Ui(() => Program.User = Program.UserDatabase.GetUser(user)); }
+
+        /// <summary>Sends the instruction to the device and returns its answer.</summary>
+        public static T Device<T>(CqsDeviceModel model, Instruction read)
+        {
+            Assert.Equal(ProcessError.None, model.Connection.Process(read));
+            return (T)read.Tag;
+        }
+
         /// <summary>CQS Device › Add Device as admin: connect dialog, Ethernet, 127.0.0.1 and the port.</summary>
         public CqsDeviceModel AddDevice(int port)
         {
-            Ui(() => Program.User = Program.UserDatabase.GetUser("admin"));
+            SignIn("admin");
             Handler("OnAddDevice");
             Click(Dialog("FormConnectOption"), "OK");
             EnterAddress(port);
