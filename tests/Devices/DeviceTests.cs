@@ -6,7 +6,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
-using CqsSensor;
 using CQSView.Tests.Shared;
 using Talrenix.Communications;
 using Talrenix.Cqs.Controls;
@@ -18,19 +17,8 @@ using Xunit;
 namespace CQSView.Tests.Devices
 {
     // The device jobs as a user runs them in CQSView (menu handlers, dialogs answered) against the sensor stand-in.
-    public class DeviceTests : IDisposable
+    public class DeviceTests : SensorRun
     {
-        private readonly SensorServer _sensor = new SensorServer(0, 200);
-        private readonly CqsViewRun _run = new CqsViewRun();
-
-        public DeviceTests() { _sensor.Start(); }
-
-        public void Dispose()
-        {
-            _run.Dispose();
-            _sensor.Dispose();
-        }
-
         private ulong Total(CqsChannel channel)
         {
             var cc = _run.Main.ChannelControls.First(c => c.CqsChannel == channel);

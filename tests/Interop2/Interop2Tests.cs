@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Threading;
-using CqsSensor;
 using CQSView.Tests.Shared;
 using Stubs;
 using Talrenix.Communications;
@@ -16,14 +15,10 @@ namespace CQSView.Tests.OutsidePrograms
 {
     // CQSView started with /interop2 and the sensor stand-in as relay argument; the script plays the outside program,
     // which gets each manager by its ProgId as Interop2.Initilize published it.
-    public class Interop2Tests : IDisposable
+    public class Interop2Tests : SensorRun
     {
-        private readonly SensorServer _sensor = new SensorServer(0, 200);
-        private readonly CqsViewRun _run = new CqsViewRun();
-
         public Interop2Tests()
         {
-            _sensor.Start();
             CqsViewRegistry.Initialize(new[] { "/interop2" }, AppDomain.CurrentDomain.BaseDirectory);
             Program.SocketRelayAutoConnectList.Add(CommOps.GenerateServerConnectEventArgs("127.0.0.1:" + _sensor.Port));
             // The operator's options: start in popup mode; minimize to the tray (without a window manager the
@@ -32,12 +27,11 @@ namespace CQSView.Tests.OutsidePrograms
                 "<Settings><AutoStartupPopupMode>True</AutoStartupPopupMode><MinimizeToSystemTray>True</MinimizeToSystemTray></Settings>");
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             Interop2Off();
             Program.SocketRelayAutoConnectList.Clear();
-            _run.Dispose();
-            _sensor.Dispose();
+            base.Dispose();
         }
 
         // Leaves Interop2 mode, so that File › Exit closes the program and later tests run without it.

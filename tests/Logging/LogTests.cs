@@ -260,19 +260,8 @@ namespace CQSView.Tests.Logging
 {
     // Jobs 33, 36, 6, 35 in the main window: Logging › New… through the save dialog, a comment set on the
     // channel tab, the log resumed when the device connects at the next start, Logging › Stop.
-    public class LogMenuTests : IDisposable
+    public class LogMenuTests : SensorRun
     {
-        private readonly SensorServer _sensor = new SensorServer(0, 200);
-        private readonly CqsViewRun _run = new CqsViewRun();
-
-        public LogMenuTests() { _sensor.Start(); }
-
-        public void Dispose()
-        {
-            _run.Dispose();
-            _sensor.Dispose();
-        }
-
         private string Status()
         {
             return _run.Ui(() => CqsViewRun.Field<ToolStripLabel>(_run.Main, "_tsLogStatus").Text);

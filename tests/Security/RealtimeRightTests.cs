@@ -1,23 +1,13 @@
 using System.Linq;
 using System.Windows.Forms;
-using CqsSensor;
 using CQSView.Tests.Shared;
 using Xunit;
 
 namespace CQSView.Tests.Security
 {
-    public class RealtimeRightTests : System.IDisposable
+    public class RealtimeRightTests : SensorRun
     {
-        private readonly SensorServer _sensor = new SensorServer(0, 600000); // no pushed results: none is used
-        private readonly CqsViewRun _run = new CqsViewRun();
-
-        public RealtimeRightTests() { _sensor.Start(); }
-
-        public void Dispose()
-        {
-            _run.Dispose();
-            _sensor.Dispose();
-        }
+        public RealtimeRightTests() : base(600000) { } // no pushed results: none is used
 
         private bool AnalyserOpen { get { return _run.Ui(() => Application.OpenForms.OfType<RealtimeForm>().Any()); } }
 

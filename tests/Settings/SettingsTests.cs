@@ -212,36 +212,56 @@ namespace CQSView.Tests.Settings
         }
     }
 
-    // Jobs 26, 27 as FormMain opens Config: a limit written to the device while the dialog is closed shows on
-    // reopening it, and is not overwritten by the page values of the last opening.
-    public class SettingsFormRunTests
+    // Settings jobs as FormMain runs them, against a connected sensor stand-in.
+    public class SettingsFormRunTests : SensorRun
     {
+        // Jobs 26, 27 as FormMain opens Config: a limit written to the device while the dialog is closed shows on
+        // reopening it, and is not overwritten by the page values of the last opening.
         [Fact]
         public void ConfigShowsTheLimitTheDeviceHolds()
         {
-            using (var sensor = new SensorServer(0, 200))
-            using (var run = new CqsViewRun())
+            _run.Run(() =>
             {
-                sensor.Start();
-                run.Run(() =>
+                var model = _run.Connect(_sensor.Port);
+                System.Func<decimal> shownLimit = () =>
                 {
-                    var model = run.Connect(sensor.Port);
-                    System.Func<decimal> shownLimit = () =>
-                    {
-                        run.Handler("OnSettingsConfig");
-                        var form = run.Dialog("SettingsForm");
-                        var limit = run.Ui(() => CqsViewRun.All(form).OfType<NumericUpDown>().First(n => n.Name == "_numLimit").Value);
-                        run.Click(form, "Cancel");
-                        return limit;
-                    };
-                    Assert.Equal(10m, shownLimit());
+                    _run.Handler("OnSettingsConfig");
+                    var form = _run.Dialog("SettingsForm");
+                    var limit = _run.Ui(() => CqsViewRun.All(form).OfType<NumericUpDown>().First(n => n.Name == "_numLimit").Value);
+                    _run.Click(form, "Cancel");
+                    return limit;
+                };
+                Assert.Equal(10m, shownLimit());
 
-                    var cs = model.Channels[0].Memory.ChannelSettings.Clone();
-                    cs.ThresholdLimit = 90;
-                    Assert.True(model.Write(cs));
-                    Assert.Equal(9m, shownLimit());
-                });
-            }
+                var cs = model.Channels[0].Memory.ChannelSettings.Clone();
+                cs.ThresholdLimit = 90;
+                Assert.True(model.Write(cs));
+                Assert.Equal(9m, shownLimit());
+            });
+        }
+
+        // Job 32: in Load mode, Apply writes the chosen part number straight to the current channel of the device.
+        [Fact]
+        public void LoadModeWritesThePartNumberToTheDevice()
+        {
+            _run.Run(() =>
+            {
+                var model = _run.Connect(_sensor.Port);
+
+                var cs = model.Channels[0].Memory.ChannelSettings.Clone();
+                cs.ThresholdLimit = 321;
+                Program.Settings.ProfileFolder = Path.Combine(_run.Data, "parts");
+                Directory.CreateDirectory(Program.Settings.ProfileFolder);
+                Assert.True(CqsFiles.SaveSettings(Path.Combine(Program.Settings.ProfileFolder, "PN-32.settings"), cs, model.Memory.DeviceSettings));
+
+                _run.Post(() => { using (var form = new ProfileSelectionForm(_run.Main, ".settings", ProfileMode.Load)) form.ShowDialog(); });
+                var pick = _run.Dialog("ProfileSelectionForm"); // Apply asks and tells before the form closes
+                pick.BeginInvoke(new MethodInvoker(() => CqsViewRun.All(pick).OfType<Button>().First(b => b.Text == "Apply").PerformClick()));
+                _run.Click(_run.Dialog("MessageBoxForm"), "Yes");
+                _run.Click(_run.Dialog("MessageBoxForm"), "OK");
+
+                Assert.Equal(321u, CqsViewRun.Device<ChannelSettingsResponse>(model, InstructionGenerator.ReadChannelSettings(1)).Settings.ThresholdLimit);
+            });
         }
     }
 }
