@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
+using Talrenix.Cfm.Imaging;
+using Talrenix.Cqs.Imaging;
 using Talrenix.Cqs.Library;
 using Talrenix.Cqs.Protocol;
 using Talrenix.Imaging;
@@ -146,6 +148,72 @@ namespace CQSView.Tests.Imaging
             Assert.Equal(50, s.RunData.PeakIndex);
             foreach (int i in new[] { 10, 50, 80 })
                 Assert.Equal(s.Colors.RunCurve.ToArgb(), s.Bitmap.GetPixel(s.RunData.Points[i].X, s.RunData.Points[i].Y).ToArgb());
+        }
+
+        [Fact]
+        public void PeakAlignmentAlignsEveryCurveOfTheGroup()
+        {
+            var group = new CurveGroup(Color.Red);
+            group.Curves.Add(new List<int> { 0, 5, 9, 5, 0, 0 });
+            group.Curves.Add(new List<int> { 0, 0, 5, 9, 5, 0 });
+            var reference = new List<int> { 0, 0, 0, 5, 9, 5 };
+
+            var aligned = Calculate.AlignPeak(reference, group);
+
+            Assert.Equal(2, aligned.Count);
+            foreach (var curve in aligned)
+                Assert.Equal(4, curve.IndexOf(9));
+        }
+
+        [Fact]
+        public void PeakAlignmentWithAnEmptyFirstGroupDrawsTheOtherGroups()
+        {
+            var overlapped = new OverlappedCurve { Dock = DockStyle.Fill };
+            _form.Controls.Add(overlapped);
+            var group = new CurveGroup(Color.Red);
+            group.Parse(new List<int> { 0, 5, 9, 5, 0 }, 10);
+            var dp = new DrawParameters
+            {
+                CurveGroups = new List<CurveGroup> { new CurveGroup(Color.Blue), group },
+                Calculations = Calculation.AlignPeak | Calculation.AllCurves
+            };
+
+            // the pool thread's work of Draw, run here so that a throw fails the test instead of ending the process
+            typeof(OverlappedCurve).GetMethod("DrawThread", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(overlapped, new object[] { dp });
+            Application.DoEvents();
+
+            var lines = (System.Collections.IList)typeof(OverlappedCurve).GetField("_linemem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(overlapped);
+            Assert.Equal(1, lines.Count);
+        }
+
+        [Fact]
+        public void SigmaRegionDrawsWhenAnEarlierReadingHasNoExtraData()
+        {
+            TrendGraph trend = _channel.Trends[0];
+            trend.Dock = DockStyle.Fill;
+            _form.Controls.Add(trend);
+            for (uint n = 1; n <= 3; n++)
+                Arrive(Curve(300, n, new byte[100]));
+            trend.SetTarget(0, 100, 200);
+            trend.Refresh();
+            TrendGraphState s = trend.State;
+            s.Readings[0].Other = null;
+
+            CfmTrendGraphDecorators.DrawSigmaRegion(trend, new DecoratorEventArgs(s));
+        }
+
+        [Fact]
+        public void VRIndexesEndOnTheLastPointWhenTheCurveNeverReachesTheThirdBoundary()
+        {
+            var data = new CurveData { Curve = Curve(300, 1, new byte[10]), Points = new Point[10] };
+            for (int i = 0; i < data.Points.Length; i++)
+                data.Points[i] = new Point(i * 20, 0);
+
+            CurveImageState.FindVRIndexes(data, 0, 40, 100, 1000, 0);
+
+            Assert.Equal(2, data.VIndex1);
+            Assert.Equal(5, data.VIndex2);
+            Assert.Equal(9, data.VIndex3);
         }
     }
 }

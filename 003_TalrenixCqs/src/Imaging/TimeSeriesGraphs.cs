@@ -166,7 +166,7 @@ namespace Talrenix.Cqs.Imaging
 
             for (i = 0; i < s.Readings.Count; ++i)
             {
-                if (s.Readings[s.Readings.Count - 1].Other != null)
+                if (s.Readings[i].Other != null)
                 {
                     pixelCountFactor = ((Math.Abs(target - s.Readings[i].Other[0])) / upperDiff) * s.Positions.UpperPixelCount + 0.5f;
 

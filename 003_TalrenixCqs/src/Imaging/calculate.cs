@@ -148,7 +148,7 @@ namespace Talrenix.Cqs.Imaging
             int max_index;
             int max = Max(refcurve, out max_index);
             var maxcount = MaxCount(cg.Curves);
-            for (int i = 1; i < cg.Curves.Count; i++)
+            for (int i = 0; i < cg.Curves.Count; i++)
             {
                 var curve = cg.Curves[i];
                 int index;

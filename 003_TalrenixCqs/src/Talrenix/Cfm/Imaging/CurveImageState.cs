@@ -110,7 +110,7 @@ namespace Talrenix.Cfm.Imaging
 				}
 				if (v3i == 0)
 				{
-					v3i = points[points.Length - 1].X - 1;
+					v3i = points.Length - 1;
 				}
 
 				data.VIndex1 = v1i;
