@@ -101,11 +101,13 @@ namespace Talrenix.Cqs.Imaging {
 		public void DrawCurve( IList<int> data, int maxheight ) {
 			PointF[] points = GeneratePoints( data, _size, maxheight );
 			CurveGroup cg = _curvegroups[_currentkey];
+			Monitor.Enter( _g );
 			using( var p = new Pen( cg.Color ) ) {
 				p.Width = cg.PenWidth;
 				_g.DrawLines( p, points );
 			}
 			_curvegroups[_currentkey].Parse( data, maxheight );
+			Monitor.Exit( _g );
 			Invalidate();
 		}
 
@@ -331,7 +333,9 @@ namespace Talrenix.Cqs.Imaging {
 		}
 
 		protected override void OnPaint( PaintEventArgs e ) {
-			e.Graphics.DrawImage( _bm, _destRect, _srcRect, GraphicsUnit.Pixel );
+			lock( _g ) {
+				e.Graphics.DrawImage( _bm, _destRect, _srcRect, GraphicsUnit.Pixel );
+			}
 			if( _highlightcurve != null && _highlightcurve.Length > 2 ) {
 				using( var p = new Pen( Util.Invert( _prevTriplet.Color ) ) ) {
 					p.Width = 6;
@@ -346,6 +350,7 @@ namespace Talrenix.Cqs.Imaging {
 
 		public void ClearHighlight() {
 			_highlightcurve = null;
+			_prevTriplet = default( Triplet );
 			Invalidate();
 		}
 
@@ -393,6 +398,8 @@ namespace Talrenix.Cqs.Imaging {
 			IList<int> rc = null;
 			if( dp.CurveGroups.Count > 0 && dp.CurveGroups[0].Curves.Count > 0 ) {
 				rc = dp.CurveGroups[0].Curves[0];
+			} else {
+				align = alignpeak = false;
 			}
 
 			if( alignpeak ) {
@@ -447,7 +454,7 @@ namespace Talrenix.Cqs.Imaging {
 					PrintSampleCounts( curves, cg, ref dp );
 				}
 			}
-			if( CommOps.Contains( Calculation.Regions, calcs ) && dp.CurveGroups.Count > 0 ) {
+			if( CommOps.Contains( Calculation.Regions, calcs ) && rc != null ) {
 				FindRegions( dp );
 			}
 			if( CommOps.Contains( Calculation.PeakSampleRatio, calcs ) ) {
