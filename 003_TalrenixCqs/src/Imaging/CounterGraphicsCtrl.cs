@@ -46,7 +46,10 @@ namespace Talrenix.Cqs.Imaging
 				if ((Width > 0) && (Height > 0))
 				{
 					Font newfont = new System.Drawing.Font("Trebuchet MS", (Width / 80f), FontStyle.Bold);
+					Font oldfont = Font;
 					Font = new Font(newfont.Name, newfont.Size);
+					oldfont.Dispose();
+					newfont.Dispose();
 				}
 			}
 			catch

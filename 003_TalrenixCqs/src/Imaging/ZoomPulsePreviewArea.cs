@@ -89,6 +89,8 @@ namespace Talrenix.Cqs.Imaging
         public ZoomPulsePreviewArea(MouseEventHandler beginShift, MouseEventHandler endShift)
         {
             Paint += new PaintEventHandler(OnPaint);
+            if (beginShift != null) MouseDown += beginShift;
+            if (endShift != null) MouseUp += endShift;
         }
 
        
@@ -97,6 +99,7 @@ namespace Talrenix.Cqs.Imaging
         {
             _data = data;
 
+            if (_penV != null) foreach (Pen p in _penV) p.Dispose();
             _penV = new Pen[2];
             _penV[0] = new Pen(Color.Orange, 3);
             _penV[1] = new Pen(Color.Orange, 3);
@@ -108,6 +111,7 @@ namespace Talrenix.Cqs.Imaging
         {
             if (_g != null) _g.Dispose();
             if (_b != null) _b.Dispose();
+            if (_penV != null) foreach (Pen p in _penV) p.Dispose();
             base.Dispose(disposing);
         }
 

@@ -277,6 +277,8 @@ namespace Talrenix.Cqs.Imaging
             _maxAdcValue = maxADC;
             _scale = (float)maxADC / maxHeight;
 
+            if (_penV != null) foreach (Pen p in _penV) p.Dispose();
+            if (_penH1 != null) _penH1.Dispose();
             _penV = new Pen[2];
             _penV[0] = new Pen(Color.Orange, 3.0f);
             _penV[1] = new Pen(Color.Orange, 3.0f);
@@ -298,6 +300,9 @@ namespace Talrenix.Cqs.Imaging
 
             if (_b != null)
                 _b.Dispose();
+
+            if (_penV != null) foreach (Pen p in _penV) p.Dispose();
+            if (_penH1 != null) _penH1.Dispose();
 
             base.Dispose(disposing);
         }
