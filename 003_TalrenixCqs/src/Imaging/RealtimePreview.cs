@@ -44,6 +44,8 @@ namespace Talrenix.Cqs.Imaging
 
             if (Width == 0 || Height == 0)
             {
+                _b = null;
+                _g = null;
                 return;
             }
             _b = new Bitmap(Width, Height);
