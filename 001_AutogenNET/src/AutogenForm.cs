@@ -182,6 +182,7 @@ namespace AutogenNET
             {
                 dlg.StartPosition = FormStartPosition.CenterParent;
                 dlg.Icon = System.Drawing.Icon.FromHandle(Properties.Resources.cog.GetHicon());
+                dlg.Disposed += delegate { Stubs.User32.DestroyIcon(dlg.Icon.Handle); };
                 dlg.Controller.AddressEnabled = _txtAddress.Visible;
                 dlg.ShowDialog();
                 _txtAddress.Visible = dlg.Controller.AddressEnabled;
@@ -195,6 +196,7 @@ namespace AutogenNET
             {
                 dlg.StartPosition = FormStartPosition.CenterParent;
                 dlg.Icon = System.Drawing.Icon.FromHandle(Properties.Resources.information.GetHicon());
+                dlg.Disposed += delegate { Stubs.User32.DestroyIcon(dlg.Icon.Handle); };
                 dlg.ShowDialog();
             }
         }

@@ -98,7 +98,14 @@ namespace Talrenix.Cqs.Interop2
         {
             if (_loadProfile != null)
             {
-                return _loadProfile(path, id, channel, autoCreate);
+                var result = _loadProfile(path, id, channel, autoCreate);
+                if (result == LoadProfileError.None)
+                {
+                    _table[KeyOf(id, channel)] = path;
+                    _profileloaded(path);
+                }
+
+                return result;
             }
 
             throw new InvalidOperationException("Critical Interop Error, Please contact TALRENIX.");

@@ -138,6 +138,8 @@ namespace CQSView.Tests.OutsidePrograms
                     Assert.Equal(LoadProfileError.InvalidChannel, profiles.LoadProfile(profile, id, 3));
                     Assert.Equal(321u, Threshold(model, 2));
                     Assert.NotEqual(321u, Threshold(model, 1));
+                    Assert.Equal(LoadProfileError.None, profiles.LoadProfileEx(profile, id, 1, false));
+                    Assert.Equal(profile, profiles.GetLoadedProfile(id, 1));
 
                     // the second reset comes while the channel's total is 1
                     var totals = new Totals { Devices = devices };
