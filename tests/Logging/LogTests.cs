@@ -216,6 +216,18 @@ namespace CQSView.Tests.Logging
             Assert.Equal(all.Count, parts.Sum(p => File.ReadAllLines(p).Count(l => l.StartsWith("\"CQS"))));
         }
 
+        // An entry without a curve, written after one with a curve, reads back without one.
+        [Fact]
+        public void EntryWithoutCurveIsWrittenWithoutTheCurveBeforeIt()
+        {
+            var path = Path.Combine(_log.Dir, "nocurve.cqs");
+            LogHeader header;
+            var first = _log.Read(out header).First(e => e.RunCurve != null);
+            Assert.True(CqsDbLog.Write(path, new List<CqsLogEntry> { first, new CqsLogEntry { ChannelSettings = first.ChannelSettings } }));
+
+            Assert.Null(CqsDbLog.Read(path, false, out header)[1].RunCurve);
+        }
+
         [Fact]
         public void CurveDataExportRowsCarryTheCurveSamples()
         {

@@ -133,7 +133,6 @@ namespace Talrenix.Cqs.Library
 		{
 			switch (state)
 			{
-				case LogState.Stopped:
 				case LogState.Started:
 				{
 					if (!File.Exists(Path))
@@ -194,6 +193,7 @@ namespace Talrenix.Cqs.Library
 				}
 				break;
 				case LogState.Stopping:
+				case LogState.Stopped:
 				CleanUp();
 				break;
 			}
@@ -254,6 +254,7 @@ namespace Talrenix.Cqs.Library
 			try
 			{
 				_cmdinsert.Transaction = t;
+				foreach (DbParameter p in _cmdinsert.Parameters) p.Value = DBNull.Value;
 				_cmdinsert.Parameters[ColNamesLog[(Int32)ColumnIDLog.ID]].Value = e.Id;
 				_cmdinsert.Parameters[ColNamesLog[(Int32)ColumnIDLog.ChanName]].Value = e.ChannelName;
 				var dt = e.DateTime.ToString(DateFormat1);
@@ -383,7 +384,10 @@ namespace Talrenix.Cqs.Library
 
 					if (_usetrans)
 					{
-						_commentqueue.Enqueue( dbCommand );
+						lock (_queue)
+						{
+							_commentqueue.Enqueue( dbCommand );
+						}
 					}
 					else
 					{
