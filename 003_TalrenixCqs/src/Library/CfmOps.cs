@@ -349,7 +349,7 @@ namespace Talrenix.Cqs.Library
 				return;
 			}
 
-			List<CqsLogEntry> entries = e.Result as List<CqsLogEntry>;
+			List<CqsLogEntry> entries = e.Error == null ? e.Result as List<CqsLogEntry> : null;
 			if (entries == null || (entries != null && entries.Count == 0))
 			{
 				CqsMessages.NoEntries();
