@@ -52,5 +52,18 @@ namespace CQSView.Tests.PcControls
             using (var db = new CfmUserDatabase(_path))
                 Assert.Equal("changed", db.GetUser("operator").Password);
         }
+
+        [Fact]
+        public void UpdatedRightsShowInTheListedUsers()
+        {
+            using (var db = new CfmUserDatabase(_path))
+            {
+                CqsUser op = db.GetUser("operator");
+                op.Counters = true;
+                db.QueueUpdate(op);
+                db.Commit();
+                Assert.True(db.Users.Single(u => u.Username == "operator").Counters);
+            }
+        }
     }
 }

@@ -100,7 +100,7 @@ namespace Talrenix.Cqs.Library
             {
                 if (String.Equals(u.Username, user.Username))
                 {
-                    u.Password = user.Password;
+                    u.CopyFrom(user);
                 }
             }
         }
