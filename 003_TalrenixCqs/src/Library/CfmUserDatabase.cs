@@ -93,8 +93,11 @@ namespace Talrenix.Cqs.Library
 
             foreach (IDbCommand c in cu)
             {
-                c.Transaction = transaction;
-                c.ExecuteNonQuery();
+                using (c)
+                {
+                    c.Transaction = transaction;
+                    c.ExecuteNonQuery();
+                }
             }
             foreach (CqsUser u in _users)
             {
