@@ -93,6 +93,9 @@ namespace CQSView.Tests.OutsidePrograms
                 Assert.Equal(profile, profiles.GetLoadedProfile(id, 1));
                 _run.Until(() => _run.Main.CurrentChannel.ProfileName == "PN-1", "profile name shown");
                 Assert.Equal(LoadProfileError.InvalidId, profiles.LoadProfile(profile, 99, 1));
+                var machine = Path.Combine(_run.Data, "M-1.machine");
+                Assert.Equal(LoadProfileError.AutoCreateDefaults, profiles.LoadProfile(machine, id, 1));
+                Assert.Equal(LoadProfileError.None, profiles.LoadProfile(machine, id, 1));
                 Interop2Off();
             });
             Assert.True(new FileInfo(log).Length > 0);

@@ -175,6 +175,17 @@ namespace Talrenix.Cqs.Library
                     if (!model.Write(dcs))
                         e |= LoadProfileError.DeviceCommError;
             }
+            else if (ext.ToLower() == ".machine")
+            {
+                CqsFiles.LoadSettings(path, (ushort)channel, out dds, out input, out output);
+
+                if (input != null)
+                    if (!model.Write(input))
+                        e |= LoadProfileError.DeviceCommError;
+                if (output != null)
+                    if (!model.Write(output))
+                        e |= LoadProfileError.DeviceCommError;
+            }
             else
             {
                 return LoadProfileError.InvalidFileExtension;
