@@ -196,13 +196,16 @@ namespace Talrenix.Cqs.Library
 
         public static void GetDeviceList(out Int32[] numbers, out String[] descriptions)
         {
-            numbers = new Int32[_models.Count];
-            descriptions = new String[_models.Count];
-
-            for (int ix = 0; ix < numbers.Length; ix++)
+            lock (_models)
             {
-                numbers[ix] = _models[ix].Id;
-                descriptions[ix] = _models[ix].ToString();
+                numbers = new Int32[_models.Count];
+                descriptions = new String[_models.Count];
+
+                for (int ix = 0; ix < numbers.Length; ix++)
+                {
+                    numbers[ix] = _models[ix].Id;
+                    descriptions[ix] = _models[ix].ToString();
+                }
             }
         }
 
