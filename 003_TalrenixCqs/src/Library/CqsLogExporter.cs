@@ -67,7 +67,7 @@ namespace Talrenix.Cqs.Library
       int numRecs = 500;
       string query = CqsDbLog.BuildQueryByID(id, numRecs, _channelNumber, true, false);
       
-      List<CqsLogEntry> entries = CqsLogger.Read(_originalLogFile, rh, out lh, out count, query, numRecs);
+      List<CqsLogEntry> entries = CqsLogger.Read(_originalLogFile, rh, out lh, out count, query, null, numRecs);
       rh = false;
       StreamWriter w = new StreamWriter(path);
       int i = entries.Count;
@@ -166,7 +166,7 @@ namespace Talrenix.Cqs.Library
           id = entry.Id;
         }
         query = CqsDbLog.BuildQueryByID(id, numRecs, _channelNumber, true, false);
-        entries = CqsLogger.Read(_originalLogFile, rh, out lh, out count, query, numRecs);
+        entries = CqsLogger.Read(_originalLogFile, rh, out lh, out count, query, null, numRecs);
         i = entries.Count;
       }
       w.Close();
