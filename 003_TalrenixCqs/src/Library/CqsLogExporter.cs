@@ -133,11 +133,11 @@ namespace Talrenix.Cqs.Library
             w.WriteLine();
           }
 
-          w.Write("\"" + entry.ChannelName + "\",");
+          w.Write("\"" + (entry.ChannelName ?? "").Replace("\"", "\"\"") + "\",");
           w.Write("\"" + entry.DateTime.ToString("yyyy-MMM-dd hh:mm:ss tt") + "\",");
-          string comm = string.IsNullOrEmpty(entry.Comment) ? "\"\"," : "\"" + entry.Comment + "\",";
+          string comm = string.IsNullOrEmpty(entry.Comment) ? "\"\"," : "\"" + entry.Comment.Replace("\"", "\"\"") + "\",";
           w.Write(comm.Trim());
-          w.Write("\"" + entry.PartNumber + "\",");
+          w.Write("\"" + (entry.PartNumber ?? "").Replace("\"", "\"\"") + "\",");
           w.Write("\"" + entry.RunCurve.Channel + "\",");
           w.Write("\"" + (entry.RunCurve.CtrFail + entry.RunCurve.CtrPass).ToString() + "\",");
           w.Write(CfmOps.GetTestResult(TestResult.Fail, entry.RunCurve.TestResult) ? "\"Pass\"," : "\"Fail\",");
