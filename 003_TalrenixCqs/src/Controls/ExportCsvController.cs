@@ -212,6 +212,8 @@ namespace Talrenix.Cqs.Controls
                     {
                         targ = string.Format("{0}({1}).csv", fileName, files.Length);
                     }
+                    for (int n = files.Length + 1; File.Exists(Path.Combine(dir, targ)); n++)
+                        targ = string.Format("{0}({1}).csv", fileName, n);
                     _csvPath = Path.Combine(dir, targ);
                     _txtCsvPath.Text = targ;
                     _btnExport.Enabled = true;
