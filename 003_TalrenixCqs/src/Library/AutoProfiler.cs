@@ -175,6 +175,17 @@ namespace Talrenix.Cqs.Library
                     if (!model.Write(dcs))
                         e |= LoadProfileError.DeviceCommError;
             }
+            else if (ext.ToLower() == ".machine")
+            {
+                CqsFiles.LoadSettings(path, (ushort)channel, out dds, out input, out output);
+
+                if (input != null)
+                    if (!model.Write(input))
+                        e |= LoadProfileError.DeviceCommError;
+                if (output != null)
+                    if (!model.Write(output))
+                        e |= LoadProfileError.DeviceCommError;
+            }
             else
             {
                 return LoadProfileError.InvalidFileExtension;
@@ -185,13 +196,16 @@ namespace Talrenix.Cqs.Library
 
         public static void GetDeviceList(out Int32[] numbers, out String[] descriptions)
         {
-            numbers = new Int32[_models.Count];
-            descriptions = new String[_models.Count];
-
-            for (int ix = 0; ix < numbers.Length; ix++)
+            lock (_models)
             {
-                numbers[ix] = _models[ix].Id;
-                descriptions[ix] = _models[ix].ToString();
+                numbers = new Int32[_models.Count];
+                descriptions = new String[_models.Count];
+
+                for (int ix = 0; ix < numbers.Length; ix++)
+                {
+                    numbers[ix] = _models[ix].Id;
+                    descriptions[ix] = _models[ix].ToString();
+                }
             }
         }
 

@@ -93,14 +93,17 @@ namespace Talrenix.Cqs.Library
 
             foreach (IDbCommand c in cu)
             {
-                c.Transaction = transaction;
-                c.ExecuteNonQuery();
+                using (c)
+                {
+                    c.Transaction = transaction;
+                    c.ExecuteNonQuery();
+                }
             }
             foreach (CqsUser u in _users)
             {
                 if (String.Equals(u.Username, user.Username))
                 {
-                    u.Password = user.Password;
+                    u.CopyFrom(user);
                 }
             }
         }

@@ -67,7 +67,7 @@ namespace Talrenix.Cqs.Library
       int numRecs = 500;
       string query = CqsDbLog.BuildQueryByID(id, numRecs, _channelNumber, true, false);
       
-      List<CqsLogEntry> entries = CqsLogger.Read(_originalLogFile, rh, out lh, out count, query, numRecs);
+      List<CqsLogEntry> entries = CqsLogger.Read(_originalLogFile, rh, out lh, out count, query, null, numRecs);
       rh = false;
       StreamWriter w = new StreamWriter(path);
       int i = entries.Count;
@@ -133,11 +133,11 @@ namespace Talrenix.Cqs.Library
             w.WriteLine();
           }
 
-          w.Write("\"" + entry.ChannelName + "\",");
+          w.Write("\"" + (entry.ChannelName ?? "").Replace("\"", "\"\"") + "\",");
           w.Write("\"" + entry.DateTime.ToString("yyyy-MMM-dd hh:mm:ss tt") + "\",");
-          string comm = string.IsNullOrEmpty(entry.Comment) ? "\"\"," : "\"" + entry.Comment + "\",";
+          string comm = string.IsNullOrEmpty(entry.Comment) ? "\"\"," : "\"" + entry.Comment.Replace("\"", "\"\"") + "\",";
           w.Write(comm.Trim());
-          w.Write("\"" + entry.PartNumber + "\",");
+          w.Write("\"" + (entry.PartNumber ?? "").Replace("\"", "\"\"") + "\",");
           w.Write("\"" + entry.RunCurve.Channel + "\",");
           w.Write("\"" + (entry.RunCurve.CtrFail + entry.RunCurve.CtrPass).ToString() + "\",");
           w.Write(CfmOps.GetTestResult(TestResult.Fail, entry.RunCurve.TestResult) ? "\"Pass\"," : "\"Fail\",");
@@ -166,7 +166,7 @@ namespace Talrenix.Cqs.Library
           id = entry.Id;
         }
         query = CqsDbLog.BuildQueryByID(id, numRecs, _channelNumber, true, false);
-        entries = CqsLogger.Read(_originalLogFile, rh, out lh, out count, query, numRecs);
+        entries = CqsLogger.Read(_originalLogFile, rh, out lh, out count, query, null, numRecs);
         i = entries.Count;
       }
       w.Close();
