@@ -105,6 +105,19 @@ namespace CQSView.Tests.Communications
         }
 
         [Fact]
+        public void BinaryHeaderWithZeroLengthDoesNotStallLaterFrames()
+        {
+            byte[] header = { 2, (byte)'C', (byte)'F', (byte)'0', (byte)'0', (byte)'0', 0, 0, 0 };
+            byte[] good = CommOps.GetBytes(new CommandStructure(new MessageHeader("PF", '0', '0', 2), "1.00.00.000200003").Message);
+            var builder = new ByteBuilder();
+
+            CommHandlers.FindResponsesEx(null, builder, new BufferEventArgs(header, 0, header.Length)).Cast<object>().ToList();
+            var parsed = CommHandlers.FindResponsesEx(null, builder, new BufferEventArgs(good, 0, good.Length)).Cast<object>().ToList();
+
+            Assert.IsType<DeviceSettingsResponse>(Assert.Single(parsed));
+        }
+
+        [Fact]
         public void RelayArgumentNamesTheServerToConnectTo()
         {
             var args = CommOps.GenerateServerConnectEventArgs("127.0.0.1:5131:2");

@@ -79,7 +79,7 @@ namespace Talrenix.Cqs.Library
 							}
 						}
 
-						if(length > 8192)
+						if(length == 0 || length > 8192)
 						{
 							builder.Remove(0, builder.Length);
 						}
