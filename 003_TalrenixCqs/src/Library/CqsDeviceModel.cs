@@ -545,64 +545,70 @@ namespace Talrenix.Cqs.Library
         {
             maxRecs = 0;
             Monitor.Enter(_channels);
-            List<CqsLogEntry> list = CqsLogger.Read(path, true, out logHeader, out maxRecs, query, sender, numRecs);
-            List<CqsChannel> chans = new List<CqsChannel>();
-            if ((list.Count > 0))
+            try
             {
-                foreach (CqsChannel c in _channels)
+                List<CqsLogEntry> list = CqsLogger.Read(path, true, out logHeader, out maxRecs, query, sender, numRecs);
+                List<CqsChannel> chans = new List<CqsChannel>();
+                if ((list.Count > 0))
                 {
-                    c.LoggedEntries.Clear();
-                }
-
-                foreach (CqsLogEntry le in list)
-                {
-                    ICurveResponse cr = le.RunCurve;
-                    if (cr == null)
+                    foreach (CqsChannel c in _channels)
                     {
-                        continue;
+                        c.LoggedEntries.Clear();
                     }
 
-                    while ((_channels.Count < cr.Channel))
+                    foreach (CqsLogEntry le in list)
                     {
-                        CqsChannel c = new CqsChannel((byte)(_channels.Count + 1), isLogAnalysisMode);
-                        chans.Add(c);
-                        AddChannel(c);
+                        ICurveResponse cr = le.RunCurve;
+                        if (cr == null)
+                        {
+                            continue;
+                        }
+
+                        while ((_channels.Count < cr.Channel))
+                        {
+                            CqsChannel c = new CqsChannel((byte)(_channels.Count + 1), isLogAnalysisMode);
+                            chans.Add(c);
+                            AddChannel(c);
+                        }
+
+                        _channels[cr.Channel - 1].LoggedEntries.Add(le);
                     }
 
-                    _channels[cr.Channel - 1].LoggedEntries.Add(le);
-                }
-
-                if ((_channels.Count > 0)
-                    && (list.Count > 0)
-                    && (_channels[0].CqsModel.Memory.DeviceSettings != null))
-                {
-                    _channels[0].CqsModel.Memory.DeviceSettings = list[0].DeviceSettings;
-                }
-
-                foreach (CqsChannel cc in _channels)
-                {
-                    foreach (TrendGraph tg in cc.Trends)
+                    if ((_channels.Count > 0)
+                        && (list.Count > 0)
+                        && (_channels[0].CqsModel.Memory.DeviceSettings != null))
                     {
-                        tg.Decorators +=
-                            TrendGraphDecorators.DrawReadingLabels;
-                        tg.Decorators +=
-                            TrendGraphDecorators.DrawPointLabelsValue;
-                        tg.Decorators +=
-                            TrendGraphDecorators.DrawLogLine;
+                        _channels[0].CqsModel.Memory.DeviceSettings = list[0].DeviceSettings;
                     }
-                    //translate
-                    if (CfmOps.RM != null)
+
+                    foreach (CqsChannel cc in _channels)
                     {
-                        cc.Translate(CfmOps.RM, ResourceManager.CultureInfo);
+                        foreach (TrendGraph tg in cc.Trends)
+                        {
+                            tg.Decorators +=
+                                TrendGraphDecorators.DrawReadingLabels;
+                            tg.Decorators +=
+                                TrendGraphDecorators.DrawPointLabelsValue;
+                            tg.Decorators +=
+                                TrendGraphDecorators.DrawLogLine;
+                        }
+                        //translate
+                        if (CfmOps.RM != null)
+                        {
+                            cc.Translate(CfmOps.RM, ResourceManager.CultureInfo);
+                        }
                     }
                 }
+
+                channels = chans.ToArray();
+                UpdateState(CfmLogState.Viewing);
+                _logger.Path = path;
+                return list;
             }
-
-            channels = chans.ToArray();
-            UpdateState(CfmLogState.Viewing);
-            _logger.Path = path;
-            Monitor.Exit(_channels);
-            return list;
+            finally
+            {
+                Monitor.Exit(_channels);
+            }
         }
 
         /// start logging
