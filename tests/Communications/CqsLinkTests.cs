@@ -91,6 +91,21 @@ namespace CQSView.Tests.Communications
         }
 
         [Fact]
+        public void FirmwareDeleteWithoutConnectionReportsFailure()
+        {
+            var model = new CqsDeviceModel(ModelId, true);
+            model.AddChannel(new CqsChannel(1));
+            try
+            {
+                Assert.False(model.Channels[0].DeleteFirmware());
+            }
+            finally
+            {
+                Close(model);
+            }
+        }
+
+        [Fact]
         public void TextFrameWithBadChecksumIsDropped()
         {
             byte[] good = CommOps.GetBytes(new CommandStructure(new MessageHeader("PF", '0', '0', 2), "1.00.00.000200003").Message);

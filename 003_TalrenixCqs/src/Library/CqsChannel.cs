@@ -435,8 +435,7 @@ namespace Talrenix.Cqs.Library
 
         public Boolean DeleteFirmware() {
             Instruction i = InstructionGenerator.DeleteFirmware();
-            CommHandlers.Process(Connection, i);
-            return true;
+            return CommHandlers.Process(Connection, i);
         }
 
         public Boolean ClearCounters(int chanNumber)
