@@ -191,6 +191,21 @@ namespace CQSView.Tests.Settings
             Assert.Equal(OutputMode.FailOutput, _model.ReadOutputSettings().Output4_Mode);
         }
 
+        // Jobs 18, 17: a change saved to a machine file is still written to the device by a later OK.
+        [Fact]
+        public void MachineFileSavedThenOkWritesTheChange()
+        {
+            using (var form = new MachConfigForm())
+            {
+                form.GetSettingControl(_model, 0);
+                Get<NumericUpDown>(form, "_numOP2Duration").Value = 320;
+                _profileAnswer = p => { Get<TextBox>(p, "_txtProfileName").Text = "M-2"; Get<Button>(p, "_cmdSave").PerformClick(); };
+                Call(form, "OnSaveConfig");
+                Call(form, "OnSave");
+            }
+            Assert.Equal(320u, _model.ReadOutputSettings().Output2_PulseDuration);
+        }
+
         // Jobs 20, 31: the file manager exports a copy (a second export is named " - Copy (1)") and deletes files.
         [Fact]
         public void FileManagerExportsCopiesAndDeletes()

@@ -12,12 +12,7 @@ namespace Talrenix.Cqs.Protocol
         private bool _modified; 
         public bool Modified
         {
-            get
-            {
-                bool ret = _modified;
-                _modified = false;
-                return ret;
-            }
+            get { return _modified; }
         }
         public void ResetModified()
         {
