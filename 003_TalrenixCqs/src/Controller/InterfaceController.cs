@@ -85,6 +85,7 @@ namespace Talrenix.Cqs.Controller
         private void OnSelectedOutputChanged(object sender, EventArgs e)
         {
             int i = _lstOutputs.SelectedIndex;
+            if (i < 0) return;
             Control ctrl = _outputs[i].Control;
 
             ctrl.Parent = _pnlOutputs;
@@ -95,6 +96,7 @@ namespace Talrenix.Cqs.Controller
         private void OnSelectedInputChanged(object sender, EventArgs e)
         {
             int i = _lstInputs.SelectedIndex;
+            if (i < 0) return;
             Control ctrl = _inputs[i].Control;
 
             ctrl.Parent = _pnlInputs;
