@@ -225,6 +225,7 @@ namespace Talrenix.Cqs.Library
         {
             LogStateChanged = null;
             ChannelSettingsWritten = null;
+            IdleTimer.Dispose();
             lock (_channels)
             {
                 foreach (var channel in _channels)
