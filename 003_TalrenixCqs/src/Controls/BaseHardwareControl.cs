@@ -283,6 +283,10 @@ namespace Talrenix.Cqs.Controls
         /// <param name="disposing"><c>true</c> if managed resources should be disposed; otherwise, <c>false</c>.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing && _model.HardwarePolling)
+            {
+                StopHardwareMode();
+            }
             base.Dispose(disposing);
         }
 
