@@ -73,8 +73,8 @@ namespace Talrenix.Cqs.Controls
         public void Translate(ResourceManager resources, System.Globalization.CultureInfo culture)
         {
             _lblInputs.Text = resources.GetString("CQS_Inputs", culture) + ":";
-            _lblOutputs.Text = resources.GetString("CQS_Outputs") + ":";
-            _lblSensors.Text = resources.GetString("CQS_Sensors") + ":";
+            _lblOutputs.Text = resources.GetString("CQS_Outputs", culture) + ":";
+            _lblSensors.Text = resources.GetString("CQS_Sensors", culture) + ":";
         }
         //
         // label for lights

@@ -136,18 +136,18 @@ namespace Talrenix.Cqs.Controls
         public void Translate(ResourceManager resources, CultureInfo culture)
         {
             lblPassword.Text = resources.GetString("CQS_Password", culture);
-            lblUsername.Text = resources.GetString("CQS_Username");
-            chkAutogen.Text = resources.GetString("CQS_Autogen");
-            chkConfig.Text = resources.GetString("CQS_Configuration");
-            chkConnection.Text = resources.GetString("CQS_AddRemoveDev");
-            chkCounters.Text = resources.GetString("CQS_ClearCounters");
-            chkMovePopups.Text = resources.GetString("CQS_MovePopups");
-            chkProfiler.Text = resources.GetString("CQS_PartManager");
-            chkProgramOptions.Text = resources.GetString("CQS_ProgramOptions");
-            chkRealtime.Text = resources.GetString("CQS_Realtime");
-            chkResetDefaults.Text = resources.GetString("CQS_ResetDefaults");
-            chkGrossChgLimit.Text = resources.GetString("CQS_EditTolGraphic");
-            chkSystemTray.Text = resources.GetString("CQS_RestoreSystemTray");
+            lblUsername.Text = resources.GetString("CQS_Username", culture);
+            chkAutogen.Text = resources.GetString("CQS_Autogen", culture);
+            chkConfig.Text = resources.GetString("CQS_Configuration", culture);
+            chkConnection.Text = resources.GetString("CQS_AddRemoveDev", culture);
+            chkCounters.Text = resources.GetString("CQS_ClearCounters", culture);
+            chkMovePopups.Text = resources.GetString("CQS_MovePopups", culture);
+            chkProfiler.Text = resources.GetString("CQS_PartManager", culture);
+            chkProgramOptions.Text = resources.GetString("CQS_ProgramOptions", culture);
+            chkRealtime.Text = resources.GetString("CQS_Realtime", culture);
+            chkResetDefaults.Text = resources.GetString("CQS_ResetDefaults", culture);
+            chkGrossChgLimit.Text = resources.GetString("CQS_EditTolGraphic", culture);
+            chkSystemTray.Text = resources.GetString("CQS_RestoreSystemTray", culture);
         }
 
         /// <summary>
