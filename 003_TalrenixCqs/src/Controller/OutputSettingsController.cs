@@ -122,6 +122,7 @@ namespace Talrenix.Cqs.Controller
             _numOP4Duration.Minimum = 0;
             _numOP4Duration.Maximum = 50000;
             
+            DisableEventHandlers();
             DisableEventHandlers(false);
             Translate(CfmOps.RM, ResourceManager.CultureInfo);
         }
