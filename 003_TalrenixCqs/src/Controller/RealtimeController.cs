@@ -120,6 +120,7 @@ namespace Talrenix.Cqs.Controller
                     }
                     else
                     {
+                        _model.StartConnPolling();
                         _parent.BeginInvoke((ThreadStart)(() =>
                         {
                             _btnSetCaptureParms.Enabled = true;
@@ -648,9 +649,11 @@ namespace Talrenix.Cqs.Controller
             _zoomSpecific.Invalidate();
             _zoomPulse.Invalidate();
 
+            _zoomSpecific.PositionChanged -= OnPositionChanged;
             _zoomSpecific.PositionChanged += OnPositionChanged;
 
             _zoomPulse.SetSpecificPreviewCtrl(_zoomSpecific);
+            _zoomPulse.PositionChanged -= OnPositionChanged;
             _zoomPulse.PositionChanged += OnPositionChanged;
 
             _zoomSpecific.EnableMouseEvents();
