@@ -427,6 +427,7 @@ namespace Talrenix.Cqs.Controller
             {
                 _failsafeEvt.Close();
                 if (_paramWiz != null) _paramWiz.Close();
+                if (_sampleTimer != null) _sampleTimer.Dispose();
                 if (_model.Connected)
                 {
                     _model.StartConnPolling();
