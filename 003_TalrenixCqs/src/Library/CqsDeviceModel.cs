@@ -282,6 +282,7 @@ namespace Talrenix.Cqs.Library
             lock (_channels)
             {
                 _channels.Remove(channel);
+                StatusPoll -= channel.OnStatusPoll;
                 channel.Dispose();
             }
         }
