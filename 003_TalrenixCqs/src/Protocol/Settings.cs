@@ -71,6 +71,7 @@ namespace Talrenix.Cqs.Protocol
 
         public override bool Equals(object obj)
         {
+            if (obj == null || obj.GetType() != GetType()) return false;
             PropertyInfo[] props = Talrenix.Utilities.ReflectionCache.GetPublicInstanceProperties(obj.GetType());
 
             foreach (var p in props)
@@ -79,7 +80,7 @@ namespace Talrenix.Cqs.Protocol
                 {
                     object value = p.GetValue(this, null);
                     object value2 = p.GetValue(obj, null);
-                    if (value != null && value2 != null && !value.Equals(value2))
+                    if (!object.Equals(value, value2))
                     {
                         return false;
                     }
