@@ -249,8 +249,8 @@ namespace Talrenix.Cqs.Controller
         public void Translate(ResourceManager resources, CultureInfo culture)
         {
 
-            _grpInputs.Text = resources.GetString("CQS_InputSettings");
-            _grpOutputs.Text = resources.GetString("CQS_OutputSettings");
+            _grpInputs.Text = resources.GetString("CQS_InputSettings", culture);
+            _grpOutputs.Text = resources.GetString("CQS_OutputSettings", culture);
 
             //Gets all the private fields of type Control and translates them
             ControllerBase.TranslateLabels(resources, culture, this);

@@ -788,25 +788,25 @@ namespace Talrenix.Cqs.Controller
 
         public void Translate(ResourceManager resources, CultureInfo culture)
         {
-            _btnClose.Text = resources.GetString("CQS_Close");
-            _btnRecapture.Text = resources.GetString("CQS_Recapture");
-            _btnStart.Text = resources.GetString("CQS_WizStart");
-            _btnSendMonitor.Text = resources.GetString("CQS_SendToCqs");
-            _btnSetCaptureParms.Text = resources.GetString("CQS_SetAnalysis");
-            _groupAnalysis.Text = resources.GetString("CQS_AnalysisSettings");
-            _groupRealtimeInfo.Text = resources.GetString("CQS_RealtimeInfo");
-            _groupCapture.Text = resources.GetString("CQS_CaptureSettings");
-            _groupZoom.Text = resources.GetString("CQS_SampleData");
-            _lblDescription.Text = resources.GetString("CQS_Description");
-            _lblTimestamp.Text = resources.GetString("CQS_RealDate");
-            _mSystem.Text = resources.GetString("CQS_File");
-            _mSystemClose.Text = resources.GetString("CQS_Close");
-            _mSystemLoad.Text = resources.GetString("CQS_LoadRealData");
-            _mSystemSave.Text = resources.GetString("CQS_SaveRealData");
-            _mSystemMonitor.Text = resources.GetString("CQS_SendToCqs");
-            _mSystemMonitorAll.Text = resources.GetString("CQS_AllChannels");
-            _mSystemMonitorSelected.Text = resources.GetString("CQS_SelectedChannel");
-            _parent.Text = resources.GetString("CQS_RealtimeAnalyser");
+            _btnClose.Text = resources.GetString("CQS_Close", culture);
+            _btnRecapture.Text = resources.GetString("CQS_Recapture", culture);
+            _btnStart.Text = resources.GetString("CQS_WizStart", culture);
+            _btnSendMonitor.Text = resources.GetString("CQS_SendToCqs", culture);
+            _btnSetCaptureParms.Text = resources.GetString("CQS_SetAnalysis", culture);
+            _groupAnalysis.Text = resources.GetString("CQS_AnalysisSettings", culture);
+            _groupRealtimeInfo.Text = resources.GetString("CQS_RealtimeInfo", culture);
+            _groupCapture.Text = resources.GetString("CQS_CaptureSettings", culture);
+            _groupZoom.Text = resources.GetString("CQS_SampleData", culture);
+            _lblDescription.Text = resources.GetString("CQS_Description", culture);
+            _lblTimestamp.Text = resources.GetString("CQS_RealDate", culture);
+            _mSystem.Text = resources.GetString("CQS_File", culture);
+            _mSystemClose.Text = resources.GetString("CQS_Close", culture);
+            _mSystemLoad.Text = resources.GetString("CQS_LoadRealData", culture);
+            _mSystemSave.Text = resources.GetString("CQS_SaveRealData", culture);
+            _mSystemMonitor.Text = resources.GetString("CQS_SendToCqs", culture);
+            _mSystemMonitorAll.Text = resources.GetString("CQS_AllChannels", culture);
+            _mSystemMonitorSelected.Text = resources.GetString("CQS_SelectedChannel", culture);
+            _parent.Text = resources.GetString("CQS_RealtimeAnalyser", culture);
         }
 
         private void PositionLoadConfig(object o)
