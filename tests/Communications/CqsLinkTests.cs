@@ -91,6 +91,21 @@ namespace CQSView.Tests.Communications
         }
 
         [Fact]
+        public void FirmwareDeleteWithoutConnectionReportsFailure()
+        {
+            var model = new CqsDeviceModel(ModelId, true);
+            model.AddChannel(new CqsChannel(1));
+            try
+            {
+                Assert.False(model.Channels[0].DeleteFirmware());
+            }
+            finally
+            {
+                Close(model);
+            }
+        }
+
+        [Fact]
         public void TextFrameWithBadChecksumIsDropped()
         {
             byte[] good = CommOps.GetBytes(new CommandStructure(new MessageHeader("PF", '0', '0', 2), "1.00.00.000200003").Message);
@@ -100,6 +115,19 @@ namespace CQSView.Tests.Communications
 
             var parsed = CommHandlers.FindResponsesEx(null, new ByteBuilder(), new BufferEventArgs(stream, 0, stream.Length))
                 .Cast<object>().ToList();
+
+            Assert.IsType<DeviceSettingsResponse>(Assert.Single(parsed));
+        }
+
+        [Fact]
+        public void BinaryHeaderWithZeroLengthDoesNotStallLaterFrames()
+        {
+            byte[] header = { 2, (byte)'C', (byte)'F', (byte)'0', (byte)'0', (byte)'0', 0, 0, 0 };
+            byte[] good = CommOps.GetBytes(new CommandStructure(new MessageHeader("PF", '0', '0', 2), "1.00.00.000200003").Message);
+            var builder = new ByteBuilder();
+
+            CommHandlers.FindResponsesEx(null, builder, new BufferEventArgs(header, 0, header.Length)).Cast<object>().ToList();
+            var parsed = CommHandlers.FindResponsesEx(null, builder, new BufferEventArgs(good, 0, good.Length)).Cast<object>().ToList();
 
             Assert.IsType<DeviceSettingsResponse>(Assert.Single(parsed));
         }

@@ -85,6 +85,7 @@ namespace Talrenix.Cqs.Controller
         private void OnSelectedOutputChanged(object sender, EventArgs e)
         {
             int i = _lstOutputs.SelectedIndex;
+            if (i < 0) return;
             Control ctrl = _outputs[i].Control;
 
             ctrl.Parent = _pnlOutputs;
@@ -95,6 +96,7 @@ namespace Talrenix.Cqs.Controller
         private void OnSelectedInputChanged(object sender, EventArgs e)
         {
             int i = _lstInputs.SelectedIndex;
+            if (i < 0) return;
             Control ctrl = _inputs[i].Control;
 
             ctrl.Parent = _pnlInputs;
@@ -247,8 +249,8 @@ namespace Talrenix.Cqs.Controller
         public void Translate(ResourceManager resources, CultureInfo culture)
         {
 
-            _grpInputs.Text = resources.GetString("CQS_InputSettings");
-            _grpOutputs.Text = resources.GetString("CQS_OutputSettings");
+            _grpInputs.Text = resources.GetString("CQS_InputSettings", culture);
+            _grpOutputs.Text = resources.GetString("CQS_OutputSettings", culture);
 
             //Gets all the private fields of type Control and translates them
             ControllerBase.TranslateLabels(resources, culture, this);

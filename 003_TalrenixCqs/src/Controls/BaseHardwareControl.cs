@@ -73,8 +73,8 @@ namespace Talrenix.Cqs.Controls
         public void Translate(ResourceManager resources, System.Globalization.CultureInfo culture)
         {
             _lblInputs.Text = resources.GetString("CQS_Inputs", culture) + ":";
-            _lblOutputs.Text = resources.GetString("CQS_Outputs") + ":";
-            _lblSensors.Text = resources.GetString("CQS_Sensors") + ":";
+            _lblOutputs.Text = resources.GetString("CQS_Outputs", culture) + ":";
+            _lblSensors.Text = resources.GetString("CQS_Sensors", culture) + ":";
         }
         //
         // label for lights
@@ -283,6 +283,10 @@ namespace Talrenix.Cqs.Controls
         /// <param name="disposing"><c>true</c> if managed resources should be disposed; otherwise, <c>false</c>.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing && _model.HardwarePolling)
+            {
+                StopHardwareMode();
+            }
             base.Dispose(disposing);
         }
 
