@@ -27,8 +27,10 @@ namespace CQSView
             _usercontrol.AutoScroll = true;
             _usercontrol.Dock = System.Windows.Forms.DockStyle.Fill;
             _usercontrol.Parent = _paneluser;
-            // The details panel starts read-only, and only SetEditMode(true) unlocks it.
+            // The details panel starts read-only, and only SetEditMode(true) unlocks it; the user name
+            // stays fixed, since the database finds the user to update by that name.
             _usercontrol.SetAll(false);
+            _usercontrol.Set(CqsUser.Privilege.Username, false);
 
 			_db = db;
             foreach (CqsUser user in _db.Users)

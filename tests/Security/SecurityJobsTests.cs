@@ -227,6 +227,35 @@ namespace CQSView.Tests.Security
             Assert.False(Program.CheckAuthorization(Program.User.Configuration));
         }
 
+        // Find 8: an edit that tries a new user name (where the box takes input) keeps the rights it applies, and
+        // after a remove the rows still name the database's users in order.
+        [Fact]
+        public void UserManagerRowsStayWithTheirUsersAfterAnEdit()
+        {
+            Program.User = Program.UserDatabase.GetUser("admin");
+            List<string> rows = null, users = null;
+            _onForm = f =>
+            {
+                var list = Field<ListView>(f, "_listview");
+                var details = Field<UserPrivileges>(f, "_usercontrol");
+                list.Items.Cast<ListViewItem>().Single(i => i.Text == "maintenance").Selected = true;
+                Field<Button>(f, "_btnEdit").PerformClick();
+                var name = Field<TextBox>(details, "txtUsername");
+                if (name.Enabled && !name.ReadOnly) Type(name, "service");
+                Field<CheckBox>(details, "chkProfiler").CheckState = CheckState.Unchecked;
+                Field<Button>(f, "_btnEditApply").PerformClick();
+                Field<Button>(f, "_btnRemove").PerformClick();
+                rows = list.Items.Cast<ListViewItem>().Select(i => i.Text).ToList();
+                users = Program.UserDatabase.Users.Select(u => u.Username).ToList();
+                Field<Button>(f, "_btnClose").PerformClick();
+            };
+            Click("_tsSecurityManager");
+
+            Assert.Equal(users, rows);
+            Restart();
+            Assert.False(Program.UserDatabase.GetUser("maintenance").Profiler);
+        }
+
         // Job 62: each program option is saved to app.config and read back at the next start.
         [Fact]
         public void ProgramOptionsSavedAndReadBack()
