@@ -96,7 +96,8 @@ namespace CQSView
 
     protected override void OnPasswordChanged(object sender, EventArgs e)
     {
-      _user.Password = txtPassword.Text;
+      if (txtPassword.Text != PasswordHide)
+        _user.Password = txtPassword.Text;
     } // OnPasswordChanged
 
     protected override void OnUsernameChanged(object sender, EventArgs e)

@@ -227,8 +227,8 @@ namespace CQSView.Tests.Security
             Assert.False(Program.CheckAuthorization(Program.User.Configuration));
         }
 
-        // Find 8: an edit that tries a new user name (where the box takes input) keeps the rights it applies, and
-        // after a remove the rows still name the database's users in order.
+        // Finds 8, 9: an edit that tries a new user name (where the box takes input) keeps the rights it applies and
+        // the password it leaves alone, and after a remove the rows still name the database's users in order.
         [Fact]
         public void UserManagerRowsStayWithTheirUsersAfterAnEdit()
         {
@@ -243,6 +243,8 @@ namespace CQSView.Tests.Security
                 var name = Field<TextBox>(details, "txtUsername");
                 if (name.Enabled && !name.ReadOnly) Type(name, "service");
                 Field<CheckBox>(details, "chkProfiler").CheckState = CheckState.Unchecked;
+                var password = Field<TextBox>(details, "txtPassword");
+                Type(password, password.Text); // find 9: focus passes the password box, nothing typed
                 Field<Button>(f, "_btnEditApply").PerformClick();
                 Field<Button>(f, "_btnRemove").PerformClick();
                 rows = list.Items.Cast<ListViewItem>().Select(i => i.Text).ToList();
@@ -254,6 +256,7 @@ namespace CQSView.Tests.Security
             Assert.Equal(users, rows);
             Restart();
             Assert.False(Program.UserDatabase.GetUser("maintenance").Profiler);
+            Assert.Equal("cqsmaint", Program.UserDatabase.GetUser("maintenance").Password);
         }
 
         // Job 62: each program option is saved to app.config and read back at the next start.
