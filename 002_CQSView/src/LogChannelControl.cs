@@ -190,7 +190,7 @@ namespace CQSView
             }
             else
             {
-                List<CqsLogEntry> entries = e.Result as List<CqsLogEntry>;
+                List<CqsLogEntry> entries = e.Error == null ? e.Result as List<CqsLogEntry> : null;
                 LoadLog(entries);   // Changes made to support Log Navigation
 
                 SetNavigationCtrls(entries == null ? 0 : entries.Count); // set proper file navigation control states
