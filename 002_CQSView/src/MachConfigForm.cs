@@ -302,10 +302,7 @@ namespace CQSView
                         return;
                     }
 
-                    IDeviceSettings ds;
-                    IInputSettings _is;
-                    IOutputSettings _os;
-                    CqsFiles.LoadSettings(_profileForm.ProfilePath, chNo, out ds, out _is, out _os);
+                    CqsFiles.LoadSettings(_profileForm.ProfilePath, chNo, out _ds, out _is, out _os);
 
                     this.IsModifiedByFile = true;
 

@@ -191,6 +191,32 @@ namespace CQSView.Tests.Settings
             Assert.Equal(OutputMode.FailOutput, _model.ReadOutputSettings().Output4_Mode);
         }
 
+        // Find 4: a machine file loaded and saved under another name holds the loaded settings, not the device's.
+        [Fact]
+        public void MachineFileLoadedThenSavedKeepsTheLoadedSettings()
+        {
+            using (var form = new MachConfigForm())
+            {
+                form.GetSettingControl(_model, 0);
+                Get<ComboBox>(form, "_cboOP4Mode").SelectedItem = OutputMode.FailOutput;
+                _profileAnswer = p => { Get<TextBox>(p, "_txtProfileName").Text = "M-1"; Get<Button>(p, "_cmdSave").PerformClick(); };
+                Call(form, "OnSaveConfig");
+            }
+            using (var form = new MachConfigForm())
+            {
+                form.GetSettingControl(_model, 0);
+                _profileAnswer = p => { Get<ListBox>(p, "_lstProfileList").SelectedIndex = 0; Get<Button>(p, "_cmdApply").PerformClick(); };
+                Call(form, "OnLoadConfig");
+                _profileAnswer = p => { Get<TextBox>(p, "_txtProfileName").Text = "M-2"; Get<Button>(p, "_cmdSave").PerformClick(); };
+                Call(form, "OnSaveConfig");
+            }
+            IDeviceSettings ds;
+            IInputSettings inputs;
+            IOutputSettings outputs;
+            CqsFiles.LoadSettings(Directory.GetFiles(_dir, "M-2*").Single(), 1, out ds, out inputs, out outputs);
+            Assert.Equal(OutputMode.FailOutput, outputs.Output4_Mode);
+        }
+
         // Jobs 20, 31: the file manager exports a copy (a second export is named " - Copy (1)") and deletes files.
         [Fact]
         public void FileManagerExportsCopiesAndDeletes()
