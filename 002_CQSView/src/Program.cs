@@ -601,7 +601,7 @@ namespace CQSView
 
             foreach (System.IO.DirectoryInfo subdir in dir.GetDirectories())
             {
-                ClearFolder(subdir, 0, "*.cqs");
+                ClearFolder(subdir, daysOld, fileFilter);
                 if (subdir.GetDirectories().Length == 0 &&
                     subdir.GetFiles().Length == 0)
                 {

@@ -285,7 +285,7 @@ namespace CQSView.Tests.Security
                 new object[] { o.DefaultUnitName, o.AutoSignOutInterval, o.UserGrossChgLimits, o.BackgroundLogHistorDays, o.HidePopupBorder, o.MinimizeToSystemTray, o.SinglePopupWindowSize.Width });
         }
 
-        // Job 9: the purge removes *.cqs files older than the option's days, every *.cqs in sub-folders and empty folders.
+        // Job 9, find 6: the purge removes *.cqs files older than the option's days, in sub-folders too, and empty folders.
         [Fact]
         public void PurgeRemovesOldAutoLogFiles()
         {
@@ -293,7 +293,7 @@ namespace CQSView.Tests.Security
             Program.Settings.BackgroundLogHistorDays = 30;
             Directory.CreateDirectory(Path.Combine(dir, "sub"));
             Directory.CreateDirectory(Path.Combine(dir, "empty"));
-            foreach (var file in new[] { "old.cqs:40", "new.cqs:1", "old.txt:40", "sub/new.cqs:1", "sub/old.txt:40" })
+            foreach (var file in new[] { "old.cqs:40", "new.cqs:1", "old.txt:40", "sub/new.cqs:1", "sub/old.cqs:40", "sub/old.txt:40" })
             {
                 string path = Path.Combine(dir, file.Split(':')[0]);
                 File.WriteAllText(path, "");
@@ -301,7 +301,7 @@ namespace CQSView.Tests.Security
             }
             _main.LoggerTimeCheck();
 
-            Assert.Equal(new[] { "new.cqs", "old.txt", "sub/old.txt" },
+            Assert.Equal(new[] { "new.cqs", "old.txt", "sub/new.cqs", "sub/old.txt" },
                 Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Select(p => p.Substring(dir.Length + 1)).OrderBy(p => p));
             Assert.False(Directory.Exists(Path.Combine(dir, "empty")));
         }
