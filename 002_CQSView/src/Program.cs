@@ -375,7 +375,7 @@ namespace CQSView
         static internal bool SignInHandler(string username, string password)
         {
             CqsUser user = UserDatabase.GetUser(username);
-            if (user != null && string.Equals(user.Password, password, StringComparison.OrdinalIgnoreCase))
+            if (user != null && string.Equals(user.Password, password, StringComparison.Ordinal))
             {
                 if (CqsViewRegistry.Interop2)
                     Interop2.TriggerEvent(Talrenix.Cqs.Interop2.EventCode.UserSignIn, "");

@@ -114,12 +114,12 @@ namespace CQSView.Tests.Security
             get { return Field<ToolStripStatusLabel>(_main, "_tsUserLabel").Text; }
         }
 
-        // Jobs 56, 57: a wrong password keeps the login form open with the incorrect-login message; the right one
-        // (compared ignoring case) signs admin in and shows admin's menus; Sign Out returns to operator.
+        // Jobs 56, 57, find 1: a wrong password, or the right one in other letter case, keeps the login form open with
+        // the incorrect-login message; the right one signs admin in and shows admin's menus; Sign Out returns to operator.
         [Fact]
         public void SignInWithLoginFormAndSignOut()
         {
-            var passwords = new Queue<string>(new[] { "wrong", "CQSADMIN" });
+            var passwords = new Queue<string>(new[] { "wrong", "CQSADMIN", "cqsadmin" });
             _onForm = f =>
             {
                 Field<TextBox>(f, "_txtUsername").Text = "admin";
@@ -129,7 +129,7 @@ namespace CQSView.Tests.Security
             Click("_tsSecuritySignIn");
 
             Assert.Empty(passwords);
-            Assert.Equal("Incorrect user name or password.", _messages.Single());
+            Assert.Equal(new[] { "Incorrect user name or password.", "Incorrect user name or password." }, _messages);
             Assert.Equal("Current User: admin", UserLabel);
             Assert.True(Field<ToolStripMenuItem>(_main, "_tsSecurityManager").Enabled);
             Assert.True(Field<ToolStripMenuItem>(_main, "_tsDeleteFirmware").Available);
@@ -221,7 +221,7 @@ namespace CQSView.Tests.Security
             Assert.Equal("newpw", anna.Password);
             Assert.Equal(new[] { true, true, false }, new[] { anna.Counters, anna.Realtime, anna.Configuration });
 
-            Assert.True(Program.SignInHandler("anna", "NEWPW"));
+            Assert.True(Program.SignInHandler("anna", "newpw"));
             Assert.True(Program.CheckAuthorization(Program.User.Counters));
             _no = true;
             Assert.False(Program.CheckAuthorization(Program.User.Configuration));
