@@ -113,6 +113,7 @@ namespace CQSView
                 string driveLetter = Directory.GetDirectoryRoot(AppDomain.CurrentDomain.BaseDirectory);
                 _explorerTree.SetCurrentPath(driveLetter);
                 _explorerTree.DefaultHomePath = driveLetter;
+                _remotePath = driveLetter;
                 PopulateExplorerFileList(driveLetter, extFilter);
                 _explorerTree.PathChanged += OnPathChanged;
             }
