@@ -285,7 +285,7 @@ namespace CQSView
             {
                 this.BeginInvoke(new MethodInvoker(() =>
                 {
-                    UpdatedProfileTitle(profileName);
+                    UpdatedProfileTitle(profileName, enable);
                 }));
                 return;
             }

@@ -54,7 +54,7 @@ namespace CQSView
     {
       if ( this.InvokeRequired )
       {
-        this.BeginInvoke( new MethodInvoker( () => UpdatedProfileTitle( profileName, true ) ) );
+        this.BeginInvoke( new MethodInvoker( () => UpdatedProfileTitle( profileName, enable ) ) );
         return;
       }
 
@@ -63,7 +63,7 @@ namespace CQSView
 
       _lblProfile.Text = s;
 
-      _lblProfile.Enabled = false;
+      _lblProfile.Enabled = enable;
     }
 
     void OnLabelProfilePaint( object sender, PaintEventArgs e )

@@ -71,6 +71,9 @@ namespace CQSView.Tests.Views
                 var tiles = Tiles();
                 Assert.Equal(2, tiles.OfType<TileContainer>().Count());
                 Assert.Equal(2, _run.Ui(() => CqsViewRun.All(tiles[0]).OfType<PictureBox>().Count()));
+                // find 7: a tile's title is enabled while its channel has a part number
+                _run.Ui(() => CqsViewRun.Field<CqsChannel>(tiles[0], "_channel").ProfileName = "PN-1");
+                Assert.True(_run.Ui(() => CqsViewRun.Field<Label>(tiles[0], "_lblProfile").Enabled));
             });
         }
 
