@@ -97,6 +97,7 @@ namespace CQSView
       EventArgs e)
     {
       _toolTip.RemoveAll();
+      _lastlogentry = -1;
     }   // OnTrendMouseDown
 
     private void OnTrendMouseMove(
@@ -128,6 +129,7 @@ namespace CQSView
     {
       _toolTip.RemoveAll();
       _highlightlogentry = -1;
+      _lastlogentry = -1;
       _mouseovertrend = false;
     }   // OnTrendMouseLeave
 

@@ -966,6 +966,8 @@ namespace CQSView
         {
             if (start)
             {
+                if (_timeDateCheck != null)
+                    _timeDateCheck.Dispose();
                 _timeDateCheck = new System.Timers.Timer(1000 * 60 * 60); // Every Hour
                 _timeDateCheck.Elapsed -= OnTimeDateCheck;
                 _timeDateCheck.Elapsed += OnTimeDateCheck;
@@ -1105,10 +1107,12 @@ namespace CQSView
 
             if (ret)
                 model.LogAppend(path);
+            else
+                Paths.Remove(path);
 
             foreach (ChannelControl ch in _channelControls)
             {
-                if (ch.CqsChannel.CqsModel == model)
+                if (ret && ch.CqsChannel.CqsModel == model)
                     ch.StartLogMode();
             }
 
@@ -2529,6 +2533,10 @@ namespace CQSView
                     autogen.ShowDialog();
                 }
 
+                Program.SettingsForm.SettingsSaved += OnSettingsFormSaved;
+                Program.SettingsForm.SettingsSaving += OnSettingsFormSaving;
+                Program.MachConfigForm.SettingsSaved += OnSettingsFormSaved;
+                Program.MachConfigForm.SettingsSaving += OnSettingsFormSaving;
                 AutoStartDevices();
             }
         }

@@ -199,6 +199,8 @@ namespace CQSView
         private void OnConfig(object sender, EventArgs e)
         {
             var index = _tabChannels.SelectedIndex;
+            if (index < 0)
+                return;
             // The selected tab index picks both the channel in the model and the matching control
             // in _channelControls.
             Program.SettingsForm.ShowDialog(_model, index,_channelControls[index].CurrentLogValue);

@@ -94,12 +94,12 @@ namespace CQSView
         public void Translate(ResourceManager resources, CultureInfo culture)
         {
             _btnCancel.Text = resources.GetString("CQS_Cancel", culture);
-            _btnApply.Text = resources.GetString("CQS_Apply");
-            this.Text = resources.GetString("CQS_Configuration");
-            _btnLoadCfg.Text = resources.GetString("CQS_Load") + "...";
-            _btnSaveCfg.Text = resources.GetString("CQS_Save") + "...";
-            _btnProfManager.Text = resources.GetString("CQS_FileManager");
-            _btnHelp.Text = resources.GetString("CQS_Help");
+            _btnApply.Text = resources.GetString("CQS_Apply", culture);
+            this.Text = resources.GetString("CQS_Configuration", culture);
+            _btnLoadCfg.Text = resources.GetString("CQS_Load", culture) + "...";
+            _btnSaveCfg.Text = resources.GetString("CQS_Save", culture) + "...";
+            _btnProfManager.Text = resources.GetString("CQS_FileManager", culture);
+            _btnHelp.Text = resources.GetString("CQS_Help", culture);
 
             _culture =culture;
             _resManager = resources;

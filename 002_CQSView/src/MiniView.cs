@@ -322,11 +322,16 @@ namespace CQSView
 		// ratio of the max value to the panel height
 		float heightToMax = max / height;
 
-		if (sb != null)
+		if (sb != null && max > 0)
 		  g.FillRectangle(sb, 0, height - value / heightToMax, pan.Width, value / heightToMax);
 
 		// put the marker at the threshold limit, measured from the panel bottom.
-		lblMarker.Location = new Point (0, (int)(height - limit / heightToMax));
+		if (max > 0)
+		  lblMarker.Location = new Point (0, (int)(height - limit / heightToMax));
+
+		if (sb != null)
+		  sb.Dispose();
+		outlinePen.Dispose();
 		} // if
 	  } // UpdateTolPanel
 

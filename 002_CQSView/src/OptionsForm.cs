@@ -87,6 +87,7 @@ namespace CQSView {
         {
             _txtProfDir.Text = Program.GetCompactedString(_pathProfile, _txtProfDir.Font, _txtProfDir.Width);
             _txtLogDir.Text = Program.GetCompactedString(_pathLogFile, _txtLogDir.Font, _txtLogDir.Width);
+            _txtAutoLogDir.Text = Program.GetCompactedString(_pathAutoLogFile, _txtAutoLogDir.Font, _txtAutoLogDir.Width);
         }
 
 
