@@ -114,12 +114,12 @@ namespace CQSView.Tests.Security
             get { return Field<ToolStripStatusLabel>(_main, "_tsUserLabel").Text; }
         }
 
-        // Jobs 56, 57: a wrong password keeps the login form open with the incorrect-login message; the right one
-        // (compared ignoring case) signs admin in and shows admin's menus; Sign Out returns to operator.
+        // Jobs 56, 57, find 1: a wrong password, or the right one in other letter case, keeps the login form open with
+        // the incorrect-login message; the right one signs admin in and shows admin's menus; Sign Out returns to operator.
         [Fact]
         public void SignInWithLoginFormAndSignOut()
         {
-            var passwords = new Queue<string>(new[] { "wrong", "CQSADMIN" });
+            var passwords = new Queue<string>(new[] { "wrong", "CQSADMIN", "cqsadmin" });
             _onForm = f =>
             {
                 Field<TextBox>(f, "_txtUsername").Text = "admin";
@@ -129,7 +129,7 @@ namespace CQSView.Tests.Security
             Click("_tsSecuritySignIn");
 
             Assert.Empty(passwords);
-            Assert.Equal("Incorrect user name or password.", _messages.Single());
+            Assert.Equal(new[] { "Incorrect user name or password.", "Incorrect user name or password." }, _messages);
             Assert.Equal("Current User: admin", UserLabel);
             Assert.True(Field<ToolStripMenuItem>(_main, "_tsSecurityManager").Enabled);
             Assert.True(Field<ToolStripMenuItem>(_main, "_tsDeleteFirmware").Available);
@@ -221,10 +221,42 @@ namespace CQSView.Tests.Security
             Assert.Equal("newpw", anna.Password);
             Assert.Equal(new[] { true, true, false }, new[] { anna.Counters, anna.Realtime, anna.Configuration });
 
-            Assert.True(Program.SignInHandler("anna", "NEWPW"));
+            Assert.True(Program.SignInHandler("anna", "newpw"));
             Assert.True(Program.CheckAuthorization(Program.User.Counters));
             _no = true;
             Assert.False(Program.CheckAuthorization(Program.User.Configuration));
+        }
+
+        // Finds 8, 9: an edit that tries a new user name (where the box takes input) keeps the rights it applies and
+        // the password it leaves alone, and after a remove the rows still name the database's users in order.
+        [Fact]
+        public void UserManagerRowsStayWithTheirUsersAfterAnEdit()
+        {
+            Program.User = Program.UserDatabase.GetUser("admin");
+            List<string> rows = null, users = null;
+            _onForm = f =>
+            {
+                var list = Field<ListView>(f, "_listview");
+                var details = Field<UserPrivileges>(f, "_usercontrol");
+                list.Items.Cast<ListViewItem>().Single(i => i.Text == "maintenance").Selected = true;
+                Field<Button>(f, "_btnEdit").PerformClick();
+                var name = Field<TextBox>(details, "txtUsername");
+                if (name.Enabled && !name.ReadOnly) Type(name, "service");
+                Field<CheckBox>(details, "chkProfiler").CheckState = CheckState.Unchecked;
+                var password = Field<TextBox>(details, "txtPassword");
+                Type(password, password.Text); // find 9: focus passes the password box, nothing typed
+                Field<Button>(f, "_btnEditApply").PerformClick();
+                Field<Button>(f, "_btnRemove").PerformClick();
+                rows = list.Items.Cast<ListViewItem>().Select(i => i.Text).ToList();
+                users = Program.UserDatabase.Users.Select(u => u.Username).ToList();
+                Field<Button>(f, "_btnClose").PerformClick();
+            };
+            Click("_tsSecurityManager");
+
+            Assert.Equal(users, rows);
+            Restart();
+            Assert.False(Program.UserDatabase.GetUser("maintenance").Profiler);
+            Assert.Equal("cqsmaint", Program.UserDatabase.GetUser("maintenance").Password);
         }
 
         // Job 62: each program option is saved to app.config and read back at the next start.
@@ -253,7 +285,7 @@ namespace CQSView.Tests.Security
                 new object[] { o.DefaultUnitName, o.AutoSignOutInterval, o.UserGrossChgLimits, o.BackgroundLogHistorDays, o.HidePopupBorder, o.MinimizeToSystemTray, o.SinglePopupWindowSize.Width });
         }
 
-        // Job 9: the purge removes *.cqs files older than the option's days, every *.cqs in sub-folders and empty folders.
+        // Job 9, find 6: the purge removes *.cqs files older than the option's days, in sub-folders too, and empty folders.
         [Fact]
         public void PurgeRemovesOldAutoLogFiles()
         {
@@ -261,7 +293,7 @@ namespace CQSView.Tests.Security
             Program.Settings.BackgroundLogHistorDays = 30;
             Directory.CreateDirectory(Path.Combine(dir, "sub"));
             Directory.CreateDirectory(Path.Combine(dir, "empty"));
-            foreach (var file in new[] { "old.cqs:40", "new.cqs:1", "old.txt:40", "sub/new.cqs:1", "sub/old.txt:40" })
+            foreach (var file in new[] { "old.cqs:40", "new.cqs:1", "old.txt:40", "sub/new.cqs:1", "sub/old.cqs:40", "sub/old.txt:40" })
             {
                 string path = Path.Combine(dir, file.Split(':')[0]);
                 File.WriteAllText(path, "");
@@ -269,7 +301,7 @@ namespace CQSView.Tests.Security
             }
             _main.LoggerTimeCheck();
 
-            Assert.Equal(new[] { "new.cqs", "old.txt", "sub/old.txt" },
+            Assert.Equal(new[] { "new.cqs", "old.txt", "sub/new.cqs", "sub/old.txt" },
                 Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Select(p => p.Substring(dir.Length + 1)).OrderBy(p => p));
             Assert.False(Directory.Exists(Path.Combine(dir, "empty")));
         }
