@@ -227,8 +227,8 @@ namespace CQSView.Tests.Security
             Assert.False(Program.CheckAuthorization(Program.User.Configuration));
         }
 
-        // Finds 8, 9: an edit that tries a new user name (where the box takes input) keeps the rights it applies and
-        // the password it leaves alone, and after a remove the rows still name the database's users in order.
+        // Jobs 60, 61, finds 8, 9: an edit that tries a new user name (where the box takes input) keeps the rights
+        // it applies and the password it leaves alone, and after a remove the rows still name the database's users.
         [Fact]
         public void UserManagerRowsStayWithTheirUsersAfterAnEdit()
         {
