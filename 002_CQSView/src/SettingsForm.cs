@@ -202,6 +202,7 @@ namespace CQSView
         private void InitShowDialogMemory()
         {
             _cs = new IChannelSettings[_model.Channels.Count];
+            _ds = _model.Memory.DeviceSettings;
 
             for (int i = 0; i < _model.Channels.Count; ++i)
             {
