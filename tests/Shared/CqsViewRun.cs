@@ -42,7 +42,9 @@ namespace CQSView.Tests.Shared
             {
                 new Thread(() =>
                 {
-                    try { script(); }
+                    // File › Exit only once every dialog's loop has ended: under Mono a hidden dialog's loop can still run
+                    // posted work while it unwinds, and a main form closed from inside it never ends Application.Run
+                    try { script(); Until(() => !Application.OpenForms.Cast<Form>().Any(f => f.Modal), "the dialogs to end"); }
                     catch (Exception e) { failure = e; }
                     Post(() =>
                     {
@@ -89,11 +91,11 @@ namespace CQSView.Tests.Shared
             return form;
         }
 
-        /// <summary>Clicks the dialog's button of this text (on the dialog's own thread) and waits for it to close.</summary>
+        /// <summary>Clicks the dialog's button of this text (on the dialog's own thread) and waits for it to close and its loop to end.</summary>
         public void Click(Form form, string button)
         {
             form.BeginInvoke(new Action(() => All(form).OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick()));
-            Until(() => form.IsDisposed || !form.Visible, button + " closes " + form.GetType().Name);
+            Until(() => (form.IsDisposed || !form.Visible) && !form.Modal, button + " closes " + form.GetType().Name);
         }
 
         public static Control[] All(Control c)
