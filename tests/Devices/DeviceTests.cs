@@ -189,6 +189,8 @@ namespace CQSView.Tests.Devices
                 _run.Until(() => trend.CanDrag && !trend.State.TrendDisabled && trend.State.Readings.Count > 0 && trend.State.Bitmap != null, "trend drawn");
                 _run.Post(() =>
                 {
+                    // the line's row as OnMouseDown works it out (a resize or new limits since the last render move it)
+                    typeof(TrendGraph).GetMethod("UpdatePositions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(trend, null);
                     int y = trend.State.Positions.TolerancePosition;
                     var down = typeof(TrendGraph).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic);
                     down.Invoke(trend, new object[] { new MouseEventArgs(MouseButtons.Left, 1, trend.Width - 20, y, 0) });
