@@ -96,11 +96,7 @@ namespace CQSView
 
             Disposed += OnDisposed;
 
-            Program.SettingsForm.SettingsSaved += OnSettingsFormSaved;
-            Program.SettingsForm.SettingsSaving += OnSettingsFormSaving;
-
-            Program.MachConfigForm.SettingsSaved += OnSettingsFormSaved;
-            Program.MachConfigForm.SettingsSaving += OnSettingsFormSaving;
+            SubscribeSettingsForms();
 
             _tableTiled.Resize += OnTableTiledResized;
 
@@ -331,6 +327,15 @@ namespace CQSView
         #endregion
 
         #region Delegate Handlers
+
+        private void SubscribeSettingsForms()
+        {
+            Program.SettingsForm.SettingsSaved += OnSettingsFormSaved;
+            Program.SettingsForm.SettingsSaving += OnSettingsFormSaving;
+
+            Program.MachConfigForm.SettingsSaved += OnSettingsFormSaved;
+            Program.MachConfigForm.SettingsSaving += OnSettingsFormSaving;
+        }
 
         private void DisposeAllDevices(bool closing = false)
         {
@@ -2533,10 +2538,7 @@ namespace CQSView
                     autogen.ShowDialog();
                 }
 
-                Program.SettingsForm.SettingsSaved += OnSettingsFormSaved;
-                Program.SettingsForm.SettingsSaving += OnSettingsFormSaving;
-                Program.MachConfigForm.SettingsSaved += OnSettingsFormSaved;
-                Program.MachConfigForm.SettingsSaving += OnSettingsFormSaving;
+                SubscribeSettingsForms(); // DisposeAllDevices dropped them
                 AutoStartDevices();
             }
         }
