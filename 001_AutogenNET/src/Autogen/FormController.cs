@@ -376,13 +376,13 @@ namespace Talrenix.Autogen
         {
             GeneralResponse reply = null;
 
-            for (int x = 0; x < ATTEMPTS; x++)
+            for (int attempt = 0; attempt < ATTEMPTS; attempt++)
             {
-                Instruction i = new Instruction(GeneralExpected) { Command = command };
+                Instruction instruction = new Instruction(GeneralExpected) { Command = command };
 
-                if (c.Process(i) == ProcessError.None)
+                if (c.Process(instruction) == ProcessError.None)
                 {
-                    reply = (GeneralResponse)i.Tag;
+                    reply = (GeneralResponse)instruction.Tag;
 
                     if (reply.MessageType == MessageType.Information)
                         break;
