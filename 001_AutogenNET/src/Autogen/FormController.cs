@@ -461,45 +461,45 @@ namespace Talrenix.Autogen
         /// </summary>
         public class Config
         {
-            private readonly FormController _c;
+            private readonly FormController _controller;
 
             internal Config(FormController controller)
             {
-                _c = controller;
+                _controller = controller;
             }
 
             [Description("S19 file to program")]
             public string FirmwareFile
             {
-                get { return _c._txtFilename.Text; }
-                set { _c.Open(value); }
+                get { return _controller._txtFilename.Text; }
+                set { _controller.Open(value); }
             }
 
             [Description("Serial Port, USB or Ethernet")]
             public string Connection
             {
-                get { return _c._cmbType.Text; }
-                set { _c._cmbType.SelectedItem = value; }
+                get { return _controller._cmbType.Text; }
+                set { _controller._cmbType.SelectedItem = value; }
             }
 
             [Description("COM port, USB serial number or IP:port")]
             public string Target
             {
-                get { return _c._cmbType.SelectedIndex == TYPE_ETHERNET ? _c._txtip.Text : _c._cmbTarget.Text; }
+                get { return _controller._cmbType.SelectedIndex == TYPE_ETHERNET ? _controller._txtip.Text : _controller._cmbTarget.Text; }
                 set
                 {
-                    if (_c._cmbType.SelectedIndex == TYPE_ETHERNET)
-                        _c._txtip.Text = value;
+                    if (_controller._cmbType.SelectedIndex == TYPE_ETHERNET)
+                        _controller._txtip.Text = value;
                     else
-                        _c.SelectTarget(value);
+                        _controller.SelectTarget(value);
                 }
             }
 
             [Description("Device address (maximum 2 characters 0-9, A-E)")]
             public string Address
             {
-                get { return _c._txtAddress.Text; }
-                set { _c._txtAddress.Text = value; }
+                get { return _controller._txtAddress.Text; }
+                set { _controller._txtAddress.Text = value; }
             }
         }
     }
