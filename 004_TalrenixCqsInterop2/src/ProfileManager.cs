@@ -12,22 +12,22 @@ namespace Talrenix.Cqs.Interop2
     [ClassInterface(ClassInterfaceType.None)]
     public class ProfileManager : BaseManager, IProfileManager
     {
-        private Action<string> _profileloaded;
+        private Action<string> _profileLoaded;
         private Talrenix.Utilities.Func<string> _getProfileFolder;
         private Action<string> _setProfileFolder;
 
-        private Dictionary<string, string> _table = new Dictionary<string, string>();
+        private Dictionary<string, string> _loadedProfiles = new Dictionary<string, string>();
 
         #region Method
         
-        public ProfileManager(Action<string> profileloaded) : base(typeof(IProfileManager))
+        public ProfileManager(Action<string> profileLoaded) : base(typeof(IProfileManager))
         {
-            _profileloaded = profileloaded;
+            _profileLoaded = profileLoaded;
         }
 
-        public ProfileManager(Action<string> profileloaded, Talrenix.Utilities.Func<LoadProfileError, string, int, int, bool> loadProfile, Talrenix.Utilities.Func<string> getProfileFolder, Action<string> setProfileFolder) : base(typeof(IProfileManager))
+        public ProfileManager(Action<string> profileLoaded, Talrenix.Utilities.Func<LoadProfileError, string, int, int, bool> loadProfile, Talrenix.Utilities.Func<string> getProfileFolder, Action<string> setProfileFolder) : base(typeof(IProfileManager))
         {
-            _profileloaded = profileloaded;
+            _profileLoaded = profileLoaded;
             _loadProfile = loadProfile;
             _getProfileFolder = getProfileFolder;
             _setProfileFolder = setProfileFolder;
@@ -45,8 +45,8 @@ namespace Talrenix.Cqs.Interop2
                 var result = _loadProfile(path, id, channel, true);
                 if (result == LoadProfileError.None)
                 {
-                    _table[KeyOf(id, channel)] = path; // Need to store the profile for use in GetLoadedProfile.
-                    _profileloaded(path);
+                    _loadedProfiles[KeyOf(id, channel)] = path; // Need to store the profile for use in GetLoadedProfile.
+                    _profileLoaded(path);
                 }
 
                 return result;
@@ -58,9 +58,9 @@ namespace Talrenix.Cqs.Interop2
         string IProfileManager.GetLoadedProfile(int id, int channel)
         {
             var key = KeyOf(id, channel);
-            if (_table.ContainsKey(key))
+            if (_loadedProfiles.ContainsKey(key))
             {
-                return _table[key];
+                return _loadedProfiles[key];
             }
 
             return string.Empty;
@@ -101,8 +101,8 @@ namespace Talrenix.Cqs.Interop2
                 var result = _loadProfile(path, id, channel, autoCreate);
                 if (result == LoadProfileError.None)
                 {
-                    _table[KeyOf(id, channel)] = path;
-                    _profileloaded(path);
+                    _loadedProfiles[KeyOf(id, channel)] = path;
+                    _profileLoaded(path);
                 }
 
                 return result;
