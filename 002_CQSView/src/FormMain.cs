@@ -879,7 +879,7 @@ namespace CQSView
         /// <param name="culture">Culture selected.</param>
         private void Translate(ResourceManager resources, System.Globalization.CultureInfo culture)
         {
-            _tsVersion.Text = resources.GetString("CQS_Version", culture) + ": 2.0.0.0";
+            _tsVersion.Text = resources.GetString("CQS_Version", culture) + ": " + Program.Version;
             _tsLogOpen.Text = resources.GetString("CQS_OpenLogFile", culture) + "...";
             _tsSecurity.Text = resources.GetString("CQS_Security", culture);
             _tsSecurityChangePassword.Text = resources.GetString("CQS_SecurityChangePassword", culture) + "...";
@@ -1843,7 +1843,7 @@ namespace CQSView
             if (model.Memory.DeviceSettings != null)
             {
                 _tsFirmware.Text = "FW: " + model.Memory.DeviceSettings.Firmware;
-                _tsVersion.Text = string.Format("CQS {0}: {1}  FW: {2}", Program.RM.GetString("CQS_Version"), "2.0.0.0", model.Memory.DeviceSettings.Firmware);
+                _tsVersion.Text = string.Format("CQS {0}: {1}  FW: {2}", Program.RM.GetString("CQS_Version"), Program.Version, model.Memory.DeviceSettings.Firmware);
             }
 
             _tsHardwareStatus.Enabled = true;
