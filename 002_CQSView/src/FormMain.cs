@@ -249,8 +249,8 @@ namespace CQSView
                 var item = new ToolStripMenuItem(culture.NativeName);
                 item.Tag = culture;
                 item.Click += (sender, e) => {
-                    var culture2 = (sender as ToolStripMenuItem).Tag as System.Globalization.CultureInfo;
-                    TranslateTo(culture2);
+                    var chosen = (sender as ToolStripMenuItem).Tag as System.Globalization.CultureInfo;
+                    TranslateTo(chosen);
                 };
 
                 _tsViewLanguage.DropDownItems.Add(item);
@@ -562,12 +562,12 @@ namespace CQSView
                 }
 
                 var target = tp.Tag as ChannelControl;
-                var modelId1 = target.CqsChannel.CqsModel.Id;
+                var targetModelId = target.CqsChannel.CqsModel.Id;
 
                 var source = ptp.Tag as ChannelControl;
-                var modelId2 = source.CqsChannel.CqsModel.Id;
+                var sourceModelId = source.CqsChannel.CqsModel.Id;
 
-                if (modelId1 == modelId2)
+                if (targetModelId == sourceModelId)
                 {
                     if (target.CqsChannel.Number <= source.CqsChannel.Number)
                     {
@@ -580,7 +580,7 @@ namespace CQSView
 
                 // target has different model id
 
-                if (modelId1 <= modelId2)
+                if (targetModelId <= sourceModelId)
                     break;
 
                 i++;
@@ -2294,21 +2294,21 @@ namespace CQSView
             {
                 if (_connDlg.ShowDialog() == DialogResult.OK)
                 {
-                    ConnectEventArgs ctrl = null;
+                    ConnectEventArgs cea = null;
                     var connString = _connDlg.SelectedConnection;
                     if (connString.ConnType == ConnectionType.Ethernet)
                     {
-                        var flag = true;
+                        var ipAssigned = true;
 
-                        while (flag)
+                        while (ipAssigned)
                         {
                             using (var ethctrl = new TcpIPControl())
                             {
                                 ethctrl.StartPosition = FormStartPosition.CenterScreen;
                                 if (ethctrl.ShowDialog() == DialogResult.OK)
                                 {
-                                    flag = Program.IsIPAssigned(ethctrl.ConnectionArgs.ConnectionInfo.IPAddress.ToString());
-                                    if (!flag)
+                                    ipAssigned = Program.IsIPAssigned(ethctrl.ConnectionArgs.ConnectionInfo.IPAddress.ToString());
+                                    if (!ipAssigned)
                                     {
                                         SetConnection(CurrentModel, ethctrl.ConnectionArgs);
                                         break;
@@ -2324,13 +2324,13 @@ namespace CQSView
                     else if (connString.ConnType == ConnectionType.USB)
                     {
                         var info = (FT_DeviceInfo) connString.Tag;
-                        ctrl = new ConnectEventArgs(ConnectionType.USB, new ConnectionInfo(info.SerialNumber, 460800), _currentChannel.CqsModel.Registry.AC.Enabled);
-                        SetConnection(CurrentModel, ctrl);
+                        cea = new ConnectEventArgs(ConnectionType.USB, new ConnectionInfo(info.SerialNumber, 460800), _currentChannel.CqsModel.Registry.AC.Enabled);
+                        SetConnection(CurrentModel, cea);
                     }
                     else if (connString.ConnType == ConnectionType.Serial)
                     {
-                        ctrl = new ConnectEventArgs(ConnectionType.Serial, new ConnectionInfo(connString.ConnString), true);
-                        SetConnection(CurrentModel, ctrl);
+                        cea = new ConnectEventArgs(ConnectionType.Serial, new ConnectionInfo(connString.ConnString), true);
+                        SetConnection(CurrentModel, cea);
                     }
                 }
                 else
@@ -2352,14 +2352,14 @@ namespace CQSView
 
         internal void GenerateCqsChannelControl(CqsDeviceModel model)
         {
-            var cc1 = new CqsChannel(1);
-            model.AddChannel(cc1);
-            AddChannel(cc1, true);
-            _currentChannel = cc1;
+            var channel1 = new CqsChannel(1);
+            model.AddChannel(channel1);
+            AddChannel(channel1, true);
+            _currentChannel = channel1;
 
-            var cc2 = new CqsChannel(2);
-            model.AddChannel(cc2);
-            AddChannel(cc2);
+            var channel2 = new CqsChannel(2);
+            model.AddChannel(channel2);
+            AddChannel(channel2);
 
             SetTrendDraggingLimits(model);
         }
