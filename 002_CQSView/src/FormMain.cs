@@ -530,7 +530,7 @@ namespace CQSView
                 foreach (ChannelControl cc in _channelControls)
                 {
                     if (cc.CqsChannel == _currentChannel)
-                        cc.CounterGraphic.UpdateSettings(cs, null, (int)(_currentChannel.Number));
+                        cc.CounterGraphic.UpdateSettings(cs, null, _currentChannel.Number);
                 }
 
                 NotifyStatus(Program.RM.GetString("msg_ToleranceUpdated"));
@@ -845,7 +845,7 @@ namespace CQSView
 
                 Cursor = Cursors.WaitCursor;
 
-                if (AutoProfiler.LoadProfile(saveFile, CurrentModel, (int)_currentChannel.Number, true) == AutoProfiler.LoadProfileError.None)
+                if (AutoProfiler.LoadProfile(saveFile, CurrentModel, _currentChannel.Number, true) == AutoProfiler.LoadProfileError.None)
                 {
                     BeginInvoke(new MethodInvoker(() => CqsMessages.ProfileWritten()));
                 }
@@ -2192,7 +2192,7 @@ namespace CQSView
             if (Program.CheckAuthorization(Program.User.Counters))
             {
                 ThreadPool.QueueUserWorkItem(a => {
-                    if (CurrentChannel.ClearCounters((int)CurrentChannel.Number))
+                    if (CurrentChannel.ClearCounters(CurrentChannel.Number))
                     {
                         // updates counter display
                         var cc = GetChannelControl(CurrentChannel.CqsModel.Id, CurrentChannel.Number);
@@ -2216,7 +2216,7 @@ namespace CQSView
                 ThreadPool.QueueUserWorkItem(a => {
                     foreach (ChannelControl cc in ChannelControls)
                     {
-                        if (cc.CqsChannel.ClearCounters((int)cc.CqsChannel.Number))
+                        if (cc.CqsChannel.ClearCounters(cc.CqsChannel.Number))
                         {
                             // updates counter display
                             cc.CounterGraphic.ClearCounters();

@@ -136,7 +136,7 @@ namespace CQSView
 
         private static LoadProfileError LoadProfile(string path, int id, int channel, bool autoCreate)
         {
-            var result = (LoadProfileError)(int)AutoProfiler.LoadProfile(path, id, channel, autoCreate);
+            var result = (LoadProfileError)AutoProfiler.LoadProfile(path, id, channel, autoCreate);
             var model = Program.Models.Find(m => m.Id == id);
             if ((result & ~LoadProfileError.AutoCreateDefaults) == LoadProfileError.None && model != null && channel >= 1 && channel <= model.ChannelCount)
                 Program.FormMain.UpdateProfileName(model.Channels[channel - 1], System.IO.Path.GetFileNameWithoutExtension(path));

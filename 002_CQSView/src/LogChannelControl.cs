@@ -122,9 +122,9 @@ namespace CQSView
             channel.CurveImage.Padding = new Padding(0);
             channel.CurveImage.Margin = new Padding(1);
 
-            _tableLayoutPanel.Controls.Add(channel.CurveImage as Control, 0, 1);
-            _tableLayoutPanel.SetRowSpan(channel.CurveImage as Control, 2);
-            _tableLayoutPanel.Controls.Add(channel.Trends[0] as Control, 1, 1);
+            _tableLayoutPanel.Controls.Add(channel.CurveImage, 0, 1);
+            _tableLayoutPanel.SetRowSpan(channel.CurveImage, 2);
+            _tableLayoutPanel.Controls.Add(channel.Trends[0], 1, 1);
 
             // Force current control to read the settings
             CfmOps.Synchronize(channel.CurveImage, CQSSettings.Instance);
@@ -416,7 +416,7 @@ namespace CQSView
                 // update log record counter below graph
                 _lblLogCount.Text = scroll.Value.ToString().PadLeft(4, '0') + "/" + _logentries.Count.ToString().PadLeft(4, '0');
 
-                _ctrlCounterGraphics.UpdateSettings(entry.ChannelSettings, null, (int)entry.ChannelSettings.Channel);
+                _ctrlCounterGraphics.UpdateSettings(entry.ChannelSettings, null, entry.ChannelSettings.Channel);
                 _ctrlCounterGraphics.UpdateCounters(entry.RunCurve);
                 _channel.RefreshToLog(scroll.Value);
 

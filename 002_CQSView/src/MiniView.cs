@@ -171,7 +171,7 @@ namespace CQSView
 			ICurveResponse cr = value as ICurveResponse;
 			if (cr == null)
 			{
-				cr = _channel.Memory.RunCurve as ICurveResponse;
+				cr = _channel.Memory.RunCurve;
 				if (cr == null)
 					return;
 			}
