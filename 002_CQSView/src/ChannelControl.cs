@@ -247,8 +247,8 @@ namespace CQSView
           _ctrlCounterGraphics.UpdateSettings(response.Settings, null, CqsChannel.Number);
 
 
-          var nMemories = _channel.Memory.Clone() as ChannelMemory;
-          if (nMemories != null) _channel.SetLogTrendTargets(nMemories);
+          var memory = _channel.Memory.Clone() as ChannelMemory;
+          if (memory != null) _channel.SetLogTrendTargets(memory);
         }
       }
       {
