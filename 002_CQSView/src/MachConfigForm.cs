@@ -292,17 +292,17 @@ namespace CQSView
 
             ushort chNo = 1;
 
-            using (ProfileSelectionForm _profileForm = new ProfileSelectionForm(
+            using (ProfileSelectionForm profileForm = new ProfileSelectionForm(
                 _parentForm, ".machine", ProfileMode.Modify))
             {
-                if (_profileForm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                if (profileForm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     if (!_model.Connected)
                     {
                         return;
                     }
 
-                    CqsFiles.LoadSettings(_profileForm.ProfilePath, chNo, out _ds, out _is, out _os);
+                    CqsFiles.LoadSettings(profileForm.ProfilePath, chNo, out _ds, out _is, out _os);
 
                     this.IsModifiedByFile = true;
 
@@ -330,10 +330,10 @@ namespace CQSView
                 return;
             }
 
-            using (ProfileSelectionForm _form = new ProfileSelectionForm(
+            using (ProfileSelectionForm form = new ProfileSelectionForm(
                 this, ".machine", ProfileMode.Save))
             {
-                var result = _form.ShowDialog();
+                var result = form.ShowDialog();
 
                 if (result == DialogResult.OK || result == DialogResult.Yes)
                 {
@@ -354,9 +354,9 @@ namespace CQSView
                         }
                     }
 
-                    if (_form.ProfilePath.Contains(".machine"))
+                    if (form.ProfilePath.Contains(".machine"))
                     {
-                        if (CqsFiles.SaveSettings(_form.ProfilePath, _ds, _is, _os))
+                        if (CqsFiles.SaveSettings(form.ProfilePath, _ds, _is, _os))
                         {
                             CqsMessages.SettingsSaved();
                             _isSaveApply = (result == DialogResult.OK);
@@ -417,9 +417,9 @@ namespace CQSView
                 return;
             }
 
-            using (ProfileSelectionForm _form = new ProfileSelectionForm(this, ".machine", ProfileMode.Advanced))
+            using (ProfileSelectionForm form = new ProfileSelectionForm(this, ".machine", ProfileMode.Advanced))
             {
-                _form.ShowDialog();
+                form.ShowDialog();
             }
         }
     }
