@@ -87,17 +87,17 @@ namespace CQSView
 			// Create the resource manager
 			Talrenix.Utilities.ResourceManager.CultureInfo = CultureInfo.GetCultureInfo(9);
 			String path = Path.Combine(Application.StartupPath, "language.db");
-			String path2 = Path.Combine(Application.StartupPath, "language\\language.db");
-            if (File.Exists(path) && File.Exists(path2))
+			String languageFolderPath = Path.Combine(Application.StartupPath, "language\\language.db");
+            if (File.Exists(path) && File.Exists(languageFolderPath))
             {
-                DateTime last1 = File.GetLastWriteTime(path);
-                DateTime last2 = File.GetLastWriteTime(path2);
+                DateTime lastWrite = File.GetLastWriteTime(path);
+                DateTime languageFolderLastWrite = File.GetLastWriteTime(languageFolderPath);
 
-                if (last1 > last2) { Talrenix.Utilities.ResourceManager.Singleton = new DbResourceManager(path); }
-                else { Talrenix.Utilities.ResourceManager.Singleton = new DbResourceManager(path2); }
+                if (lastWrite > languageFolderLastWrite) { Talrenix.Utilities.ResourceManager.Singleton = new DbResourceManager(path); }
+                else { Talrenix.Utilities.ResourceManager.Singleton = new DbResourceManager(languageFolderPath); }
             }
-            else if (File.Exists(path2))
-			    Talrenix.Utilities.ResourceManager.Singleton = new Talrenix.Utilities.DbResourceManager(path2);
+            else if (File.Exists(languageFolderPath))
+			    Talrenix.Utilities.ResourceManager.Singleton = new Talrenix.Utilities.DbResourceManager(languageFolderPath);
 			else if (File.Exists(path))
 				Talrenix.Utilities.ResourceManager.Singleton = new Talrenix.Utilities.DbResourceManager(path);
 			RM = Talrenix.Utilities.ResourceManager.Singleton;
