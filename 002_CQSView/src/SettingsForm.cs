@@ -542,7 +542,7 @@ namespace CQSView
                 }
             }
 
-            var cf = (ushort)(_previousIndex + 1);
+            var channelSel = (ushort)(_previousIndex + 1);
 
             using (var form = new ProfileSelectionForm(_parentForm, ".settings", ProfileMode.Modify))
             {
@@ -556,7 +556,7 @@ namespace CQSView
                     IChannelSettings channel;
                     IDeviceSettings device;
 
-                    CqsFiles.LoadSettings(form.ProfilePath, cf, out channel, out device);
+                    CqsFiles.LoadSettings(form.ProfilePath, channelSel, out channel, out device);
 
                     IsModifiedByFile = true;
 
