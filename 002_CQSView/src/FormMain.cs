@@ -1333,8 +1333,7 @@ namespace CQSView
 
                     Program.DestroyStatusBox(this);
 
-                    var model = CurrentModel;
-                    CommOffline(model);
+                    CommOffline(CurrentModel);
                 }
             }
         }

@@ -486,9 +486,7 @@ namespace CQSView
                 }
 
                 // Profiles are saved inside the "Profiles" folder set in the global options
-                string profilePath = Path.Combine(_defaultPath, _txtProfileName.Text + _extFilter);
-
-                ProfilePath = profilePath;
+                ProfilePath = Path.Combine(_defaultPath, _txtProfileName.Text + _extFilter);
                 // Save and apply returns OK, save only returns Yes
                 DialogResult = (string)btn.Tag == "SaveApply" ? DialogResult.OK : DialogResult.Yes;
 

@@ -58,10 +58,7 @@ namespace CQSView
         return;
       }
 
-      string s;
-      s = Program.NameOf( _channel );
-
-      _lblProfile.Text = s;
+      _lblProfile.Text = Program.NameOf( _channel );
 
       _lblProfile.Enabled = enable;
     }
