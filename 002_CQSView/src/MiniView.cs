@@ -144,7 +144,6 @@ namespace CQSView
 			Label lbl = sender as Label;
 			if (lbl != null)
 			{
-				string s = lbl.Text;
 				Color c1, c2, foreColor;
 				if (lbl.Enabled)
 				{

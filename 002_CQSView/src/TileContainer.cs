@@ -68,8 +68,6 @@ namespace CQSView
       var lbl = sender as Label;
       if ( lbl != null )
       {
-        var text = lbl.Text;
-
         Color c1, c2, foreColor;
         if ( lbl.Enabled )
         {
