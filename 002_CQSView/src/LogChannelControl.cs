@@ -250,30 +250,30 @@ namespace CQSView
             if (lbl != null)
             {
                 // colors depend on state of landlabel
-                Color fore1, back, fore2;
+                Color back1, back2, fore;
                 if (lbl.Enabled == true)
                 {
-                    fore1 = Color.White;
-                    back = Util.LogoBlue(255);
-                    fore2 = Color.Black;
+                    back1 = Color.White;
+                    back2 = Util.LogoBlue(255);
+                    fore = Color.Black;
                 }
                 else
                 {
-                    fore1 = Color.White;
-                    back = Color.Gray;
-                    fore2 = Color.Gray;
+                    back1 = Color.White;
+                    back2 = Color.Gray;
+                    fore = Color.Gray;
                 }
 
                 Rectangle rc = lbl.ClientRectangle;
-                using (LinearGradientBrush brush = new LinearGradientBrush(rc, fore1,
-                                back, 0f, false))
+                using (LinearGradientBrush brush = new LinearGradientBrush(rc, back1,
+                                back2, 0f, false))
                 {
                     e.Graphics.FillRectangle(brush, rc);
                 }
 
-                using (Brush shadowBrush = new SolidBrush(fore2))
+                using (Brush textBrush = new SolidBrush(fore))
                 {
-                    e.Graphics.DrawString(lbl.Text, lbl.Font, shadowBrush,
+                    e.Graphics.DrawString(lbl.Text, lbl.Font, textBrush,
                             rc, ImagingOps.MiddleLeft);
                 }
             }
