@@ -238,10 +238,10 @@ namespace CQSView
 
     private void OnObjectParsed(
       object sender,
-      object obj)
+      object parsed)
     {
       {
-        var response = obj as ChannelSettingsResponse;
+        var response = parsed as ChannelSettingsResponse;
         if (response != null)
         {
           _ctrlCounterGraphics.UpdateSettings(response.Settings, null, CqsChannel.Number);
@@ -252,7 +252,7 @@ namespace CQSView
         }
       }
       {
-        var response = obj as DeviceSettingsResponse;
+        var response = parsed as DeviceSettingsResponse;
         if (response != null)
         {
           _ctrlCounterGraphics.UpdateSettings(
@@ -297,7 +297,7 @@ namespace CQSView
 
     private void OnObjectParsedInvoked(
       object sender,
-      object obj)
+      object parsed)
     {
       if (_newComment && _txtComment.Text.Length > 0)
       {
@@ -307,7 +307,7 @@ namespace CQSView
       var channel = sender as CqsChannel;
       if (channel != null)
       {
-        var curveData = obj as ICurveResponse;
+        var curveData = parsed as ICurveResponse;
         if (curveData != null)
         {
           // FINISHED LOG MODE //////////////////////////////////////////

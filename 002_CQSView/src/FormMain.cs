@@ -272,9 +272,9 @@ namespace CQSView
 
         internal void TranslateTo(System.Globalization.CultureInfo culture)
         {
-            foreach (var obj in _tsViewLanguage.DropDownItems)
+            foreach (var dropDownItem in _tsViewLanguage.DropDownItems)
             {
-                var item = obj as ToolStripMenuItem;
+                var item = dropDownItem as ToolStripMenuItem;
                 if (item != null && item.Tag != null)
                     item.Checked = item.Tag.Equals(culture);
             }
@@ -1106,22 +1106,22 @@ namespace CQSView
 
         private bool AppendLogCheck(CqsDeviceModel model, string path)
         {
-            bool ret = true;
+            bool compatible = true;
             if (CqsDbLog.Count(path) > 0)
-                ret = CqsDbLog.IsLogFileCompatible(path, model.ProtocolVersion);
+                compatible = CqsDbLog.IsLogFileCompatible(path, model.ProtocolVersion);
 
-            if (ret)
+            if (compatible)
                 model.LogAppend(path);
             else
                 Paths.Remove(path);
 
             foreach (ChannelControl ch in _channelControls)
             {
-                if (ret && ch.CqsChannel.CqsModel == model)
+                if (compatible && ch.CqsChannel.CqsModel == model)
                     ch.StartLogMode();
             }
 
-            return ret;
+            return compatible;
         }
 
         internal void OnLogClose(object sender, EventArgs e)
