@@ -2293,7 +2293,7 @@ namespace CQSView
             {
                 if (_connDlg.ShowDialog() == DialogResult.OK)
                 {
-                    ConnectEventArgs cea = null;
+                    ConnectEventArgs connectionArgs = null;
                     var connString = _connDlg.SelectedConnection;
                     if (connString.ConnType == ConnectionType.Ethernet)
                     {
@@ -2323,13 +2323,13 @@ namespace CQSView
                     else if (connString.ConnType == ConnectionType.USB)
                     {
                         var info = (FT_DeviceInfo) connString.Tag;
-                        cea = new ConnectEventArgs(ConnectionType.USB, new ConnectionInfo(info.SerialNumber, 460800), _currentChannel.CqsModel.Registry.AC.Enabled);
-                        SetConnection(CurrentModel, cea);
+                        connectionArgs = new ConnectEventArgs(ConnectionType.USB, new ConnectionInfo(info.SerialNumber, 460800), _currentChannel.CqsModel.Registry.AC.Enabled);
+                        SetConnection(CurrentModel, connectionArgs);
                     }
                     else if (connString.ConnType == ConnectionType.Serial)
                     {
-                        cea = new ConnectEventArgs(ConnectionType.Serial, new ConnectionInfo(connString.ConnString), true);
-                        SetConnection(CurrentModel, cea);
+                        connectionArgs = new ConnectEventArgs(ConnectionType.Serial, new ConnectionInfo(connString.ConnString), true);
+                        SetConnection(CurrentModel, connectionArgs);
                     }
                 }
                 else
