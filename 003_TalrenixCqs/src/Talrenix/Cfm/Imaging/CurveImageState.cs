@@ -69,53 +69,53 @@ namespace Talrenix.Cfm.Imaging
 		/// <summary>
 		/// Sets up indexes to the VRs using the current curve.
 		/// </summary>
-		public static void FindVRIndexes(CurveData data, Int32 v0, Int32 v1, Int32 v2, Int32 v3, Int32 vLim)
+		public static void FindVRIndexes(CurveData data, Int32 vr0, Int32 vr1, Int32 vr2, Int32 vr3, Int32 vr100)
 		{
 			if (data.ContainsData == true)
 			{
-				data.VR0 = v0;
-				data.VR1 = v1;
-				data.VR2 = v2;
-				data.VR3 = v3;
-				data.VR100 = vLim;
+				data.VR0 = vr0;
+				data.VR1 = vr1;
+				data.VR2 = vr2;
+				data.VR3 = vr3;
+				data.VR100 = vr100;
 
 				Point[] points = data.Points;
 
-				Int32 v1i = 0;
-				Int32 v2i = 0;
-				Int32 v3i = 0;
-				for (Int32 loop = v1i; loop < points.Length; loop++)
+				Int32 vr1Index = 0;
+				Int32 vr2Index = 0;
+				Int32 vr3Index = 0;
+				for (Int32 loop = vr1Index; loop < points.Length; loop++)
 				{
-					if (points[loop].X >= v1)
+					if (points[loop].X >= vr1)
 					{
-						v1i = loop;
+						vr1Index = loop;
 						break;
 					}
 				}
-				for (Int32 loop = v1i; loop < points.Length; loop++)
+				for (Int32 loop = vr1Index; loop < points.Length; loop++)
 				{
-					if (points[loop].X >= v2)
+					if (points[loop].X >= vr2)
 					{
-						v2i = loop;
+						vr2Index = loop;
 						break;
 					}
 				}
-				for (Int32 loop = v2i; loop < points.Length; loop++)
+				for (Int32 loop = vr2Index; loop < points.Length; loop++)
 				{
-					if (points[loop].X >= v3)
+					if (points[loop].X >= vr3)
 					{
-						v3i = loop;
+						vr3Index = loop;
 						break;
 					}
 				}
-				if (v3i == 0)
+				if (vr3Index == 0)
 				{
-					v3i = points.Length - 1;
+					vr3Index = points.Length - 1;
 				}
 
-				data.VIndex1 = v1i;
-				data.VIndex2 = v2i;
-				data.VIndex3 = v3i;
+				data.VIndex1 = vr1Index;
+				data.VIndex2 = vr2Index;
+				data.VIndex3 = vr3Index;
 			}
 		}
 
