@@ -129,13 +129,13 @@ namespace Talrenix.Cqs.Imaging
             DrawParameters dp)
         {
             var result = new List<IList<int>>();
-            var temp = (int)(dp.AlignPercentage * Max(refcurve) / 100f);
-            var refindex = dp.AlignFromRight ? FindIndexFromRight(refcurve, temp) : FindIndexFromLeft(refcurve, temp);
+            var height = (int)(dp.AlignPercentage * Max(refcurve) / 100f);
+            var refindex = dp.AlignFromRight ? FindIndexFromRight(refcurve, height) : FindIndexFromLeft(refcurve, height);
             var maxcount = MaxCount(cg.Curves);
             for (int i = 0; i < cg.Curves.Count; i++)
             {
                 var curve = cg.Curves[i];
-                var index = dp.AlignFromRight ? FindIndexFromRight(curve, temp) : FindIndexFromLeft(curve, temp);
+                var index = dp.AlignFromRight ? FindIndexFromRight(curve, height) : FindIndexFromLeft(curve, height);
                 var diff = index - refindex;
                 AlignCurve(result, curve, maxcount, diff);
             }
@@ -300,16 +300,16 @@ namespace Talrenix.Cqs.Imaging
             List<int> list = new List<int>();
             foreach (var curve in cg.Curves)
             {
-                var temp = Max(curve);
-                if (temp > max)
+                var peak = Max(curve);
+                if (peak > max)
                 {
-                    max = temp;
+                    max = peak;
                 }
-                if (temp < min)
+                if (peak < min)
                 {
-                    min = temp;
+                    min = peak;
                 }
-                list.Add(temp);
+                list.Add(peak);
             }
             average = Average(list);
         }
@@ -322,34 +322,34 @@ namespace Talrenix.Cqs.Imaging
             List<int> list = new List<int>();
             foreach (var curve in curves)
             {
-                var temp = SampleCount(curve, cg, percent);
-                if (temp > max)
+                var count = SampleCount(curve, cg, percent);
+                if (count > max)
                 {
-                    max = temp;
+                    max = count;
                 }
-                if (temp < min)
+                if (count < min)
                 {
-                    min = temp;
+                    min = count;
                 }
-                list.Add(temp);
+                list.Add(count);
             }
             average = Average(list);
         }
 
         public static int SampleCount(IList<int> curve, CurveGroup cg, int percent,
-            out int index1, out int index2)
+            out int leftIndex, out int rightIndex)
         {
             var height = (int)(cg.MaxHeight * percent / 100f);
-            index1 = FindIndexFromLeft(curve, height);
-            index2 = FindIndexFromRight(curve, height);
-            return index2 - index1;
+            leftIndex = FindIndexFromLeft(curve, height);
+            rightIndex = FindIndexFromRight(curve, height);
+            return rightIndex - leftIndex;
         }
 
         public static int SampleCount(IList<int> curve, CurveGroup cg, int percent)
         {
-            int index1;
-            int index2;
-            return SampleCount(curve, cg, percent, out index1, out index2);
+            int leftIndex;
+            int rightIndex;
+            return SampleCount(curve, cg, percent, out leftIndex, out rightIndex);
         }
 
         #endregion 最大最小
@@ -383,30 +383,30 @@ namespace Talrenix.Cqs.Imaging
 
         public static void InflectionPoints(PointF[] line1, PointF[] line2, out PointF[] points)
         {
-            var flag = line1[0].Y > line2[0].Y;
-            List<PointF> tempList = new List<PointF>();
+            var line1Greater = line1[0].Y > line2[0].Y;
+            List<PointF> crossings = new List<PointF>();
 
             var size = Math.Min(line1.Length, line2.Length);
             for (int i = 1; i < size; i++)
             {
-                if (flag)
+                if (line1Greater)
                 {
                     if (line1[i].Y < line2[i].Y)
                     {
-                        flag = !flag;
-                        tempList.Add(line1[i]);
+                        line1Greater = !line1Greater;
+                        crossings.Add(line1[i]);
                     }
                 }
                 else
                 {
                     if (line2[i].Y < line1[i].Y)
                     {
-                        flag = !flag;
-                        tempList.Add(line1[i]);
+                        line1Greater = !line1Greater;
+                        crossings.Add(line1[i]);
                     }
                 }
             }
-            points = tempList.ToArray();
+            points = crossings.ToArray();
         }
 
         #endregion 拐点
