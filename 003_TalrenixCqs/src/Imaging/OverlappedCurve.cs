@@ -404,9 +404,9 @@ namespace Talrenix.Cqs.Imaging {
 
 			if( alignpeak ) {
 				using( var p = new Pen( Color.White ) ) {
-					int max;
-					Calculate.Max( rc, out max );
-					float x = _size.Width * max / rc.Count;
+					int peakIndex;
+					Calculate.Max( rc, out peakIndex );
+					float x = _size.Width * peakIndex / rc.Count;
 					_g.DrawLine( p, x, 0, x, _size.Height );
 				}
 			}
@@ -650,15 +650,15 @@ namespace Talrenix.Cqs.Imaging {
 						                                                avg.ToString().PadLeft( 3, '0' ) ), f, bb,
 						               0, 0 );
 						dp.SamplePrefix += "\n";
-						maxs.Add( avg );
+						avgs.Add( avg );
 						mins.Add( min );
-						avgs.Add( max );
+						maxs.Add( max );
 					}
 				}
 			}
-			var avgpts = GeneratePoints( maxs, _size, 1000 );
+			var avgpts = GeneratePoints( avgs, _size, 1000 );
 			var minpts = GeneratePoints( mins, _size, 1000 );
-			var maxpts = GeneratePoints( avgs, _size, 1000 );
+			var maxpts = GeneratePoints( maxs, _size, 1000 );
 			using( var p = new Pen( cg.Color ) ) {
 				_g.DrawLines( p, avgpts );
 				_g.DrawLines( p, minpts );
@@ -676,12 +676,12 @@ namespace Talrenix.Cqs.Imaging {
 				double amin = double.MaxValue;
 				double amax = double.MinValue;
 				foreach( var c in g1.Curves ) {
-					int max;
-					Calculate.Max( c, out max );
-					int sc, span;
-					Calculate.SampleCount( c, g1, pc, out sc, out span );
+					int peakIndex;
+					Calculate.Max( c, out peakIndex );
+					int leftIndex, rightIndex;
+					Calculate.SampleCount( c, g1, pc, out leftIndex, out rightIndex );
 					double area = 0;
-					for( int i = sc; i < max; i++ ) {
+					for( int i = leftIndex; i < peakIndex; i++ ) {
 						area += c[i];
 					}
 					if( area > amax ) {
@@ -723,12 +723,12 @@ namespace Talrenix.Cqs.Imaging {
 		private static int CountSamplePeakAreaFails( CurveGroup cg, int percent, double areamin, double areamax ) {
 			int fail = 0;
 			foreach( var c in cg.Curves ) {
-				int max;
-				Calculate.Max( c, out max );
-				int toffset, tspan;
-				Calculate.SampleCount( c, cg, percent, out toffset, out tspan );
+				int peakIndex;
+				Calculate.Max( c, out peakIndex );
+				int leftIndex, rightIndex;
+				Calculate.SampleCount( c, cg, percent, out leftIndex, out rightIndex );
 				double area = 0;
-				for( int i = toffset; i < max; i++ ) {
+				for( int i = leftIndex; i < peakIndex; i++ ) {
 					area += c[i];
 				}
 				if( area < Math.Min( areamin, areamax ) || area > Math.Max( areamin, areamax ) ) {
@@ -742,10 +742,10 @@ namespace Talrenix.Cqs.Imaging {
 			float y = _size.Height - percent / 100f * _size.Height;
 			_g.DrawLine( Pens.White, 0, y, _size.Width, y );
 			float x = (float)_size.Width / cg.Curves[0].Count;
-			int toffset, tspan;
-			Calculate.SampleCount( cg.Curves[0], cg, percent, out toffset, out tspan );
-			_g.DrawLine( Pens.White, x * toffset, 0, x * toffset, _size.Height );
-			_g.DrawLine( Pens.White, x * tspan, 0, x * tspan, _size.Height );
+			int leftIndex, rightIndex;
+			Calculate.SampleCount( cg.Curves[0], cg, percent, out leftIndex, out rightIndex );
+			_g.DrawLine( Pens.White, x * leftIndex, 0, x * leftIndex, _size.Height );
+			_g.DrawLine( Pens.White, x * rightIndex, 0, x * rightIndex, _size.Height );
 		}
 
 		private void PrintSampleToPeakRatioPartial( ref DrawParameters dp ) {
@@ -759,9 +759,9 @@ namespace Talrenix.Cqs.Imaging {
 				float rmax = float.MinValue;
 				foreach( var c in g1.Curves ) {
 					int max = Calculate.Max( c );
-					int toffset, tspan;
-					int count = Calculate.SampleCount( c, g1, pc, out toffset, out tspan );
-					float ratio = (float)( max - c[toffset] ) / count;
+					int leftIndex, rightIndex;
+					int count = Calculate.SampleCount( c, g1, pc, out leftIndex, out rightIndex );
+					float ratio = (float)( max - c[leftIndex] ) / count;
 					if( ratio < rmin ) {
 						rmin = ratio;
 					}
@@ -803,9 +803,9 @@ namespace Talrenix.Cqs.Imaging {
 			int fail = 0;
 			foreach( var c in cg.Curves ) {
 				int max = Calculate.Max( c );
-				int toffset, tspan;
-				int count = Calculate.SampleCount( c, cg, percent, out toffset, out tspan );
-				float ratio = (float)( max - c[toffset] ) / count;
+				int leftIndex, rightIndex;
+				int count = Calculate.SampleCount( c, cg, percent, out leftIndex, out rightIndex );
+				float ratio = (float)( max - c[leftIndex] ) / count;
 
 				if( ratio < Math.Min( minratio, maxratio ) || ratio > Math.Max( minratio, maxratio ) ) {
 					fail++;
@@ -997,7 +997,7 @@ namespace Talrenix.Cqs.Imaging {
 		}
 
 		private static RectangleF WeightedAverage( List<Pair<RectangleF, float>> percentages ) {
-			float weight = 0;
+			float width = 0;
 			float y = 0;
 			float h = 0;
 			float total = 0;
@@ -1006,7 +1006,7 @@ namespace Talrenix.Cqs.Imaging {
 				var rect = pair.A;
 				x += rect.X * pair.B;
 				y += rect.Y * pair.B;
-				weight += rect.Width * pair.B;
+				width += rect.Width * pair.B;
 				h += rect.Height * pair.B;
 				total += pair.B;
 			}
@@ -1014,7 +1014,7 @@ namespace Talrenix.Cqs.Imaging {
 				return new RectangleF {
 					X = x / total,
 					Y = y / total,
-					Width = weight / total,
+					Width = width / total,
 					Height = h / total
 				};
 			}
@@ -1063,14 +1063,14 @@ namespace Talrenix.Cqs.Imaging {
 		}
 
 		private static int MaxIndexOf( IList<int> curve1, IList<int> curve2 ) {
-			int max1;
-			float maxval1 = Calculate.Max( curve1, out max1 );
-			int max2;
-			float maxval2 = Calculate.Max( curve2, out max2 );
+			int index1;
+			float maxval1 = Calculate.Max( curve1, out index1 );
+			int index2;
+			float maxval2 = Calculate.Max( curve2, out index2 );
 			if( maxval1 > maxval2 ) {
-				return max1;
+				return index1;
 			}
-			return max2;
+			return index2;
 		}
 
 		private static int CountCurves( RegionHelper rh, float x ) {
@@ -1093,9 +1093,9 @@ namespace Talrenix.Cqs.Imaging {
 				for( int i = 0; i + 1 < points.Length; i++ ) {
 					float w = Math.Abs( points[i].X - points[i + 1].X );
 					float h = Math.Abs( points[i].Y - points[i + 1].Y );
-					float a = w * h;
-					float maxarea = 0.005f * _size.Width * _size.Height;
-					if( a > maxarea ) {
+					float area = w * h;
+					float minarea = 0.005f * _size.Width * _size.Height;
+					if( area > minarea ) {
 						float x = Math.Min( points[i].X, points[i + 1].X );
 						float y = Math.Min( points[i].Y, points[i + 1].Y );
 						float midx = x + w / 2;
