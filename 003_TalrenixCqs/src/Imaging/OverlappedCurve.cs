@@ -25,10 +25,10 @@ namespace Talrenix.Cqs.Imaging {
 		#region Constructor
 
 		public OverlappedCurve() {
-			_bm = new Bitmap( 750, 1000 );
-			_g = Graphics.FromImage( _bm );
-			_srcRect = new Rectangle( 0, 0, _bm.Width, _bm.Height );
-			_size = new Size( _bm.Width, _bm.Height );
+			_bitmap = new Bitmap( 750, 1000 );
+			_graphics = Graphics.FromImage( _bitmap );
+			_srcRect = new Rectangle( 0, 0, _bitmap.Width, _bitmap.Height );
+			_size = new Size( _bitmap.Width, _bitmap.Height );
 			_clearhighlighttimer.Interval = 3000;
 			_clearhighlighttimer.Tick += ClearHighlightTick;
 		}
@@ -81,15 +81,15 @@ namespace Talrenix.Cqs.Imaging {
 		/// </summary>
 		/// <param name="invalidate">True to refresh the control.</param>
 		public void ClearSurface(bool invalidate) {
-			Monitor.Enter( _g );
+			Monitor.Enter( _graphics );
 			Monitor.Enter( _linemem );
 			_linemem.Clear();
-			_g.Clear( BackColor );
+			_graphics.Clear( BackColor );
 			if( invalidate ) {
 				Invalidate();
 			}
-			Monitor.PulseAll( _g );
-			Monitor.Exit( _g );
+			Monitor.PulseAll( _graphics );
+			Monitor.Exit( _graphics );
 			Monitor.Exit( _linemem );
 		}
 
@@ -101,13 +101,13 @@ namespace Talrenix.Cqs.Imaging {
 		public void DrawCurve( IList<int> data, int maxheight ) {
 			PointF[] points = GeneratePoints( data, _size, maxheight );
 			CurveGroup cg = _curvegroups[_currentkey];
-			Monitor.Enter( _g );
+			Monitor.Enter( _graphics );
 			using( var p = new Pen( cg.Color ) ) {
 				p.Width = cg.PenWidth;
-				_g.DrawLines( p, points );
+				_graphics.DrawLines( p, points );
 			}
 			_curvegroups[_currentkey].Parse( data, maxheight );
-			Monitor.Exit( _g );
+			Monitor.Exit( _graphics );
 			Invalidate();
 		}
 
@@ -180,9 +180,9 @@ namespace Talrenix.Cqs.Imaging {
 
 		private readonly Dictionary<int, CurveGroup> _curvegroups = new Dictionary<int, CurveGroup>();
 		private readonly Timer _clearhighlighttimer = new Timer();
-		private Bitmap _bm;
+		private Bitmap _bitmap;
 		private List<Triplet> _linemem = new List<Triplet>();
-		private Graphics _g;
+		private Graphics _graphics;
 		private Size _size;
 		private int _currentkey;
 		private int _keygen = int.MinValue;
@@ -257,8 +257,8 @@ namespace Talrenix.Cqs.Imaging {
 		#region Overridden Methods
 
 		protected override void Dispose( bool disposing ) {
-			_bm.Dispose();
-			_g.Dispose();
+			_bitmap.Dispose();
+			_graphics.Dispose();
 			_clearhighlighttimer.Dispose();
 			base.Dispose( disposing );
 		}
@@ -333,8 +333,8 @@ namespace Talrenix.Cqs.Imaging {
 		}
 
 		protected override void OnPaint( PaintEventArgs e ) {
-			lock( _g ) {
-				e.Graphics.DrawImage( _bm, _destRect, _srcRect, GraphicsUnit.Pixel );
+			lock( _graphics ) {
+				e.Graphics.DrawImage( _bitmap, _destRect, _srcRect, GraphicsUnit.Pixel );
 			}
 			if( _highlightcurve != null && _highlightcurve.Length > 2 ) {
 				using( var p = new Pen( Util.Invert( _prevTriplet.Color ) ) ) {
@@ -357,7 +357,7 @@ namespace Talrenix.Cqs.Imaging {
 		protected override void OnMouseDown( MouseEventArgs e ) {
 			base.OnMouseDown( e );
 			if( e.Button == MouseButtons.Right && _highlightcurve != null && MessageBox.Show( "Would you like to remove " + "the previously highlighted curve?", "ForceView", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question ) == DialogResult.Yes ) {
-				Monitor.Enter( _g );
+				Monitor.Enter( _graphics );
 				foreach( var v in _curvegroups.Values ) {
 					if( v.Curves.Remove( _prevTriplet.Data ) ) {
 						if( CurveRemoved != null ) {
@@ -366,7 +366,7 @@ namespace Talrenix.Cqs.Imaging {
 						ClearHighlight();
 					}
 				}
-				Monitor.Exit( _g );
+				Monitor.Exit( _graphics );
 			}
 		}
 
@@ -379,13 +379,13 @@ namespace Talrenix.Cqs.Imaging {
 		/// </summary>
 		/// <param name="dp">A structure with all the draw parameters</param>
 		public void Draw( DrawParameters dp ) {
-			lock( _g ) {
+			lock( _graphics ) {
 				ThreadPool.QueueUserWorkItem( DrawThread, dp );
 			}
 		}
 
 		private void DrawThread( object state ) {
-			Monitor.Enter( _g );
+			Monitor.Enter( _graphics );
 
 			var dp = (DrawParameters)state;
 
@@ -407,7 +407,7 @@ namespace Talrenix.Cqs.Imaging {
 					int peakIndex;
 					Calculate.Max( rc, out peakIndex );
 					float x = _size.Width * peakIndex / rc.Count;
-					_g.DrawLine( p, x, 0, x, _size.Height );
+					_graphics.DrawLine( p, x, 0, x, _size.Height );
 				}
 			}
 
@@ -420,7 +420,7 @@ namespace Talrenix.Cqs.Imaging {
 						int max = Calculate.Max( rc );
 						int length = dp.AlignPercentage * max / 100;
 						float y = (float)_size.Height * length / max;
-						_g.DrawLine( p, 0, _size.Height - y, _size.Width, _size.Height - y );
+						_graphics.DrawLine( p, 0, _size.Height - y, _size.Width, _size.Height - y );
 					}
 				}
 
@@ -466,8 +466,8 @@ namespace Talrenix.Cqs.Imaging {
 			if( CommOps.Contains( Calculation.PeakSampleRatioPartial, calcs ) ) {
 				PrintSampleToPeakRatioPartial( ref dp );
 			}
-			Monitor.PulseAll( _g );
-			Monitor.Exit( _g );
+			Monitor.PulseAll( _graphics );
+			Monitor.Exit( _graphics );
 			BeginInvoke( new MethodInvoker( Invalidate ) );
 		}
 
@@ -510,12 +510,12 @@ namespace Talrenix.Cqs.Imaging {
 			if( polygon.Length > 2 ) {
 				if( dp.Fill ) {
 					using( Brush b = new SolidBrush( cg.Color ) ) {
-						_g.FillPolygon( b, polygon );
+						_graphics.FillPolygon( b, polygon );
 					}
 				}
 				using( var p = new Pen( cg.Color ) ) {
-					_g.DrawLines( p, points1 );
-					_g.DrawLines( p, points2 );
+					_graphics.DrawLines( p, points1 );
+					_graphics.DrawLines( p, points2 );
 				}
 			}
 			Invalidate();
@@ -535,7 +535,7 @@ namespace Talrenix.Cqs.Imaging {
 					foreach( var curve in curves ) {
 						var points = GeneratePoints( curve, _size, cg.MaxHeight );
 						if( points.Length > 1 ) {
-							_g.DrawLines( p, points );
+							_graphics.DrawLines( p, points );
 							var triplet = new Triplet {Data = curve, Points = points, Color = cg.Color};
 							_linemem.Add( triplet );
 						}
@@ -551,7 +551,7 @@ namespace Talrenix.Cqs.Imaging {
 			var points = GeneratePoints( avg, _size, cg.MaxHeight );
 			if( points.Length > 1 ) {
 				using( var p = new Pen( cg.Color ) ) {
-					_g.DrawLines( p, points );
+					_graphics.DrawLines( p, points );
 				}
 			}
 		}
@@ -591,7 +591,7 @@ namespace Talrenix.Cqs.Imaging {
 				} else {
 					foreach( var curve in lines ) {
 						var l = GenerateMidPoints( curve, _size );
-						_g.DrawLines( p, l );
+						_graphics.DrawLines( p, l );
 					}
 				}
 			}
@@ -611,7 +611,7 @@ namespace Talrenix.Cqs.Imaging {
 				} else {
 					foreach( var curve in areacurves ) {
 						var pts = GeneratePoints( curve, _size, maxval );
-						_g.DrawLines( p, pts );
+						_graphics.DrawLines( p, pts );
 					}
 				}
 			}
@@ -626,7 +626,7 @@ namespace Talrenix.Cqs.Imaging {
 			var points = GeneratePoints( avg, _size, maxval );
 			if( points.Length > 1 ) {
 				using( var p = new Pen( cg.Color ) ) {
-					_g.DrawLines( p, points );
+					_graphics.DrawLines( p, points );
 				}
 			}
 		}
@@ -642,7 +642,7 @@ namespace Talrenix.Cqs.Imaging {
 						int max;
 						int avg;
 						Calculate.SampleCount( curves, cg, i, out min, out max, out avg );
-						_g.DrawString( dp.SamplePrefix + String.Format( "{0}%:  minimum = {1}, maximum = {2}, " +
+						_graphics.DrawString( dp.SamplePrefix + String.Format( "{0}%:  minimum = {1}, maximum = {2}, " +
 						                                                "average = {3}",
 						                                                i.ToString().PadLeft( 2, '0' ),
 						                                                min.ToString().PadLeft( 3, '0' ),
@@ -660,9 +660,9 @@ namespace Talrenix.Cqs.Imaging {
 			var minpts = GeneratePoints( mins, _size, 1000 );
 			var maxpts = GeneratePoints( maxs, _size, 1000 );
 			using( var p = new Pen( cg.Color ) ) {
-				_g.DrawLines( p, avgpts );
-				_g.DrawLines( p, minpts );
-				_g.DrawLines( p, maxpts );
+				_graphics.DrawLines( p, avgpts );
+				_graphics.DrawLines( p, minpts );
+				_graphics.DrawLines( p, maxpts );
 			}
 		}
 
@@ -713,7 +713,7 @@ namespace Talrenix.Cqs.Imaging {
 				                          g2.Curves.Count.ToString().PadLeft( 3, '0' ) );
 
 				using( Font f = new Font( FontFamily.GenericMonospace, 10 ) ) {
-					_g.DrawString( caption, f, Brushes.White, 0, 0 );
+					_graphics.DrawString( caption, f, Brushes.White, 0, 0 );
 				}
 
 				DrawSamplePeakLines( g1, pc );
@@ -740,12 +740,12 @@ namespace Talrenix.Cqs.Imaging {
 
 		private void DrawSamplePeakLines( CurveGroup cg, int percent ) {
 			float y = _size.Height - percent / 100f * _size.Height;
-			_g.DrawLine( Pens.White, 0, y, _size.Width, y );
+			_graphics.DrawLine( Pens.White, 0, y, _size.Width, y );
 			float x = (float)_size.Width / cg.Curves[0].Count;
 			int leftIndex, rightIndex;
 			Calculate.SampleCount( cg.Curves[0], cg, percent, out leftIndex, out rightIndex );
-			_g.DrawLine( Pens.White, x * leftIndex, 0, x * leftIndex, _size.Height );
-			_g.DrawLine( Pens.White, x * rightIndex, 0, x * rightIndex, _size.Height );
+			_graphics.DrawLine( Pens.White, x * leftIndex, 0, x * leftIndex, _size.Height );
+			_graphics.DrawLine( Pens.White, x * rightIndex, 0, x * rightIndex, _size.Height );
 		}
 
 		private void PrintSampleToPeakRatioPartial( ref DrawParameters dp ) {
@@ -791,7 +791,7 @@ namespace Talrenix.Cqs.Imaging {
 				                          g2.Curves.Count.ToString().PadLeft( 3, '0' ) );
 
 				using( Font f = new Font( FontFamily.GenericMonospace, 10 ) ) {
-					_g.DrawString( caption, f, Brushes.White, 0, 0 );
+					_graphics.DrawString( caption, f, Brushes.White, 0, 0 );
 				}
 
 				DrawSamplePeakLines( g1, pc );
@@ -856,7 +856,7 @@ namespace Talrenix.Cqs.Imaging {
 				                          g2.Curves.Count.ToString().PadLeft( 3, '0' ) );
 
 				using( Font f = new Font( FontFamily.GenericMonospace, 10 ) ) {
-					_g.DrawString( caption, f, Brushes.White, 0, 0 );
+					_graphics.DrawString( caption, f, Brushes.White, 0, 0 );
 				}
 
 				DrawSamplePeakLines( g1, pc );
@@ -959,21 +959,21 @@ namespace Talrenix.Cqs.Imaging {
 						p.Width = 4;
 						p.DashStyle = DashStyle.DashDotDot;
 						if( front != RectangleF.Empty ) {
-							_g.DrawLine( p, front.X, 0, front.X, _size.Height );
-							_g.DrawLine( p, front.X + front.Width, 0, front.X + front.Width, _size.Height );
+							_graphics.DrawLine( p, front.X, 0, front.X, _size.Height );
+							_graphics.DrawLine( p, front.X + front.Width, 0, front.X + front.Width, _size.Height );
 							int countout = CountCurves( rh, front.X + front.Width / 2 );
 							float et = 100f - 100f * countout / rh.Curves2.Count;
-							_g.DrawString( String.Format(
+							_graphics.DrawString( String.Format(
 								"VR Estimated Detection Accuracy: {0}%",
 								Math.Round( et, 2 ) ), f, b, acl, ImagingOps.TopRight );
 						} else {
-							_g.DrawString( "Unable to find a significant VR!", f, b, acl, ImagingOps.TopRight );
+							_graphics.DrawString( "Unable to find a significant VR!", f, b, acl, ImagingOps.TopRight );
 						}
 						//
 						// draw HR
 						//
 						if( back != RectangleF.Empty ) {
-							_g.DrawLine( p, 0, back.Y + back.Height, _size.Width, back.Y + back.Height );
+							_graphics.DrawLine( p, 0, back.Y + back.Height, _size.Width, back.Y + back.Height );
 							int minindex = 0;
 							float minval = float.MaxValue;
 							for( int i = 0; i < rh.PointsMax1.Length; i++ ) {
@@ -982,14 +982,14 @@ namespace Talrenix.Cqs.Imaging {
 									minindex = i;
 								}
 							}
-							_g.DrawLine( p, 0, rh.PointsMax1[minindex].Y, _size.Width,
+							_graphics.DrawLine( p, 0, rh.PointsMax1[minindex].Y, _size.Width,
 							             rh.PointsMax1[minindex].Y );
 							int countout = CountCurves( rh, back.X + back.Width / 2 );
 							float et = 100f - 100f * countout / rh.Curves2.Count;
-							_g.DrawString( String.Format( "\nHR Estimated Detection Accuracy: {0}%", Math.Round( et, 2 ) ),
+							_graphics.DrawString( String.Format( "\nHR Estimated Detection Accuracy: {0}%", Math.Round( et, 2 ) ),
 							               f, b, acl, ImagingOps.TopRight );
 						} else {
-							_g.DrawString( "\nUnable to find a significant HR!", f, b, acl, ImagingOps.TopRight );
+							_graphics.DrawString( "\nUnable to find a significant HR!", f, b, acl, ImagingOps.TopRight );
 						}
 					}
 				}
@@ -1029,7 +1029,7 @@ namespace Talrenix.Cqs.Imaging {
 					foreach( RectangleF rect in rects ) {
 						float midpt = rect.X + rect.Width / 2;
 						int countout = CountCurves( rh, midpt );
-						_g.DrawString( prefix + String.Format( "Percentage Outside: {0}%",
+						_graphics.DrawString( prefix + String.Format( "Percentage Outside: {0}%",
 						                                       Math.Round( 100 * (double)countout / rh.Curves2.Count,
 						                                                   2 ) ), f, b, 0, 0 );
 						prefix += "\n";
@@ -1100,9 +1100,9 @@ namespace Talrenix.Cqs.Imaging {
 						float y = Math.Min( points[i].Y, points[i + 1].Y );
 						float midx = x + w / 2;
 						p.DashStyle = DashStyle.Solid;
-						_g.DrawRectangle( p, x, y, w, h );
+						_graphics.DrawRectangle( p, x, y, w, h );
 						p.DashStyle = DashStyle.DashDotDot;
-						_g.DrawLine( p, midx, y, midx, y + h );
+						_graphics.DrawLine( p, midx, y, midx, y + h );
 						rectangles.Add( new RectangleF( x, y, w, h ) );
 					}
 				}

@@ -11,11 +11,11 @@ namespace Talrenix.Cqs.Imaging
     {
         const int BoxSize = 10, PulsePercentage = 10;
         int _interval;
-        Graphics _g;
-        Bitmap _b;
+        Graphics _graphics;
+        Bitmap _bitmap;
 
         List<ushort> _points = new List<ushort>();
-        Pen _p = new Pen(Color.Empty);
+        Pen _pen = new Pen(Color.Empty);
 
         public bool WaitingForTrigger, Retrieving;
         public Color LineColor = Color.Aqua, IndicatorColor = Color.GreenYellow;
@@ -39,23 +39,23 @@ namespace Talrenix.Cqs.Imaging
         private uint _maxValue =1;
         void OnResize(object o, System.EventArgs e)
         {
-            if (_b != null) _b.Dispose();
-            if (_g != null) _g.Dispose();
+            if (_bitmap != null) _bitmap.Dispose();
+            if (_graphics != null) _graphics.Dispose();
 
             if (Width == 0 || Height == 0)
             {
-                _b = null;
-                _g = null;
+                _bitmap = null;
+                _graphics = null;
                 return;
             }
-            _b = new Bitmap(Width, Height);
-            _g = Graphics.FromImage(_b);
+            _bitmap = new Bitmap(Width, Height);
+            _graphics = Graphics.FromImage(_bitmap);
         }
 
         protected override void Dispose(bool disposing)
         {
-            if (_g != null) _g.Dispose();
-            if (_b != null) _b.Dispose();
+            if (_graphics != null) _graphics.Dispose();
+            if (_bitmap != null) _bitmap.Dispose();
             base.Dispose(disposing);
         }
 
@@ -66,19 +66,19 @@ namespace Talrenix.Cqs.Imaging
 
         void OnPaint(object o, PaintEventArgs e)
         {
-            if (_g == null)
+            if (_graphics == null)
             {
                 e.Graphics.Clear(BackColor);
                 return;
             }
-            _g.Clear(BackColor);
+            _graphics.Clear(BackColor);
             if(Retrieving)
             {
                 using (var font = new Font(FontFamily.GenericSansSerif, 24, FontStyle.Regular))
                 {
                     using (var b = new SolidBrush(Color.Gray))
                     {
-                        _g.DrawString(_txtRetrieving, font, b, ClientRectangle, ImagingOps.MiddleCenter);
+                        _graphics.DrawString(_txtRetrieving, font, b, ClientRectangle, ImagingOps.MiddleCenter);
                     }
                 }
             }
@@ -89,7 +89,7 @@ namespace Talrenix.Cqs.Imaging
                     {
                         using (var b = new SolidBrush(Color.Gray))
                         {
-                            _g.DrawString(_txtWaitingtrigger, font, b, ClientRectangle, ImagingOps.MiddleCenter);
+                            _graphics.DrawString(_txtWaitingtrigger, font, b, ClientRectangle, ImagingOps.MiddleCenter);
                         }
                     }
                 }
@@ -99,7 +99,7 @@ namespace Talrenix.Cqs.Imaging
                     {
                         using (var b = new SolidBrush(Color.Gray))
                         {
-                            _g.DrawString(_txtCountdown, font, b, ClientRectangle, ImagingOps.MiddleCenter);
+                            _graphics.DrawString(_txtCountdown, font, b, ClientRectangle, ImagingOps.MiddleCenter);
                         }
                     }
                 }
@@ -137,12 +137,12 @@ namespace Talrenix.Cqs.Imaging
                     p[i].Y = y;
                 }
 
-                _p.Color = LineColor;
-                _g.DrawLines(_p, a);
-                _p.Color = Pulse1Color;
-                _g.DrawLines(_p, p);
+                _pen.Color = LineColor;
+                _graphics.DrawLines(_pen, a);
+                _pen.Color = Pulse1Color;
+                _graphics.DrawLines(_pen, p);
             }
-           e.Graphics.DrawImage(_b, 0, 0);
+           e.Graphics.DrawImage(_bitmap, 0, 0);
         }
 
         public void ShowProgress(bool show = true)

@@ -14,8 +14,8 @@ namespace Talrenix.Cqs.Imaging
         int _maxHeight;
         ulong _microPerSample;
         IList<ushort> _data;
-        Graphics _g;
-        Bitmap _b;
+        Graphics _graphics;
+        Bitmap _bitmap;
         bool _freeze;        
         Point[] _points ;
         public event EventHandler<HightlightEventArgs> PositionChanged;
@@ -62,8 +62,8 @@ namespace Talrenix.Cqs.Imaging
 
         protected override void Dispose(bool disposing)
         {
-            if (_g != null) _g.Dispose();
-            if (_b != null) _b.Dispose();
+            if (_graphics != null) _graphics.Dispose();
+            if (_bitmap != null) _bitmap.Dispose();
             base.Dispose(disposing);
         }
 
@@ -109,17 +109,17 @@ namespace Talrenix.Cqs.Imaging
                 if (_points[i].Y < 0) _points[i].Y = 0;
             }
 
-            if (_b != null) _b.Dispose();
-            if (_g != null) _g.Dispose();
+            if (_bitmap != null) _bitmap.Dispose();
+            if (_graphics != null) _graphics.Dispose();
 
             if (Width == 0 || Height == 0)
             {
-                _b = null;
-                _g = null;
+                _bitmap = null;
+                _graphics = null;
                 return;
             }
-            _b = new Bitmap(Width, Height);
-            _g = Graphics.FromImage(_b);
+            _bitmap = new Bitmap(Width, Height);
+            _graphics = Graphics.FromImage(_bitmap);
         }
 
         protected override void OnPaintBackground(PaintEventArgs pevent)
@@ -128,12 +128,12 @@ namespace Talrenix.Cqs.Imaging
 
         void OnPaint(object o, PaintEventArgs e)
         {
-            if (_g == null)
+            if (_graphics == null)
             {
                 e.Graphics.Clear(BackColor);
                 return;
             }
-            _g.Clear(BackColor);
+            _graphics.Clear(BackColor);
 
             int index, count, x, width;
             if (_ve.IsDragging)
@@ -152,17 +152,17 @@ namespace Talrenix.Cqs.Imaging
                 index = _ve.Index;
                 count = _ve.Count;
             }
-            _g.FillRectangle(_ve.FillBrush, new Rectangle(x, 0, width, Height));
+            _graphics.FillRectangle(_ve.FillBrush, new Rectangle(x, 0, width, Height));
 
-            _g.DrawString("Start location: " + RealtimeController.SampleToMilliseconds(index, _microPerSample) + "ms", _ve.TextFont, _ve.TextBrush, new RectangleF(0, 0, Width, Height), ImagingOps.TopLeft);
-            _g.DrawString("Duration: " + RealtimeController.SampleToMilliseconds(count, _microPerSample) + "ms", _ve.TextFont, _ve.TextBrush, new RectangleF(0, 0, Width, Height), ImagingOps.TopRight);
+            _graphics.DrawString("Start location: " + RealtimeController.SampleToMilliseconds(index, _microPerSample) + "ms", _ve.TextFont, _ve.TextBrush, new RectangleF(0, 0, Width, Height), ImagingOps.TopLeft);
+            _graphics.DrawString("Duration: " + RealtimeController.SampleToMilliseconds(count, _microPerSample) + "ms", _ve.TextFont, _ve.TextBrush, new RectangleF(0, 0, Width, Height), ImagingOps.TopRight);
 
             _ve.PointsPen.Color = Color.Yellow;
             if (_points.Length > 1)
-                _g.DrawLines(_ve.PointsPen, _points);
+                _graphics.DrawLines(_ve.PointsPen, _points);
 
             
-            e.Graphics.DrawImage(_b, 0, 0);
+            e.Graphics.DrawImage(_bitmap, 0, 0);
         }
 
         void OnMouseDown(object o, MouseEventArgs e)

@@ -11,8 +11,8 @@ namespace Talrenix.Cqs.Imaging
     public class ZoomPulsePreviewArea : Control
     {
         ushort[] _data;
-        Graphics _g;
-        Bitmap _b;
+        Graphics _graphics;
+        Bitmap _bitmap;
         Pen[] _penV;
         int _toolIndex;
         ZoomSpecificPreviewArea _specificPrevCtrl;
@@ -109,8 +109,8 @@ namespace Talrenix.Cqs.Imaging
 
         protected override void Dispose(bool disposing)
         {
-            if (_g != null) _g.Dispose();
-            if (_b != null) _b.Dispose();
+            if (_graphics != null) _graphics.Dispose();
+            if (_bitmap != null) _bitmap.Dispose();
             if (_penV != null) foreach (Pen p in _penV) p.Dispose();
             base.Dispose(disposing);
         }
@@ -176,15 +176,15 @@ namespace Talrenix.Cqs.Imaging
                     _points2[i].Y = p2 > 0 ? midHeight + yBase1 : Height - yBase1;
                 }
 
-                if (_b != null) _b.Dispose();
-                if (_g != null) _g.Dispose();
+                if (_bitmap != null) _bitmap.Dispose();
+                if (_graphics != null) _graphics.Dispose();
 
                 if (Width == 0 || Height == 0)
                 {
                     return;
                 }
-                _b = new Bitmap(Width, Height);
-                _g = Graphics.FromImage(_b);
+                _bitmap = new Bitmap(Width, Height);
+                _graphics = Graphics.FromImage(_bitmap);
             }
         }
 
@@ -195,12 +195,12 @@ namespace Talrenix.Cqs.Imaging
 
         void OnPaint(object o, PaintEventArgs e)
         {
-            if (_g == null)
+            if (_graphics == null)
             {
                 e.Graphics.Clear(BackColor);
                 return;
             }
-             _g.Clear(BackColor);
+             _graphics.Clear(BackColor);
              if (_data != null && _data.Length > 0)
              {
 
@@ -217,27 +217,27 @@ namespace Talrenix.Cqs.Imaging
                          else w = 1;
 
                         var rect = new Rectangle(Math.Min(_ve.StartX, _ve.EndX), 0, w, Height - 2);
-                        _g.FillRectangle(_ve.FillBrush, rect);
-                        _g.DrawRectangle(_ve.BoarderPen, rect);
+                        _graphics.FillRectangle(_ve.FillBrush, rect);
+                        _graphics.DrawRectangle(_ve.BoarderPen, rect);
                      }
 
                    
                  }
                  _ve.PointsPen.Color = Pulse1Color;
                  if (_points1.Length > 2)
-                     _g.DrawLines(_ve.PointsPen, _points1);
+                     _graphics.DrawLines(_ve.PointsPen, _points1);
                  _ve.PointsPen.Color = Pulse2Color;
                  if (_points2.Length > 2)
-                     _g.DrawLines(_ve.PointsPen, _points2);
+                     _graphics.DrawLines(_ve.PointsPen, _points2);
 
                  for (int i = 0; i < _x.Length; i++)
                  {
                      if (_x[i] > 0 && _x[i] < Width)
-                         _g.DrawLine(_penV[i], _x[i], 0, _x[i], Height);
+                         _graphics.DrawLine(_penV[i], _x[i], 0, _x[i], Height);
                  }
              }
 
-            e.Graphics.DrawImage(_b, 0, 0);
+            e.Graphics.DrawImage(_bitmap, 0, 0);
         }
 
         void OnMouseDown(object sender, MouseEventArgs e)

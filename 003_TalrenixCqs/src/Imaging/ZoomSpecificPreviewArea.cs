@@ -17,8 +17,8 @@ namespace Talrenix.Cqs.Imaging
         ulong _sampleTime;
         uint _maxAdcValue;
         ushort[] _data;
-        Graphics _g;
-        Bitmap _b;
+        Graphics _graphics;
+        Bitmap _bitmap;
         DragMode _dragMode;
         Pen _penH1;
         Pen[] _penV;
@@ -295,11 +295,11 @@ namespace Talrenix.Cqs.Imaging
         /// </param>
         protected override void Dispose(bool disposing)
         {
-            if (_g != null)
-                _g.Dispose();
+            if (_graphics != null)
+                _graphics.Dispose();
 
-            if (_b != null)
-                _b.Dispose();
+            if (_bitmap != null)
+                _bitmap.Dispose();
 
             if (_penV != null) foreach (Pen p in _penV) p.Dispose();
             if (_penH1 != null) _penH1.Dispose();
@@ -377,14 +377,14 @@ namespace Talrenix.Cqs.Imaging
 
                 }
 
-                if (_b != null)
-                    _b.Dispose();
+                if (_bitmap != null)
+                    _bitmap.Dispose();
 
-                if (_g != null)
-                    _g.Dispose();
+                if (_graphics != null)
+                    _graphics.Dispose();
 
-                _b = new Bitmap(Width, Height);
-                _g = Graphics.FromImage(_b);
+                _bitmap = new Bitmap(Width, Height);
+                _graphics = Graphics.FromImage(_bitmap);
             }
             #endregion
         }
@@ -395,13 +395,13 @@ namespace Talrenix.Cqs.Imaging
 
         private void OnPaint(object o, PaintEventArgs e)
         {
-            if (_g == null)
+            if (_graphics == null)
             {
                 e.Graphics.Clear(BackColor);
                 return;
             }
 
-            _g.Clear(BackColor);
+            _graphics.Clear(BackColor);
 
             if ((_data != null) && (_data.Length != 0))
             {
@@ -414,8 +414,8 @@ namespace Talrenix.Cqs.Imaging
                     width = diff == 0 ? 1 : diff;
                     var pixelx = Math.Min(_ve.StartX, _ve.EndX);
                     var rectangle = new Rectangle(pixelx, 0, width, Height - 2);
-                    _g.FillRectangle(_ve.FillBrush, rectangle);
-                    _g.DrawRectangle(_ve.BoarderPen, rectangle);
+                    _graphics.FillRectangle(_ve.FillBrush, rectangle);
+                    _graphics.DrawRectangle(_ve.BoarderPen, rectangle);
 
                     if (diff > 0)
                     {
@@ -437,14 +437,14 @@ namespace Talrenix.Cqs.Imaging
 
                 // draw lines only if step-over is performed
                 if (_points.Length > 2)
-                    _g.DrawLines(_ve.PointsPen, _points);
+                    _graphics.DrawLines(_ve.PointsPen, _points);
 
                 var rect = new RectangleF(0, 0, Width, 20);
 
-                _g.DrawString(string.Format("Start location: {0} ms", RealtimeController.SampleToMilliseconds(leftIndex, TimePerSample)),
+                _graphics.DrawString(string.Format("Start location: {0} ms", RealtimeController.SampleToMilliseconds(leftIndex, TimePerSample)),
                     _ve.TextFont, _ve.TextBrush, rect, ImagingOps.TopLeft);
 
-                _g.DrawString(string.Format("Duration: {0} ms", RealtimeController.SampleToMilliseconds(sampleCount, TimePerSample)),
+                _graphics.DrawString(string.Format("Duration: {0} ms", RealtimeController.SampleToMilliseconds(sampleCount, TimePerSample)),
                     _ve.TextFont, _ve.TextBrush, rect, ImagingOps.TopRight);
 
                 if(TriggerLocIndex > 0)
@@ -463,8 +463,8 @@ namespace Talrenix.Cqs.Imaging
                     {
                         pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
                         int pixelValue = (int)(((TriggerLocIndex) - StartIndex) / Ratio + 0.5f);
-                        _g.DrawLine(pen, pixelValue, Height * 0.1f, pixelValue, Height - 2);
-                        _g.DrawString("Trigger", Fontx10_PreTrig, Brush_PreTrig,new RectangleF(pixelValue + 3, 20, 100, 20), ImagingOps.TopLeft);
+                        _graphics.DrawLine(pen, pixelValue, Height * 0.1f, pixelValue, Height - 2);
+                        _graphics.DrawString("Trigger", Fontx10_PreTrig, Brush_PreTrig,new RectangleF(pixelValue + 3, 20, 100, 20), ImagingOps.TopLeft);
                     }
                 }
 
@@ -475,17 +475,17 @@ namespace Talrenix.Cqs.Imaging
                 {
                     // draw indicator lines to identify trigger values
                     if (_x[i] > 0 && _x[i] < Width)
-                        _g.DrawLine(_penV[i], _x[i], 0, _x[i], Height);
+                        _graphics.DrawLine(_penV[i], _x[i], 0, _x[i], Height);
                 }
 
                 if (_y > 0 && _y <= Height)
                 {
-                    _g.DrawLine(_penH1, 0, _y, Width, _y);
+                    _graphics.DrawLine(_penH1, 0, _y, Width, _y);
                 }
                 #endregion
             }
 
-            e.Graphics.DrawImage(_b, 0, 0);
+            e.Graphics.DrawImage(_bitmap, 0, 0);
         }
         private System.Drawing.Font Fontx10_PreTrig = new Font("Verdana", 10f, System.Drawing.FontStyle.Regular);
         private System.Drawing.Brush Brush_PreTrig = new SolidBrush(Color.Gray);
