@@ -109,38 +109,38 @@ namespace Talrenix.Cqs.Imaging
                 int x, y;
                 float ratio = (float)Width / (float)_interval +0.5f;
 
-                Point[] a = new Point[_points.Count];
-                int p1 = 0;
+                Point[] curve = new Point[_points.Count];
+                int sample = 0;
 
-                for (int i = 0; i < a.Length; i++)
+                for (int i = 0; i < curve.Length; i++)
                 {
-                    p1 = (int)(_points[i] & 0xff);
-                    if (p1 > _maxValue) _maxValue = (uint)p1;
+                    sample = (int)(_points[i] & 0xff);
+                    if (sample > _maxValue) _maxValue = (uint)sample;
                 }
-                for (int i = 0; i < a.Length; i++)
+                for (int i = 0; i < curve.Length; i++)
                 {
                     x = (int)(ratio * i);
                     y = (int)(((_points[i] & 0xff) / (float)_maxValue) * b2 + 0.5f);
-                    a[i] = new Point(x, b2 - y);
+                    curve[i] = new Point(x, b2 - y);
                 }
 
                 int h2 = (int)(b1 / 2f + 0.5f), x2 = (int)((b1 / 4f) + 0.5f);
-                Point[] p = new Point[_points.Count];
+                Point[] pulse = new Point[_points.Count];
 
-                for (int i = 0; i < a.Length; i++)
+                for (int i = 0; i < curve.Length; i++)
                 {
-                    p1 = _points[i] & 0x1;
+                    sample = _points[i] & 0x1;
                     y = yb2 - h2;
-                    y += p1 > 0 ? -x2 : x2;
+                    y += sample > 0 ? -x2 : x2;
 
-                    p[i].X = a[i].X;
-                    p[i].Y = y;
+                    pulse[i].X = curve[i].X;
+                    pulse[i].Y = y;
                 }
 
                 _pen.Color = LineColor;
-                _graphics.DrawLines(_pen, a);
+                _graphics.DrawLines(_pen, curve);
                 _pen.Color = Pulse1Color;
-                _graphics.DrawLines(_pen, p);
+                _graphics.DrawLines(_pen, pulse);
             }
            e.Graphics.DrawImage(_bitmap, 0, 0);
         }
