@@ -318,7 +318,7 @@ namespace Talrenix.Cqs.Imaging
             foreach (var item in list)
             {
                 Load(item);
-                if(_x[1] != 0)
+                if(_x[(int)RealtimeIndexType.End] != 0)
                     return;
             }
             ResetLines();
@@ -331,10 +331,10 @@ namespace Talrenix.Cqs.Imaging
             ResetLines();
             
             if (IsInRange(i.Start))
-            _x[0] = GetInRangeIndex(i.Start);
+            _x[(int)RealtimeIndexType.Start] = GetInRangeIndex(i.Start);
 
             if(IsInRange(i.End))
-                _x[1] = GetInRangeIndex(i.End);
+                _x[(int)RealtimeIndexType.End] = GetInRangeIndex(i.End);
 
             Invalidate();
         }
