@@ -451,11 +451,11 @@ namespace Talrenix.Cqs.Imaging
                 {
                     if (!_ve.IsDragging)
                     {
-                        float tmpVar = (float)sampleCount / (float)Width;
-                        if (tmpVar == 0)
-                            tmpVar = 1;
+                        float samplesPerPixel = (float)sampleCount / (float)Width;
+                        if (samplesPerPixel == 0)
+                            samplesPerPixel = 1;
 
-                        Ratio = tmpVar;
+                        Ratio = samplesPerPixel;
                         StartIndex = leftIndex;
                     }
 
@@ -593,8 +593,8 @@ namespace Talrenix.Cqs.Imaging
         /// </summary>
         public void ExtractValues(out int triggerlevel, out int duration, Boolean useAbsolute = true)
         {
-            var val = ExtractValues();
-            ExtractValues(val, out triggerlevel, out duration, useAbsolute);
+            var indices = ExtractValues();
+            ExtractValues(indices, out triggerlevel, out duration, useAbsolute);
         }
 
         /// <summary>
