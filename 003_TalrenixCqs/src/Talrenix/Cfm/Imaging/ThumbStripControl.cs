@@ -42,7 +42,7 @@ namespace Talrenix.Cfm.Imaging
         /// thumbs into view, and false moves them right. Entering the right arrow sets it true and
         /// entering the left arrow sets it false.
         /// </summary>
-        private bool _leftarrowhover;
+        private bool _scrollleft;
         /// <summary>
         /// -1 means no first ATC sample ID is recorded yet; ATCSetFirstSampleID writes only while
         /// the field holds -1.
@@ -143,13 +143,13 @@ namespace Talrenix.Cfm.Imaging
         /// </summary>
         void OnLeftArrowMouseEnter(object sender, System.EventArgs e)
         {
-            _leftarrowhover = false;
+            _scrollleft = false;
             _scrolltimer.Enabled = true;
         }
 
         void OnRightArrowMouseEnter(object sender, System.EventArgs e)
         {
-            _leftarrowhover = true;
+            _scrollleft = true;
             _scrolltimer.Enabled = true;
         }
 
@@ -159,10 +159,10 @@ namespace Talrenix.Cfm.Imaging
         /// </summary>
         void OnScrollTick(object sender, System.EventArgs e)
         {
-            var change = _leftarrowhover ? -ScrollWidth : ScrollWidth;
+            var change = _scrollleft ? -ScrollWidth : ScrollWidth;
             if (_thumbs.Count > 0)
             {
-                if (_leftarrowhover)
+                if (_scrollleft)
                 {
                     if (LastThumbVisible)
                         return;
@@ -466,11 +466,11 @@ namespace Talrenix.Cfm.Imaging
         {
             _sampleID = 0;
             _atcFirstSampleID = -1;
-            foreach (var i in _thumbs)
+            foreach (var thumb in _thumbs)
             {
-                i.IsDeleted = false;
-                i.IsModeATC = false;
-                i.ATCSampleID = -1;
+                thumb.IsDeleted = false;
+                thumb.IsModeATC = false;
+                thumb.ATCSampleID = -1;
             }
         }
         #endregion
