@@ -328,7 +328,7 @@ namespace Talrenix.Cfm.Imaging
                 while ((val = IsThumbVisible(number-1)) != 0)
                 {
                     if (val == -2) break;
-                    var incr = (val == -1) ? ScrollWidth : -20;
+                    var incr = (val == -1) ? ScrollWidth : -ScrollWidth;
                     foreach (var thumb in _thumbs)
                     {
                         thumb.Location = new Point(thumb.Location.X + incr, thumb.Location.Y);
