@@ -584,18 +584,18 @@ namespace Talrenix.Cfm.Imaging
 
             if (state.LearnData.ContainsData)
             {
-                int x1, x2, indexMin, indexMax;
-                CurveDecorators.ExtractSampleData(state.LearnData, out x1, out x2, out indexMin, out indexMax);
+                int index1, index2, x1, x2;
+                CurveDecorators.ExtractSampleData(state.LearnData, out index1, out index2, out x1, out x2);
 
-                int w = (x2 - x1) / state.XSampleCount;
+                int w = (index2 - index1) / state.XSampleCount;
 
-                float adjust = (indexMax - indexMin) / state.XSampleCount;
+                float adjust = (x2 - x1) / state.XSampleCount;
 
                 float offset = 0.0f;
 
                 for (int i = 0; i <= state.XSampleCount; ++i)
                 {
-                    state.Graphics.DrawString(string.Format("{0}", (int)(offset + i * w)), state.Fonts.Axis, state.Brushes.XAxis, i * adjust + indexMin, state.ActualHeight - state.Fonts.Axis.Size * 1.5f);
+                    state.Graphics.DrawString(string.Format("{0}", (int)(offset + i * w)), state.Fonts.Axis, state.Brushes.XAxis, i * adjust + x1, state.ActualHeight - state.Fonts.Axis.Size * 1.5f);
                 }
             }
         };
