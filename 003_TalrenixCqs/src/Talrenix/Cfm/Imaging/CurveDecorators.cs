@@ -178,11 +178,7 @@ namespace Talrenix.Cfm.Imaging
 
                 if (state.RunData.Curve.TrigAlignOffset < points)
                 {
-                    int ind;
-
-                    ind = state.RunData.Points[(int)state.RunData.Curve.TrigAlignOffset].X;
-
-                    int x1 = ind;
+                    int x1 = state.RunData.Points[(int)state.RunData.Curve.TrigAlignOffset].X;
 
                     using (Pen pen = new Pen(Color.Gray, 1.0f))
                     {
@@ -209,11 +205,7 @@ namespace Talrenix.Cfm.Imaging
 
                 if (state.RunData.Curve.CaptureIndexHo < points)
                 {
-                    int ind;
-
-                    ind = state.RunData.Points[(int)state.RunData.Curve.CaptureIndexHo].X;
-
-                    int x1 = ind;
+                    int x1 = state.RunData.Points[(int)state.RunData.Curve.CaptureIndexHo].X;
 
                     using (Pen pen = new Pen(Color.LightGray, 1.0f))
                     {
@@ -224,11 +216,7 @@ namespace Talrenix.Cfm.Imaging
 
                 if (state.RunData.Curve.CaptureIndexLo < points)
                 {
-                    int ind;
-
-                    ind = state.RunData.Points[(int)state.RunData.Curve.CaptureIndexLo].X;
-
-                    int x1 = ind;
+                    int x1 = state.RunData.Points[(int)state.RunData.Curve.CaptureIndexLo].X;
 
                     using (Pen pen = new Pen(Color.LightGray, 1.0f))
                     {
