@@ -130,28 +130,28 @@ namespace Talrenix.Cfm.Imaging
                 float adjust = 12.75f;
                 int yheight = state.ActualHeight;
                 float tshold = state.TriggerSensitivity * adjust;
-                int YPos = (int)(yheight - (((tshold / 255) * yheight)));
+                int lineY = (int)(yheight - (((tshold / 255) * yheight)));
 
                 using (Pen bPen = new Pen(Color.LightBlue, 1))
                 {
                     bPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
-                    state.Graphics.DrawLine(bPen, 0, YPos, state.Bitmap.Width, YPos);
+                    state.Graphics.DrawLine(bPen, 0, lineY, state.Bitmap.Width, lineY);
                 }
 
                 int minus = 30;
-                int ypos;
-                if ((YPos - minus) > 0)
+                int textY;
+                if ((lineY - minus) > 0)
                 {
-                    ypos = (YPos - minus);
+                    textY = (lineY - minus);
                 }
                 else
                 {
-                    ypos = 0;
+                    textY = 0;
                 }
 
                 string sStatus = string.Format("Sensitivity: {0}", state.TriggerSensitivity);
 
-                state.Graphics.DrawString(sStatus, state.Fonts.Axis, state.Brushes.Peak, new RectangleF(10, ypos, state.Bitmap.Width - 10, 30), ImagingOps.MiddleLeft);
+                state.Graphics.DrawString(sStatus, state.Fonts.Axis, state.Brushes.Peak, new RectangleF(10, textY, state.Bitmap.Width - 10, 30), ImagingOps.MiddleLeft);
             }
         };
 
