@@ -156,7 +156,7 @@ namespace Talrenix.Cfm.Imaging
         }
 
         /// <summary>Adds the face and sensor connection icons over the image (tile view).</summary>
-        public void AddStatusPictureBoxCtrls(bool flagTP, bool sensorConnected)
+        public void AddStatusPictureBoxCtrls(bool failed, bool sensorConnected)
         {
             RemoveStatusPictureBoxCtrls();
 
@@ -169,7 +169,7 @@ namespace Talrenix.Cfm.Imaging
             Controls.Add(_picConnStatus);
 
             UpdateConnectionStatus(sensorConnected);
-            UpdateHappyFace(!flagTP);
+            UpdateHappyFace(!failed);
         }
 
         public void RemoveStatusPictureBoxCtrls()
