@@ -290,14 +290,14 @@ namespace Talrenix.Cqs.Controller
                         _panelPreview.Refresh();
                     }
                 }
-                var response2 = obj as RealtimePacketResponse;
-                if (response2 != null)
+                var packet = obj as RealtimePacketResponse;
+                if (packet != null)
                 {
 
                     if (!_transferring)
                     {
                         _transferring = true;
-                        _total = response2.NumPackets;
+                        _total = packet.NumPackets;
 
                         _preview.ClearPoints();
                         _preview.Retrieving = true;
@@ -312,14 +312,14 @@ namespace Talrenix.Cqs.Controller
                         wdt.Start();
                     }
 
-                    var remaining = _total - response2.PacketNumber;
+                    var remaining = _total - packet.PacketNumber;
                     _progress.Visible = true;
                     var val = 100 - (int)(remaining * 100 / _total);
                     if (val <= _progress.Maximum && val > -1)
                     {
                         _progress.Value = val;
                     }
-                    _packets.Add(response2);
+                    _packets.Add(packet);
                     if (remaining <= 0)
                     {
                         OnStop(null, null);
@@ -569,8 +569,8 @@ namespace Talrenix.Cqs.Controller
         {
             if (_info != null)
             {
-                int t, delay;
-                _zoomSpecific.ExtractValues(out t, out delay, false);
+                int triggerLevel, delay;
+                _zoomSpecific.ExtractValues(out triggerLevel, out delay, false);
                 var tl = _zoomSpecific.SelectedTriggerLines;
 
                 if (CommOps.Contains(TriggerLine.PreTrig, tl) && CommOps.Contains(TriggerLine.Delay, tl))
@@ -586,7 +586,7 @@ namespace Talrenix.Cqs.Controller
 
                 if (CommOps.Contains(TriggerLine.SensLev, tl))
                 {
-                    _triggerSens = (float)t * 255f / _zoomSpecific.Height;
+                    _triggerSens = (float)triggerLevel * 255f / _zoomSpecific.Height;
                     _triggerSens *= 0.078431375f;
                     _triggerSens = 20 - _triggerSens;
                     var val = (int)Math.Round(_triggerSens, 0, MidpointRounding.AwayFromZero);
