@@ -813,9 +813,8 @@ namespace Talrenix.Cqs.Controller
         {
             if (o is int)
             {
-                var i = 0;
-                _zoomSpecific.Load(_configs[i]);
-                _zoomPulse.Load(_configs[i]);
+                _zoomSpecific.Load(_configs[0]);
+                _zoomPulse.Load(_configs[0]);
             }
             else
             {
