@@ -62,7 +62,7 @@ namespace Talrenix.Cqs.Controls
             _flash.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             _flash.BackColor = _colorOff;
 
-            _cmdTest.Click += new EventHandler(Button1_Click);
+            _cmdTest.Click += new EventHandler(OnTestClick);
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace Talrenix.Cqs.Controls
         //
         public const int PollInterval = 200;
 
-        private void Button1_Click(object sender, EventArgs e)
+        private void OnTestClick(object sender, EventArgs e)
         {
             UpdateHardware(_model.ChannelCount, 4, 4);
             UpdateInputs(0xff);
