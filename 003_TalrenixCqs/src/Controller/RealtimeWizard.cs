@@ -87,7 +87,7 @@ namespace Talrenix.Cqs.Controller
         _cmbChannel.Items.Add(CfmOps.RM.GetString("CQS_Channel") + " " + (_cmbChannel.Items.Count + 1));
       }
       _cmbChannel.SelectedIndex = this.Channel - 1;
-      _numSampleTime.Value = (decimal)SampleTime;
+      _numSampleTime.Value = SampleTime;
       _chkTrigger.Checked = WaitTrigger;
 
     }

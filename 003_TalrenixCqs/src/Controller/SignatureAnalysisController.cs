@@ -127,7 +127,7 @@ namespace Talrenix.Cqs.Controller
         DisableEventHandlers();
 
         //  Set limit.
-        SetValue(_numLimit, (decimal)((float)cs.ThresholdLimit / 10.0f));
+        SetValue(_numLimit, (decimal)(cs.ThresholdLimit / 10.0f));
 
         //  Our index into sensitivy array is zero based but protocol uses index one based.
         int i = cs.Sensitivity == 0 ? 0 : cs.Sensitivity - 1;

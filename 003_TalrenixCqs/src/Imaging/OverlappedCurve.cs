@@ -316,8 +316,8 @@ namespace Talrenix.Cqs.Imaging {
 							//
 							_highlightcurve = new PointF[line.Length];
 							for( int j = 0; j < line.Length; j++ ) {
-								_highlightcurve[j].X = (int)( (float)line[j].X / _size.Width * Width );
-								_highlightcurve[j].Y = (int)( (float)line[j].Y / _size.Height * Height );
+								_highlightcurve[j].X = (int)( line[j].X / _size.Width * Width );
+								_highlightcurve[j].Y = (int)( line[j].Y / _size.Height * Height );
 							}
 							return true;
 						}

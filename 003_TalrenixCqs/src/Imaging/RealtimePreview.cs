@@ -114,7 +114,7 @@ namespace Talrenix.Cqs.Imaging
 
                 for (int i = 0; i < curve.Length; i++)
                 {
-                    sample = (int)(_points[i] & 0xff);
+                    sample = _points[i] & 0xff;
                     if (sample > _maxValue) _maxValue = (uint)sample;
                 }
                 for (int i = 0; i < curve.Length; i++)

@@ -346,7 +346,7 @@ namespace Talrenix.Cqs.Imaging
         }
         int GetInRangeIndex(int value)
         {
-            return (int)(((float)(Width / (float)(Count) * (value - Index))) + 0.5f);
+            return (int)(Width / (float)Count * (value - Index) + 0.5f);
         }
     }
 }

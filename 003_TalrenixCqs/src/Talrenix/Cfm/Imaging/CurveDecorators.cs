@@ -459,7 +459,7 @@ namespace Talrenix.Cfm.Imaging
             for (int i = 0; i < state.YGridCount; ++i)
             {
                 float y = startHeight + divKeep * i - adjust;
-                state.Graphics.DrawString(string.Format("{0}%", (float)(100f - 100f * i / state.YGridCount)), state.Fonts.Axis, state.Brushes.YAxis, new RectangleF(0.0f, y, state.Bitmap.Width, state.Bitmap.Height - y), ImagingOps.TopRight);
+                state.Graphics.DrawString(string.Format("{0}%", 100f - 100f * i / state.YGridCount), state.Fonts.Axis, state.Brushes.YAxis, new RectangleF(0.0f, y, state.Bitmap.Width, state.Bitmap.Height - y), ImagingOps.TopRight);
             }
         };
 

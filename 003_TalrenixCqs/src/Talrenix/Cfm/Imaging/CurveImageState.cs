@@ -248,11 +248,11 @@ namespace Talrenix.Cfm.Imaging
 		{
 			Font[] fonts = new Font[] { this.Axis, this.Tolerance, this.Error, this.Mode, this.CommStatus };
 
-			this.Axis = new Font(fonts[0].Name, (Single)(size.Width / AFAxis), fonts[0].Style);
-			this.Tolerance = new Font(fonts[1].Name, (Single)(size.Width / AFTolerance), fonts[1].Style);
-			this.Error = new Font(fonts[2].Name, (Single)(size.Width / AFError), fonts[2].Style);
-			this.Mode = new Font(fonts[3].Name, (Single)(size.Width / AFLearn), fonts[3].Style);
-			this.CommStatus = new Font(fonts[4].Name, (Single)(size.Width / AFCommStatus), fonts[4].Style);
+			this.Axis = new Font(fonts[0].Name, size.Width / AFAxis, fonts[0].Style);
+			this.Tolerance = new Font(fonts[1].Name, size.Width / AFTolerance, fonts[1].Style);
+			this.Error = new Font(fonts[2].Name, size.Width / AFError, fonts[2].Style);
+			this.Mode = new Font(fonts[3].Name, size.Width / AFLearn, fonts[3].Style);
+			this.CommStatus = new Font(fonts[4].Name, size.Width / AFCommStatus, fonts[4].Style);
 
 			foreach (Font font in fonts)
 			{

@@ -595,7 +595,7 @@ namespace Talrenix.Cfm.Imaging
                         _points[1] = new PointF(Width - border, border);
                         _points[2] = new PointF(Width - border, Height - border);
 
-                        border *= (float) 1.5;
+                        border *= 1.5f;
 
                         _inner[0] = new PointF(border, Height / 2f);
                         _inner[1] = new PointF(Width - border, border);
@@ -607,7 +607,7 @@ namespace Talrenix.Cfm.Imaging
                         _points[1] = new PointF(border, border);
                         _points[2] = new PointF(border, Height - border);
 
-                        border *= (float) 1.5;
+                        border *= 1.5f;
 
                         _inner[0] = new PointF(Width - border, Height / 2f);
                         _inner[1] = new PointF(border, border);
