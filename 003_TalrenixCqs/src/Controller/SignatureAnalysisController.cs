@@ -39,7 +39,7 @@ namespace Talrenix.Cqs.Controller
     /// </summary>
     /// <param name="sender"></param>
     /// <param name="e"></param>
-    private new void OnSelectedIndexChanged(object sender, System.EventArgs e)
+    private void OnSelectedIndexChanged(object sender, System.EventArgs e)
     {
       var dlg = sender as ComboBox;
       if (dlg != null && !_evntHndlrsDisabled)
