@@ -223,7 +223,7 @@ namespace Talrenix.Cqs.Controller
 
     protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
     {
-      if (keyData == Keys.Return || keyData == Keys.Return || keyData == Keys.Right)
+      if (keyData == Keys.Enter || keyData == Keys.Return || keyData == Keys.Right)
       {
         if (_cmdNext.Enabled)
         {
