@@ -560,14 +560,14 @@ namespace Talrenix.Cqs.Imaging
                         }
                         else
                         {
-                            int leftIndex, rightIndex;
-                            GetBaseValues(out leftIndex, out rightIndex);
+                            int startIndex, count;
+                            GetBaseValues(out startIndex, out count);
 
                             var mouseUpX = e != null ? e.X : _mouseDownX;
 
                             //Do not fire bar changed event when the values have not changed.
                             if (_mouseDownX != mouseUpX)
-                                PositionChanged?.Invoke(this, new HightlightEventArgs(leftIndex, rightIndex));
+                                PositionChanged?.Invoke(this, new HightlightEventArgs(startIndex, count));
 
                             _mouseDownX = mouseUpX;
 
