@@ -102,9 +102,9 @@ namespace Talrenix.Cqs.Imaging
                 int index = (int)(i * _ratio + 0.5f);
                 int value = 0;
                 FindHighest(ref value, _data, index, Offset);
-                int value2 = value & 0xff;
+                int sample = value & 0xff;
 
-               _points[i].Y = Height - (int)((float)Height * (float)value2 / _maxHeight + 0.5f);
+               _points[i].Y = Height - (int)((float)Height * (float)sample / _maxHeight + 0.5f);
                 if (_points[i].Y >= Height) _points[i].Y = Height - 1;
                 if (_points[i].Y < 0) _points[i].Y = 0;
             }
