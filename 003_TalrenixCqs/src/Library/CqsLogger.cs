@@ -43,14 +43,14 @@ namespace Talrenix.Cqs.Library
 
     private int _id;
     private string _channelName;
-    private ICurveResponse _rcv;
-    private IChannelSettings _csr;
-    private IDeviceSettings _ds;
-    private IInputSettings _isr;
-    private IOutputSettings _osr;
+    private ICurveResponse _runCurve;
+    private IChannelSettings _channelSettings;
+    private IDeviceSettings _deviceSettings;
+    private IInputSettings _inputSettings;
+    private IOutputSettings _outputSettings;
     private string _comment;
     private string _partNumber;
-    private DateTime _dt;
+    private DateTime _dateTime;
 
     // Properties (10) 
 
@@ -67,28 +67,28 @@ namespace Talrenix.Cqs.Library
     }
     public IChannelSettings ChannelSettings
     {
-      get { return _csr; }
-      set { _csr = value; }
+      get { return _channelSettings; }
+      set { _channelSettings = value; }
     }
     public ICurveResponse RunCurve
     {
-      get { return _rcv; }
-      set { _rcv = value; }
+      get { return _runCurve; }
+      set { _runCurve = value; }
     }
     public IDeviceSettings DeviceSettings
     {
-      get { return _ds; }
-      set	{ _ds = value; }
+      get { return _deviceSettings; }
+      set	{ _deviceSettings = value; }
     }
     public IInputSettings InputSettings
     {
-      get { return _isr; }
-      set { _isr = value; }
+      get { return _inputSettings; }
+      set { _inputSettings = value; }
     }
     public IOutputSettings OutputSettings
     {
-      get { return _osr; }
-      set { _osr = value; }
+      get { return _outputSettings; }
+      set { _outputSettings = value; }
     }
     public string Comment
     {
@@ -102,8 +102,8 @@ namespace Talrenix.Cqs.Library
     }
     public DateTime DateTime
     {
-      get { return _dt; }
-      set { _dt = value; }
+      get { return _dateTime; }
+      set { _dateTime = value; }
     }
 
     // Constructors (2) 
