@@ -918,7 +918,7 @@ namespace Talrenix.Cqs.Library
 
                         //Discard the old test result that has just arrived from the async buffer
                         ulong previousCnt = 0;
-                        if (icr.MsgIndex == '4')
+                        if (icr.MsgIndex == MessageIndex.Capture)
                         {
                             previousCnt = icr.CtrFail + icr.CtrPass;
                         }

@@ -134,7 +134,7 @@ namespace Talrenix.Cqs.Library
       if (osr != null) OutputSettings = osr;
       if (isr != null) InputSettings = isr;
       else if (csr != null) ChannelSettings = csr;
-      else if (crv != null && crv.MsgIndex.Equals('4')) RunCurve = crv;
+      else if (crv != null && crv.MsgIndex.Equals(MessageIndex.Capture)) RunCurve = crv;
     }
 
     public IResponse Get(string index)
@@ -144,11 +144,11 @@ namespace Talrenix.Cqs.Library
       {
         switch (c)
         {
-          case '1': return ChannelSettings.Response;
-          case '0': return DeviceSettings.Response;
-          case '2': return OutputSettings.Response;
-          case '3': return InputSettings.Response;
-          case '4': return RunCurve;
+          case MessageIndex.Settings: return ChannelSettings.Response;
+          case MessageIndex.Device: return DeviceSettings.Response;
+          case MessageIndex.Outputs: return OutputSettings.Response;
+          case MessageIndex.Inputs: return InputSettings.Response;
+          case MessageIndex.Capture: return RunCurve;
         }
       }
       return null;

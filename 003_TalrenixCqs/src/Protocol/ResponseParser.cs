@@ -16,39 +16,39 @@ namespace Talrenix.Cqs.Protocol
                 {
                     switch ((char)data[4])
                     {
-                        case '4':
+                        case MessageIndex.Capture:
                             {
                                 return Curve(data);
                             }
-                        case '0':
+                        case MessageIndex.Device:
                             {
                                 return DeviceSettings(CommOps.GetString(data));
                             }
-                        case '1':
+                        case MessageIndex.Settings:
                             {
                                 return ChannelSettings(CommOps.GetString(data));
                             }
-                        case '3':
+                        case MessageIndex.Inputs:
                             {
                                 return InputSettings(CommOps.GetString(data));
                             }
-                        case '2':
+                        case MessageIndex.Outputs:
                             {
                                 return OutputSettings(CommOps.GetString(data));
                             }
-                        case '5':
+                        case MessageIndex.Reset:
                             {
                                 return General(CommOps.GetString(data));
                             }
-                        case '6':
+                        case MessageIndex.HardwareStatus:
                             {
                                 return HardwareStatus(CommOps.GetString(data));
                             }
-                        case '8':
+                        case MessageIndex.RealtimeMode:
                             {
                                 return RealtimeInfo(CommOps.GetString(data));
                             }
-                        case '9':
+                        case MessageIndex.RealtimeData:
                             {
                                 return RealtimePacket(data);
                             }
