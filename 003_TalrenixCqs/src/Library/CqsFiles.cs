@@ -179,7 +179,7 @@ namespace Talrenix.Cqs.Library
           xr.ReadContentAsBinHex(buf, 0, buf.Length);
 
           if (name.ToLower() == XmlNodeName[(int)XmlNodeID.Channel].ToLower())
-            cs = new ChannelSettingsResponse(new CommandStructure(new MessageHeader("PF", '1', '1', channelSel), CommOps.GetString(buf)).Message).Settings;
+            cs = new ChannelSettingsResponse(new CommandStructure(new MessageHeader(CommandID.PF, CommandStatus.WriteData, MessageIndex.Settings, channelSel), CommOps.GetString(buf)).Message).Settings;
           else if (name.ToLower() == XmlNodeName[(int)XmlNodeID.Device].ToLower())
             ds = new DeviceSettings(CommOps.GetString(buf));
           else if (name.ToLower() == XmlNodeName[(int)XmlNodeID.Inputs].ToLower())

@@ -46,7 +46,7 @@ namespace Talrenix.Cqs.Protocol
         {
             var data = "DELETE FIRMWARE";
             // Uses the header's default channel of 1.
-            var msg = new MessageHeader("PF", '1', '7');
+            var msg = new MessageHeader(CommandID.PF, CommandStatus.WriteData, MessageIndex.DeleteFirmware);
             return GenerateInstruction(CommHandlers.AnyResponseExpected, msg, data);
         }
 
@@ -55,32 +55,32 @@ namespace Talrenix.Cqs.Protocol
             // ClearCounters and ResetDefaults share the "PF", '1', '5' header and differ only in
             // data: "10" on the given channel here, "01" on channel 1 in ResetDefaults.
             var data = "10";
-            var header = new MessageHeader("PF", '1', '5', chanNumber);
+            var header = new MessageHeader(CommandID.PF, CommandStatus.WriteData, MessageIndex.Reset, chanNumber);
             return GenerateInstruction(CommHandlers.AnyResponseExpected, header, data);
         }
 
         public static Instruction ResetDefaults()
         {
             var data = "01";
-            var header = new MessageHeader("PF", '1', '5', 1);
+            var header = new MessageHeader(CommandID.PF, CommandStatus.WriteData, MessageIndex.Reset, 1);
             return GenerateInstruction(CommHandlers.AnyResponseExpected, header, data);
         }
 
         public static Instruction ReadDeviceSettings()
         {
-            var header = new MessageHeader("PF", '0', '0');
+            var header = new MessageHeader(CommandID.PF, CommandStatus.ReadData, MessageIndex.Device);
             return GenerateInstruction(CommHandlers.DeviceSettingsExpected, header, "");
         }
 
         public static Instruction ReadLastRunCurveData(int channel)
         {
-            var header = new MessageHeader("CF", '0', '4', channel);
+            var header = new MessageHeader(CommandID.CF, CommandStatus.ReadData, MessageIndex.Capture, channel);
             return GenerateInstruction(CommHandlers.EitherCurveExpected, header, "");
         }
 
         public static Instruction ReadChannelSettings(int channel)
         {
-            var header = new MessageHeader("PF", '0', '1', channel);
+            var header = new MessageHeader(CommandID.PF, CommandStatus.ReadData, MessageIndex.Settings, channel);
             return GenerateInstruction(CommHandlers.ChannelSettingsExpected, header, "");
         }
 
@@ -90,7 +90,7 @@ namespace Talrenix.Cqs.Protocol
         /// <returns></returns>
         public static Instruction ReadOutputSettings()
         {
-            var header = new MessageHeader("PF", '0', '2');
+            var header = new MessageHeader(CommandID.PF, CommandStatus.ReadData, MessageIndex.Outputs);
             return GenerateInstruction(CommHandlers.OutputSettingsExpected, header, "");
         }
 
@@ -100,13 +100,13 @@ namespace Talrenix.Cqs.Protocol
         /// <returns></returns>
         public static Instruction ReadInputSettings()
         {
-            var header = new MessageHeader("PF", '0', '3');
+            var header = new MessageHeader(CommandID.PF, CommandStatus.ReadData, MessageIndex.Inputs);
             return GenerateInstruction(CommHandlers.InputSettingsExpected, header, "");
         }
 
         public static Instruction ReadHardwareStatus(int start = 1)
         {
-            var header = new MessageHeader("RF", '1', '6');
+            var header = new MessageHeader(CommandID.RF, CommandStatus.WriteData, MessageIndex.HardwareStatus);
             // start defaults to 1 and is sent as decimal text.
             return GenerateInstruction(CommHandlers.HardwareStatusExpected, header, start.ToString());
         }
@@ -135,7 +135,7 @@ namespace Talrenix.Cqs.Protocol
             sb.Append(triggerre);
             sb.Append(string.Format("{0:X4}", sampleTime * 1000)); // convert ms to us
 
-            var header = new MessageHeader("RF", '1', '8', channel);
+            var header = new MessageHeader(CommandID.RF, CommandStatus.WriteData, MessageIndex.RealtimeMode, channel);
             return GenerateInstruction(CommHandlers.AnyResponseExpected, header, sb.ToString());
         }
 
@@ -144,7 +144,7 @@ namespace Talrenix.Cqs.Protocol
             // Uses the same "RF", '1', '6' header as ReadHardwareStatus, but the remaining count
             // is both the header channel and the data in hex; 200 gives channel 200 and data "C8".
             // MessageHeader's byte conversion throws for counts above 255.
-            var header = new MessageHeader("RF", '1', '6', (int)samplesRemaining);
+            var header = new MessageHeader(CommandID.RF, CommandStatus.WriteData, MessageIndex.HardwareStatus, (int)samplesRemaining);
             return GenerateInstruction(CommHandlers.AnyResponseExpected, header, samplesRemaining.ToString("X"));
         }
         
@@ -152,7 +152,7 @@ namespace Talrenix.Cqs.Protocol
         {
             // The header channel comes from the settings, the body is settings.ToString(), and the
             // settings object is kept on the instruction's Settings property.
-            var header = new MessageHeader("PF", '1', '1', settings.Channel);
+            var header = new MessageHeader(CommandID.PF, CommandStatus.WriteData, MessageIndex.Settings, settings.Channel);
             var instruction = GenerateInstruction(CommHandlers.ChannelSettingsExpected, header, settings.ToString());
             instruction.Settings = settings;
             return instruction;
@@ -162,7 +162,7 @@ namespace Talrenix.Cqs.Protocol
         {
             // Output and input writes put the output or input count in the header's channel field
             // and store the settings object in Tag.
-            var header = new MessageHeader("PF", '1', '2', os.OutputCount);
+            var header = new MessageHeader(CommandID.PF, CommandStatus.WriteData, MessageIndex.Outputs, os.OutputCount);
             var instruction = GenerateInstruction(CommHandlers.OutputSettingsExpected, header, os.ToString());
             instruction.Tag = os;
             return instruction;
@@ -170,7 +170,7 @@ namespace Talrenix.Cqs.Protocol
 
         public static Instruction WriteInputSettings(IInputSettings ins)
         {
-            var header = new MessageHeader("PF", '1', '3', ins.InputCount);
+            var header = new MessageHeader(CommandID.PF, CommandStatus.WriteData, MessageIndex.Inputs, ins.InputCount);
             var instruction = GenerateInstruction(CommHandlers.InputSettingsExpected, header, ins.ToString());
             instruction.Tag = ins;
             return instruction;
