@@ -206,7 +206,7 @@ namespace Talrenix.Cqs.Library
 			if(channel.Memory.ChannelSettings == null) return;
 
 			cs = channel.Memory.ChannelSettings.Clone();
-			cs.ThresholdLimit = (ushort)DragCheck((uint)e.Upper, 0, 50000);
+			cs.ThresholdLimit = DragCheck((uint)e.Upper, Cqs_Limits.ThreshLimitMin, Cqs_Limits.ThreshLimitMax);
 			number2 = System.Math.Round(e.Upper / 10.0, 1).ToString();
 		}
 
@@ -228,7 +228,7 @@ namespace Talrenix.Cqs.Library
 					for (int j = 0; j < data.Length; j++)
 					{
 						inputLev[index] = (byte)(data[j] & 0x03);
-						adcValues[index] = (ushort)data[j];
+						adcValues[index] = data[j];
                         if (adcValues[index] > maxADC)
                         {
                             maxADC = adcValues[index];
@@ -247,7 +247,7 @@ namespace Talrenix.Cqs.Library
 			//store data needed to load log... (class-wide)
 			CurLogPath = path;
 			CurLogQuery = query;
-			_parent = parent;;
+			_parent = parent;
 			
 			// BackgroundWorker for long-running report process...
 			if (m_oWorker == null)
