@@ -348,26 +348,24 @@ namespace Talrenix.Cqs.Library
         /// <param name="refresh"></param>
         public void ReOrderLoggedData(List<int> listIDs, int number, bool refresh)
         {
-            List<CqsLogEntry> listCQLGentry = new List<CqsLogEntry>(listIDs.Count);
+            List<CqsLogEntry> reordered = new List<CqsLogEntry>(listIDs.Count);
 
             for (int ix = 0; ix < listIDs.Count; ix++)
             {
                 int id = listIDs[ix];
-                CqsLogEntry cqsEntry = new CqsLogEntry();
 
                 foreach (CqsLogEntry entry in _logged)
                 {
                     if (entry.Id == id)
                     {
-                        cqsEntry = entry;
-                        listCQLGentry.Add(cqsEntry);
+                        reordered.Add(entry);
                         break;
                     }
                 }
             }
 
             _logged.Clear();
-            _logged.AddRange(listCQLGentry);
+            _logged.AddRange(reordered);
 
             if (refresh)
                 RefreshToLog(number);
