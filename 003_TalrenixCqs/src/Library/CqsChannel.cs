@@ -473,7 +473,6 @@ namespace Talrenix.Cqs.Library
         /// </summary>
         internal void IncomingParseInvoked(ChannelSettingsResponse csr)
         {
-            var cs = csr.Settings;
             InvalidateTrends();
         }
 
@@ -500,8 +499,6 @@ namespace Talrenix.Cqs.Library
         ///<param name="cr"></param>
         internal void IncomingParseInvoked(ICurveResponse cr)
         {
-            var cs = 
-                _memory.ChannelSettings;
             _memory.Header = cr.Header;
             _memory.RunCurve = cr;
             // Make sure there is a channel response and a run curve to work from.
@@ -514,7 +511,6 @@ namespace Talrenix.Cqs.Library
             {
                 var newmm = _memory.Clone() as ChannelMemory;
 
-                var ccs = newmm.ChannelSettings;
                 uint NumberOfCycles = cr.CtrFail + cr.CtrPass;
                 if (CycleCount != NumberOfCycles && NumberOfCycles > 0)
                 {
