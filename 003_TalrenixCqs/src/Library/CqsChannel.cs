@@ -324,11 +324,11 @@ namespace Talrenix.Cqs.Library
                 t.Decorators += TrendGraphDecorators.DrawToleranceLines;
                 t.Decorators += TrendGraphDecorators.DrawLowerTicks;
                 t.Decorators += TrendGraphDecorators.DrawUpperTicks;
-                var tS = t.State as TrendGraphState;
-                tS.Fonts.YAxis.Dispose();
-                tS.Fonts.YAxis = new Font(FontFamily.GenericSansSerif, 6.0f, FontStyle.Regular);
-                tS.Parameters.SeperatorSpace = 22.0f;
-                tS.IsLogAnalysis = IsLogAnalysis;
+                var state = t.State as TrendGraphState;
+                state.Fonts.YAxis.Dispose();
+                state.Fonts.YAxis = new Font(FontFamily.GenericSansSerif, 6.0f, FontStyle.Regular);
+                state.Parameters.SeperatorSpace = 22.0f;
+                state.IsLogAnalysis = IsLogAnalysis;
             }
         }
 
@@ -481,16 +481,16 @@ namespace Talrenix.Cqs.Library
         /// </summary>
         public bool IsSensorConnected()
         {
-            var bl = false;
+            var connected = false;
             if (_model.Memory.DeviceSettings != null) {
-                var num = _model.Memory.DeviceSettings.StatusSensors;
+                var sensors = _model.Memory.DeviceSettings.StatusSensors;
 
-                bl = (((1 << Number-1) & num)>0);
+                connected = (((1 << Number-1) & sensors)>0);
 
     
             }
 
-            return bl; 
+            return connected; 
         }
         
         /// <summary>
