@@ -768,7 +768,6 @@ namespace Talrenix.Cqs.Library
 
         /// <summary>
         /// [Experimental]
-        /// [Milestone 5]
         /// Handles the disconnection and connection of a CQS device based on the status poll.
         /// </summary>
         /// <param name="sender"></param>
