@@ -372,8 +372,8 @@ namespace Talrenix.Cqs.Library
             try
             {
                 cs.ResetModified();
-                Instruction Instruction = InstructionGenerator.WriteChannelSettings(cs);
-                if (CommHandlers.Process(Connection, Instruction))
+                Instruction instruction = InstructionGenerator.WriteChannelSettings(cs);
+                if (CommHandlers.Process(Connection, instruction))
                 {
                     if (ChannelSettingsWritten != null)
                     {
@@ -393,8 +393,8 @@ namespace Talrenix.Cqs.Library
             try
             {
                 ins.ResetModified();
-                Instruction Instruction = InstructionGenerator.WriteInputSettings(ins);
-                if (CommHandlers.Process(Connection, Instruction))
+                Instruction instruction = InstructionGenerator.WriteInputSettings(ins);
+                if (CommHandlers.Process(Connection, instruction))
                 {
                     return true;
                 }
@@ -409,8 +409,8 @@ namespace Talrenix.Cqs.Library
             try
             {
                 os.ResetModified();
-                Instruction Instruction = InstructionGenerator.WriteOutputSettings(os);
-                if (CommHandlers.Process(Connection, Instruction))
+                Instruction instruction = InstructionGenerator.WriteOutputSettings(os);
+                if (CommHandlers.Process(Connection, instruction))
                 {
                     return true;
                 }
@@ -425,10 +425,10 @@ namespace Talrenix.Cqs.Library
         {
             try
             {
-                Instruction Instruction = InstructionGenerator.ReadDeviceSettings();
-                if (CommHandlers.Process(Connection, Instruction))
+                Instruction instruction = InstructionGenerator.ReadDeviceSettings();
+                if (CommHandlers.Process(Connection, instruction))
                 {
-                    var ds = Instruction.Tag as DeviceSettingsResponse;
+                    var ds = instruction.Tag as DeviceSettingsResponse;
                     if (ds != null)
                     {
                         _memory.DeviceSettings = ds.Settings;
@@ -445,10 +445,10 @@ namespace Talrenix.Cqs.Library
         {
             try
             {
-                Instruction Instruction = InstructionGenerator.ReadInputSettings();
-                if (CommHandlers.Process(Connection, Instruction))
+                Instruction instruction = InstructionGenerator.ReadInputSettings();
+                if (CommHandlers.Process(Connection, instruction))
                 {
-                    var ins = Instruction.Tag as InputSettingsResponse;
+                    var ins = instruction.Tag as InputSettingsResponse;
                     if (ins != null)
                     {
                         _memory.InputSettings = ins.Settings;
@@ -466,10 +466,10 @@ namespace Talrenix.Cqs.Library
         {
             try
             {
-                Instruction Instruction = InstructionGenerator.ReadOutputSettings();
-                if (CommHandlers.Process(Connection, Instruction))
+                Instruction instruction = InstructionGenerator.ReadOutputSettings();
+                if (CommHandlers.Process(Connection, instruction))
                 {
-                    var os = Instruction.Tag as OutputSettingsResponse;
+                    var os = instruction.Tag as OutputSettingsResponse;
                     if (os != null)
                     {
                         _memory.OutputSettings = os.Settings;
@@ -494,11 +494,11 @@ namespace Talrenix.Cqs.Library
         {
             try
             {
-                Instruction Instruction = InstructionGenerator.ReadDeviceSettings();
+                Instruction instruction = InstructionGenerator.ReadDeviceSettings();
                 ProcessError err;
-                if (CommHandlers.Process(Connection, Instruction, out err))
+                if (CommHandlers.Process(Connection, instruction, out err))
                 {
-                    var ds = Instruction.Tag as DeviceSettingsResponse;
+                    var ds = instruction.Tag as DeviceSettingsResponse;
                     if (ds != null)
                     {
                         _memory.DeviceSettings = ds.Settings;
