@@ -28,8 +28,8 @@ namespace Talrenix.Cqs.Library
 
         public bool IsInteropOwner
         {
-            get { return _isIntrpOwn; }
-            private set { _isIntrpOwn = value; }
+            get { return _isInteropOwner; }
+            private set { _isInteropOwner = value; }
         }
 
         public void SetConnection(CqsDeviceModel model)
@@ -175,7 +175,7 @@ namespace Talrenix.Cqs.Library
         private ProtocolStyle _style;
 
         #endregion
-        private bool _isIntrpOwn;
+        private bool _isInteropOwner;
         internal readonly CqsDbLog _logger = new CqsDbLog(string.Empty);
         private bool _manualconnection;
         #region Constructor
@@ -749,7 +749,7 @@ namespace Talrenix.Cqs.Library
         /// </summary>
         public bool ResetToDefaults()
         {
-            int og = Connection.ReceiveTimeout;
+            int originalTimeout = Connection.ReceiveTimeout;
             try
             {
                 Connection.ReceiveTimeout *= _memory.DeviceSettings.Response.Header.Channel;
@@ -760,7 +760,7 @@ namespace Talrenix.Cqs.Library
             { }
             finally
             {
-                Connection.ReceiveTimeout = og;
+                Connection.ReceiveTimeout = originalTimeout;
             }
             return false;
         }
