@@ -21,8 +21,8 @@ namespace Talrenix.Cqs.Library
 		#region Fields
 		private const float FileVersion = 3f;
 
-		private const string DateFormat1 = "yyyy-MM-dd HH:mm:ss";
-		private const string DateFormat2 = "yyyy/MM/dd HH:mm:ss";
+		private const string DateFormatDashes = "yyyy-MM-dd HH:mm:ss";
+		private const string DateFormatSlashes = "yyyy/MM/dd HH:mm:ss";
 		private const string DateFormat_enUS = "MM/dd/yyyy HH:mm:ss";
 
 		private const int TimerTimeout = 5000;
@@ -257,7 +257,7 @@ namespace Talrenix.Cqs.Library
 				foreach (DbParameter p in _cmdinsert.Parameters) p.Value = DBNull.Value;
 				_cmdinsert.Parameters[ColNamesLog[(Int32)ColumnIDLog.ID]].Value = e.Id;
 				_cmdinsert.Parameters[ColNamesLog[(Int32)ColumnIDLog.ChanName]].Value = e.ChannelName;
-				var dt = e.DateTime.ToString(DateFormat1);
+				var dt = e.DateTime.ToString(DateFormatDashes);
 				_cmdinsert.Parameters[ColNamesLog[(Int32)ColumnIDLog.DTime]].Value = dt;
 				_cmdinsert.Parameters[ColNamesLog[(Int32)ColumnIDLog.Comment]].Value =
 					string.IsNullOrEmpty(e.Comment) ? "" : e.Comment;
@@ -691,7 +691,7 @@ namespace Talrenix.Cqs.Library
 			{
 				// try to replace it
 				datestr = datestr.Replace('-', '/');
-				if (DateTime.TryParseExact(datestr, DateFormat2, CultureInfo.InvariantCulture, DateTimeStyles.None, out dttest))
+				if (DateTime.TryParseExact(datestr, DateFormatSlashes, CultureInfo.InvariantCulture, DateTimeStyles.None, out dttest))
 				{
 					e.DateTime = dttest;
 				}
