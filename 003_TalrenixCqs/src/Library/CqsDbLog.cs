@@ -467,7 +467,7 @@ namespace Talrenix.Cqs.Library
 						cmd.CommandText = "SELECT * FROM fv_log";
 						using (var r = cmd.ExecuteReader())
 						{
-							float c1 = 0;
+							float rowsRead = 0;
 							var oldpercent = 0;
 							while (r.Read())
 							{
@@ -482,8 +482,8 @@ namespace Talrenix.Cqs.Library
 
 									if (worker != null && count > 0)
 									{
-										c1++;
-										var newpercent = (int) ((c1*100)/count);
+										rowsRead++;
+										var newpercent = (int) ((rowsRead*100)/count);
 										if ((oldpercent != newpercent) && (newpercent%10 == 0))
 										{
 											worker.ReportProgress(newpercent);
@@ -555,7 +555,7 @@ namespace Talrenix.Cqs.Library
 						cmd.CommandText = query;
 						using (var r = cmd.ExecuteReader())
 						{
-							float c1 = 0;
+							float rowsRead = 0;
 							var oldpercent = 0;
 							while (r.Read())
 							{
@@ -570,8 +570,8 @@ namespace Talrenix.Cqs.Library
 
 									if (worker != null && numRecs > 0)
 									{
-										c1++;
-										var newpercent = (int) ((c1*100)/numRecs);
+										rowsRead++;
+										var newpercent = (int) ((rowsRead*100)/numRecs);
 
 										if ((oldpercent != newpercent) && (newpercent%10 == 0))
 										{
@@ -850,14 +850,14 @@ namespace Talrenix.Cqs.Library
 
 		public static string BuildQueryByID(int idOffset, int recLimit, int chanNumber, bool greater = true, bool idEqualto = false)
 		{
-			var nxt1 = idEqualto ? @"= " : @" ";
-			var nxt2 = greater ? @" >" + nxt1 : @" <" + nxt1;
+			var orEqual = idEqualto ? @"= " : @" ";
+			var comparison = greater ? @" >" + orEqual : @" <" + orEqual;
 			var ord = greater ? " ASC " : " DESC ";
 			var s = new StringBuilder();
 			s.Append($@"SELECT * FROM ");
 			s.Append(TableLogData);
 			s.Append(@" WHERE (id");
-			s.Append(nxt2);
+			s.Append(comparison);
 			s.Append(idOffset);
 			s.Append(@" AND SUBSTR([channel_settings],2,5) LIKE 'PF_1");
 			s.Append(chanNumber);
