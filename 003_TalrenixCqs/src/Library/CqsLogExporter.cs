@@ -60,15 +60,15 @@ namespace Talrenix.Cqs.Library
     private void ExportLogData()
     {
       running = true;
-      bool rh = true;
+      bool readHeader = true;
       int count;
       LogHeader lh;
       int id = 0;
       int numRecs = 500;
       string query = CqsDbLog.BuildQueryByID(id, numRecs, _channelNumber, true, false);
       
-      List<CqsLogEntry> entries = CqsLogger.Read(_originalLogFile, rh, out lh, out count, query, null, numRecs);
-      rh = false;
+      List<CqsLogEntry> entries = CqsLogger.Read(_originalLogFile, readHeader, out lh, out count, query, null, numRecs);
+      readHeader = false;
       StreamWriter w = new StreamWriter(path);
       int i = entries.Count;
       bool first = true;
@@ -166,7 +166,7 @@ namespace Talrenix.Cqs.Library
           id = entry.Id;
         }
         query = CqsDbLog.BuildQueryByID(id, numRecs, _channelNumber, true, false);
-        entries = CqsLogger.Read(_originalLogFile, rh, out lh, out count, query, null, numRecs);
+        entries = CqsLogger.Read(_originalLogFile, readHeader, out lh, out count, query, null, numRecs);
         i = entries.Count;
       }
       w.Close();
