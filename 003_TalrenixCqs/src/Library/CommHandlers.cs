@@ -212,55 +212,55 @@ namespace Talrenix.Cqs.Library
 
 		public static readonly PredicateEventHandler<ResponseEventArgs> AnyResponseExpected = delegate(object sender, ResponseEventArgs e)
 		{
-			return AreEqual(e.Object as IResponse, ref e);
+			return TagIfMatched(e.Object as IResponse, ref e);
 		};
 
 		public static readonly PredicateEventHandler<ResponseEventArgs> ErrorCodeExpected = delegate(object sender, ResponseEventArgs e)
 		{
-			return AreEqual(e.Object as ErrorCodeResponse, ref e);
+			return TagIfMatched(e.Object as ErrorCodeResponse, ref e);
 		};
 
 		public static readonly PredicateEventHandler<ResponseEventArgs> DeviceSettingsExpected = delegate(object sender, ResponseEventArgs e)
 		{
-			return AreEqual(e.Object as DeviceSettingsResponse, ref e);
+			return TagIfMatched(e.Object as DeviceSettingsResponse, ref e);
 		};
 
 		public static readonly PredicateEventHandler<ResponseEventArgs> InputSettingsExpected = delegate(object sender, ResponseEventArgs e)
 		{
-			return AreEqual(e.Object as InputSettingsResponse, ref e);
+			return TagIfMatched(e.Object as InputSettingsResponse, ref e);
 		};
 
 		public static readonly PredicateEventHandler<ResponseEventArgs> OutputSettingsExpected = delegate(object sender, ResponseEventArgs e)
 		{
-			return AreEqual(e.Object as OutputSettingsResponse, ref e);
+			return TagIfMatched(e.Object as OutputSettingsResponse, ref e);
 		};
 
 		public static PredicateEventHandler<ResponseEventArgs> ChannelSettingsExpected = delegate(object sender, ResponseEventArgs e)
 		{
-            return AreEqual(e.Object as ChannelSettingsResponse, ref e);
+            return TagIfMatched(e.Object as ChannelSettingsResponse, ref e);
 		};
 
 		public static readonly PredicateEventHandler<ResponseEventArgs> HardwareStatusExpected = delegate(object sender, ResponseEventArgs e)
 		{
-			return AreEqual(e.Object as HardwareStatusResponse, ref e);
+			return TagIfMatched(e.Object as HardwareStatusResponse, ref e);
 		};
 
 		public static readonly PredicateEventHandler<ResponseEventArgs> RealtimeInfoExpected = delegate(object sender, ResponseEventArgs e)
 		{
-			return AreEqual(e.Object as RealtimeInfoResponse, ref e);
+			return TagIfMatched(e.Object as RealtimeInfoResponse, ref e);
 		};
 
 		public static readonly PredicateEventHandler<ResponseEventArgs> RealtimeDataExpected = delegate(object sender, ResponseEventArgs e)
 		{
-			return AreEqual(e.Object as RealtimePacketResponse, ref e);
+			return TagIfMatched(e.Object as RealtimePacketResponse, ref e);
 		};
 
 		public static readonly PredicateEventHandler<ResponseEventArgs> EitherCurveExpected = delegate(object sender, ResponseEventArgs e)
 		{
-			return AreEqual(e.Object as BinaryCurveResponse, ref e);
+			return TagIfMatched(e.Object as BinaryCurveResponse, ref e);
 		};
 
-		private static bool AreEqual(object casted, ref ResponseEventArgs e)
+		private static bool TagIfMatched(object casted, ref ResponseEventArgs e)
 		{
 			if(casted != null)
 			{
