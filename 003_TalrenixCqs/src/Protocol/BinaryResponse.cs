@@ -103,13 +103,13 @@ namespace Talrenix.Cqs.Protocol
 
         public static UInt16 SwapEndian(UInt16 value)
         {
-            int iValue = (int)value;
+            int iValue = value;
             return (UInt16)(((iValue & 0x0000ff00) >> 8) | ((iValue & 0x000000ff) << 8));
         }
 
         public static Int16 SwapEndian(Int16 value)
         {
-            int iValue = (int)value;
+            int iValue = value;
             return (Int16)(((iValue & 0x0000ff00) >> 8) | ((iValue & 0x000000ff) << 8));
         }
 
