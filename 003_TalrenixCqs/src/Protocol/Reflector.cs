@@ -62,19 +62,19 @@ namespace Talrenix.Cqs.Protocol
                 if (ignorelist == null || !ignorelist.Contains(info.Name))
                 {
                     object value = null;
-                    object obj;
+                    object settings;
 
                     switch (info.Name)
                     {
                         case "MessageData":
                             continue;
                         case "Settings":
-                            obj = info.GetValue(iresponse, null);
-                            if (obj == null)
+                            settings = info.GetValue(iresponse, null);
+                            if (settings == null)
                             {
                                 continue;
                             }
-                            ExtractSettings(ref retlist, obj);
+                            ExtractSettings(ref retlist, settings);
                             continue;
                         case "Data":
                             try
