@@ -21,12 +21,12 @@ namespace Talrenix.Cqs.Protocol
     /// </summary>
     public sealed class KeyAttribute : System.Attribute
     {
-        private readonly string _s;
-        public override string ToString() { return _s; }
+        private readonly string _key;
+        public override string ToString() { return _key; }
 
         public KeyAttribute(string key)
         {
-            _s = key;
+            _key = key;
         }
     }
 
@@ -87,8 +87,8 @@ namespace Talrenix.Cqs.Protocol
             // ToString of a flags combination lists names separated by ", ", so it is split on
             // commas and each name trimmed. An undefined value prints as a number, matches no
             // field and yields no key.
-            var vset = value.ToString().Split(new[] { ',' });
-            foreach (var s in vset)
+            var names = value.ToString().Split(new[] { ',' });
+            foreach (var s in names)
             {
                 var field = type.GetField(s.Trim());
                 if (field != null)
