@@ -5,7 +5,7 @@ namespace Talrenix.Cqs.Protocol
 {
     public class CfmInstructionCollection : CqsInstruction, IEnumerable<IResponse>
     {
-        private List<IResponse> _r = new List<IResponse>();
+        private List<IResponse> _responses = new List<IResponse>();
         public CfmInstructionCollection(PredicateEventHandler<ResponseEventArgs> handler)
             : base(handler)
         {
@@ -13,27 +13,27 @@ namespace Talrenix.Cqs.Protocol
 
         public int Count
         {
-            get { return _r.Count; }
+            get { return _responses.Count; }
         }
 
         public void Add(IResponse r)
         {
-            _r.Add(r);
+            _responses.Add(r);
         }
 
         public IEnumerator<IResponse> GetEnumerator()
         {
-            return _r.GetEnumerator();
+            return _responses.GetEnumerator();
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return _r.GetEnumerator();
+            return _responses.GetEnumerator();
         }
 
         public IResponse this[int index]
         {
-            get { return _r[index]; }
+            get { return _responses[index]; }
         }
     }
 }

@@ -2,17 +2,17 @@ namespace Talrenix.Cqs.Protocol
 {
     public class OutputSettingsResponse : TextResponse
     {
-        private readonly IOutputSettings _os;
+        private readonly IOutputSettings _settings;
 
         public OutputSettingsResponse(string data)
             : base(data)
         {
-            _os = new OutputSettings(this, _data);
+            _settings = new OutputSettings(this, _data);
         }
 
         public IOutputSettings Settings
         {
-            get { return _os; }
+            get { return _settings; }
         }
     }
 }
