@@ -14,8 +14,8 @@ namespace Talrenix.Cqs.Protocol
             _index = base.Header.Index;
             _data = _settings.ToString();
             _suffix = "";
-            int ck = Talrenix.Communications.Instruction.GetChecksum(base.ToString());
-            _suffix = ((char)ck).ToString() + "\r";
+            int checksum = Talrenix.Communications.Instruction.GetChecksum(base.ToString());
+            _suffix = ((char)checksum).ToString() + "\r";
         }
 
         public IDeviceSettings Settings
