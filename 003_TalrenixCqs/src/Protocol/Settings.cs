@@ -79,8 +79,8 @@ namespace Talrenix.Cqs.Protocol
                 try
                 {
                     object value = p.GetValue(this, null);
-                    object value2 = p.GetValue(obj, null);
-                    if (!object.Equals(value, value2))
+                    object otherValue = p.GetValue(obj, null);
+                    if (!object.Equals(value, otherValue))
                     {
                         return false;
                     }
