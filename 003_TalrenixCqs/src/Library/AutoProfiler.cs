@@ -95,15 +95,15 @@ namespace Talrenix.Cqs.Library
         /// <returns></returns>
         public static LoadProfileError LoadProfile(String path, CqsDeviceModel model, int channel, Boolean autoCreate = true)
         {
-            LoadProfileError e = LoadProfileError.None;
+            LoadProfileError errors = LoadProfileError.None;
 
             if (model == null)
             {
                 return LoadProfileError.InvalidId;
             }
 
-            Talrenix.Cqs.Protocol.IChannelSettings dcs = null;
-            Talrenix.Cqs.Protocol.IDeviceSettings dds = null;
+            Talrenix.Cqs.Protocol.IChannelSettings channelSettings = null;
+            Talrenix.Cqs.Protocol.IDeviceSettings deviceSettings = null;
             Talrenix.Cqs.Protocol.IOutputSettings output = null;
             Talrenix.Cqs.Protocol.IInputSettings input = null;
 
@@ -121,17 +121,17 @@ namespace Talrenix.Cqs.Library
                 // already existed.
                 try
                 {
-                    dcs = Talrenix.Cqs.Protocol.ChannelSettings.Default;
-                    dds = Talrenix.Cqs.Protocol.DeviceSettings.Default;
+                    channelSettings = Talrenix.Cqs.Protocol.ChannelSettings.Default;
+                    deviceSettings = Talrenix.Cqs.Protocol.DeviceSettings.Default;
                     output = Talrenix.Cqs.Protocol.OutputSettings.Default;
                     input = Talrenix.Cqs.Protocol.InputSettings.Default;
                 }
-                catch { e |= LoadProfileError.DeviceCommError; }
+                catch { errors |= LoadProfileError.DeviceCommError; }
 
                 // Try to save the profile data into the file, then auto load it. 
                 try
                 {
-                    e |= LoadProfileError.AutoCreateDefaults;
+                    errors |= LoadProfileError.AutoCreateDefaults;
 
                     // Determine if it is a settings file or a machine file and
                     // save them accordingly.
@@ -144,11 +144,11 @@ namespace Talrenix.Cqs.Library
                             return LoadProfileError.InvalidChannel;
                         }
 
-                        CqsFiles.SaveSettings(path, dcs, dds);
+                        CqsFiles.SaveSettings(path, channelSettings, deviceSettings);
                     }
                     else if (ext.ToLower() == ".machine")
                     {
-                        CqsFiles.SaveSettings(path, dds, input, output);
+                        CqsFiles.SaveSettings(path, deviceSettings, input, output);
                     }
                     else
                     {
@@ -167,31 +167,31 @@ namespace Talrenix.Cqs.Library
                     return LoadProfileError.InvalidChannel;
 
                 // Now try to actually load the profile.
-                CqsFiles.LoadSettings(path, (ushort)channel, out dcs, out dds);
+                CqsFiles.LoadSettings(path, (ushort)channel, out channelSettings, out deviceSettings);
 
                 // Load the device configurations into the device via
                 // the API.
-                if (dcs != null)
-                    if (!model.Write(dcs))
-                        e |= LoadProfileError.DeviceCommError;
+                if (channelSettings != null)
+                    if (!model.Write(channelSettings))
+                        errors |= LoadProfileError.DeviceCommError;
             }
             else if (ext.ToLower() == ".machine")
             {
-                CqsFiles.LoadSettings(path, (ushort)channel, out dds, out input, out output);
+                CqsFiles.LoadSettings(path, (ushort)channel, out deviceSettings, out input, out output);
 
                 if (input != null)
                     if (!model.Write(input))
-                        e |= LoadProfileError.DeviceCommError;
+                        errors |= LoadProfileError.DeviceCommError;
                 if (output != null)
                     if (!model.Write(output))
-                        e |= LoadProfileError.DeviceCommError;
+                        errors |= LoadProfileError.DeviceCommError;
             }
             else
             {
                 return LoadProfileError.InvalidFileExtension;
             }
 
-            return e;
+            return errors;
         }
 
         public static void GetDeviceList(out Int32[] numbers, out String[] descriptions)
