@@ -82,16 +82,16 @@ namespace Talrenix.Cqs.Library
         public void QueueUpdate(CqsUser user)
         {
             string username = user.Username;
-            IDbCommand[] cu = new IDbCommand[]
+            IDbCommand[] commands = new IDbCommand[]
             {
                 connection.CreateCommand(),
                 connection.CreateCommand()
             };
 
-            DbMethods.SetUpdate(cu[0], TableName, "Password", user.Password, "Username", username);
-            DbMethods.SetUpdate(cu[1], TableName, "Security", user.GenerateString(), "Username", username);
+            DbMethods.SetUpdate(commands[0], TableName, "Password", user.Password, "Username", username);
+            DbMethods.SetUpdate(commands[1], TableName, "Security", user.GenerateString(), "Username", username);
 
-            foreach (IDbCommand c in cu)
+            foreach (IDbCommand c in commands)
             {
                 using (c)
                 {
