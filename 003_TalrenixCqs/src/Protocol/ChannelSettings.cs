@@ -108,7 +108,7 @@ namespace Talrenix.Cqs.Protocol
         if (_default == null)
         {
           ChannelSettings def = new ChannelSettings();
-          ((IChannelSettings)def).SetDefault();
+          def.SetDefault();
           _default = def;
         }
         return _default;

@@ -64,7 +64,7 @@ namespace Talrenix.Cqs.Protocol
         if (_default == null)
         {
           DeviceSettings def = new DeviceSettings();
-          ((IDeviceSettings)def).SetDefault();
+          def.SetDefault();
           _default = def;
         }
         return _default;

@@ -157,7 +157,7 @@ namespace Talrenix.Cqs.Protocol
         if (_default == null)
         {
           InputSettings def = new InputSettings();
-          ((IInputSettings)def).SetDefault();
+          def.SetDefault();
           _default = def;
         }
         return _default;
