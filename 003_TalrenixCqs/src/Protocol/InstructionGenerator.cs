@@ -127,12 +127,12 @@ namespace Talrenix.Cqs.Protocol
             // as at least four upper-case hex digits. Example: starting with trigger wait and
             // sampleTime 5 gives 5000 = "1388", so the data is "111388"; StopRealtimeMode sends
             // "000000". A sampleTime above 65 exceeds 0xFFFF and gives five digits.
-            var triggerre = waitTrigger ? "1" : "0";
-            var data = stop ? "0" : "1";
+            var trigger = waitTrigger ? "1" : "0";
+            var run = stop ? "0" : "1";
 
             var sb = new StringBuilder();
-            sb.Append(data);
-            sb.Append(triggerre);
+            sb.Append(run);
+            sb.Append(trigger);
             sb.Append(string.Format("{0:X4}", sampleTime * 1000)); // convert ms to us
 
             var header = new MessageHeader(CommandID.RF, CommandStatus.WriteData, MessageIndex.RealtimeMode, channel);
