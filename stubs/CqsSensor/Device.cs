@@ -1,7 +1,7 @@
 /*
  * Stand-in for the CQS crimp sensor's state and measurements: two channels with their settings, the output and
  * input boards, per-channel pass/fail counters and the firmware version, and the frames built from them in the
- * formats that 003_TalrenixCqs/src/Protocol parses (shared/gaps/communications.md part 2). Crimp results and
+ * formats that 003_TalrenixCqs/src/Protocol parses. Crimp results and
  * real-time samples are computed from the current settings, so written settings change later results.
  */
 using System;
@@ -188,7 +188,7 @@ namespace CqsSensor
 
     internal static class Frames
     {
-        /// <summary>0x40 | (sum of the bytes from STX to the last data byte & 0x3F) (shared/WORKING.md).</summary>
+        /// <summary>0x40 | (sum of the bytes from STX to the last data byte & 0x3F).</summary>
         public static byte Checksum(byte[] frame, int count)
         {
             int sum = 0;

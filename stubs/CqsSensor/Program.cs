@@ -1,6 +1,6 @@
 /*
  * Stand-in for the CQS crimp sensor on its Ethernet port (this machine has no sensor): listens on 127.0.0.1 and
- * answers the protocol of 003_TalrenixCqs/src/Protocol as shared/gaps/communications.md part 2 describes.
+ * answers the protocol of 003_TalrenixCqs/src/Protocol.
  *   mono CqsSensor.exe <port> [<seconds between pushed crimp results, default 2>]
  * Several clients may be connected at once; they share the one sensor (settings, counters, firmware), each gets
  * the pushed crimp results, and real-time capture and the hardware monitor belong to the client that asked.
